@@ -1,0 +1,142 @@
+using System;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+using SelroNix.GoogleApps.GMailBackup.Console.Properties;
+using SelroNix.GoogleApps.GMailBackup.MainLogic.Configurations;
+using SelroNix.GoogleApps.GMailBackup.MainLogic.Helpers;
+using SelroNix.GoogleApps.GMailBackup.MainLogic.Properties;
+
+namespace SelroNix.GoogleApps.GMailBackup.Console.Dialogs
+{
+    public class About : BaseForm
+    {
+        private IContainer _iContainer;
+        private Button button1;
+        private PictureBox pbLogo;
+        private Label lbProductName;
+        private Label lbVersion;
+        private LinkLabel linkLabel3;
+        private LinkLabel linkLabel4;
+
+        public About()
+        {
+            InitializeComponent();
+
+            // Overrides the FixedSingle style set by InitializeComponent, so this must run after
+            // it; the Paint handler then draws the only border.
+            FormBorderStyle = FormBorderStyle.None;
+
+            lbProductName.Text = string.Format(
+                Labels.ApplicationDescription, Configuration.ApplicationGroup, Configuration.ApplicationName,
+                Configuration.ApplicationVersion);
+            lbVersion.Text = Labels.ProductVersion + Assembly.Version;
+        }
+
+        /// <summary>
+        /// Blocks until closed; the close button returns OK through its DialogResult.
+        /// </summary>
+        public static void Show(IWin32Window owner)
+        {
+            var f = new About();
+            f.ShowDialog(owner);
+        }
+
+        private void linkLabel3_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        {
+            Process.Start(Labels.BusinessPage);
+        }
+
+        private void linkLabel4_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        {
+            try
+            {
+                // Opens the log folder under the startup path; a missing folder throws here, is
+                // logged and shown to the user instead of ending the app.
+                Process.Start(Path.Combine(System.Windows.Forms.Application.StartupPath, Labels.LogDirectory));
+            }
+            catch (Exception ex)
+            {
+                Logger.Error(Messages.ErrorAtOpening, ex);
+                MessageBox.Show(this, ex.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+        }
+
+        private void AboutForm_Paint(object sender, PaintEventArgs e)
+        {
+            // Width and height are reduced by one because the pen draws on the right and bottom
+            // edge pixels, e.g. a 300-wide form ends at x 299.
+            e.Graphics.DrawRectangle(new Pen(Color.FromArgb(0, 149, 204), 1), DisplayRectangle.X, DisplayRectangle.Y,
+                DisplayRectangle.Width - 1, DisplayRectangle.Height - 1);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && _iContainer != null)
+            {
+                _iContainer.Dispose();
+            }
+
+            base.Dispose(disposing);
+        }
+
+        #region Windows Form Designer generated code
+        private void InitializeComponent()
+        {
+            var resources = new ComponentResourceManager(typeof(About));
+            button1 = new Button();
+            pbLogo = new PictureBox();
+            lbProductName = new Label();
+            lbVersion = new Label();
+            linkLabel3 = new LinkLabel();
+            linkLabel4 = new LinkLabel();
+            ((ISupportInitialize)(pbLogo)).BeginInit();
+            SuspendLayout();
+            resources.ApplyResources(button1, "btnClose");
+            button1.DialogResult = DialogResult.OK;
+            button1.ForeColor = Color.FromArgb(0, 149, 204);
+            button1.Name = "btnClose";
+            button1.UseVisualStyleBackColor = true;
+            pbLogo.Image = Properties.Resources.aboutLogo;
+            resources.ApplyResources(pbLogo, "pbLogo");
+            pbLogo.Name = "pbLogo";
+            pbLogo.TabStop = false;
+            resources.ApplyResources(lbProductName, "lbProductName");
+            lbProductName.Name = "lbProductName";
+            resources.ApplyResources(lbVersion, "lbVersion");
+            lbVersion.Name = "lbVersion";
+            resources.ApplyResources(linkLabel3, "linkLabel3");
+            linkLabel3.LinkColor = Color.DarkTurquoise;
+            linkLabel3.Name = "linkLabel3";
+            linkLabel3.TabStop = true;
+            linkLabel3.LinkClicked += linkLabel3_LinkClicked;
+            resources.ApplyResources(linkLabel4, "linkLabel4");
+            linkLabel4.LinkColor = Color.DarkTurquoise;
+            linkLabel4.Name = "linkLabel4";
+            linkLabel4.TabStop = true;
+            linkLabel4.UseCompatibleTextRendering = true;
+            linkLabel4.LinkClicked += linkLabel4_LinkClicked;
+            resources.ApplyResources(this, "$this");
+            AutoScaleMode = AutoScaleMode.Font;
+            BackColor = Color.White;
+            Controls.Add(linkLabel4);
+            Controls.Add(linkLabel3);
+            Controls.Add(lbVersion);
+            Controls.Add(lbProductName);
+            Controls.Add(button1);
+            Controls.Add(pbLogo);
+            ForeColor = Color.FromArgb(0, 149, 204);
+            FormBorderStyle = FormBorderStyle.FixedSingle;
+            Name = "AboutForm";
+            Opacity = 0.95D;
+            ShowInTaskbar = false;
+            Paint += AboutForm_Paint;
+            ((ISupportInitialize)(pbLogo)).EndInit();
+            ResumeLayout(false);
+            PerformLayout();
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,155 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+
+namespace SelroNix.GoogleApps.GMailBackup.Console.Dialogs
+{
+  public class LogViewer : BaseForm
+  {
+    private System.ComponentModel.IContainer components;
+    private ListView logListView;
+    private Timer refreshTimer;
+    private ColumnHeader dateColumn;
+    private ColumnHeader levelColumn;
+    private ColumnHeader messageColumn;
+    private ColumnHeader iconColumn;
+    /// <summary>
+    /// Timestamp of the first entry read last time; an equal first entry on the next pass means
+    /// nothing new to add.
+    /// </summary>
+    private DateTime lastEntryTime = DateTime.MinValue;
+    /// <summary>
+    /// True only for the first load; timer refreshes insert new entries at the top instead.
+    /// </summary>
+    private bool appendItems = true;
+    private int maxEntries = 200;
+
+    public LogViewer()
+    {
+      InitializeComponent();
+    }
+
+    private void LoadLogEntries()
+    {
+      // The reader appears to yield lines newest first, since lines without a timestamp are
+      // prepended to the next entry's message.
+      LogLineReader enumerableLogText = new LogLineReader(LogFiles.CurrentLogFile());
+      int i = 0;
+      string str1 = ResourceStrings.LogViewerIconColumnText();
+      foreach (string item in enumerableLogText)
+      {
+        // Limit of 4 keeps any separators inside the message text within the last field.
+        string[] strArray = item.Split(new string[] { ResourceStrings.LogFieldSeparator() }, 4, StringSplitOptions.RemoveEmptyEntries);
+        DateTime result = DateTime.MinValue;
+        if (strArray.Length >= 4)
+        {
+          // Text before the comma is the fractional seconds; only the date and time up to it are
+          // parsed.
+          int index = strArray[1].IndexOf(',');
+          if (index >= 0)
+          {
+            string s = strArray[0] + ResourceStrings.LogFieldSeparator() + strArray[1].Substring(0, index);
+            // Removes a byte order mark left on the file's first line.
+            s = s.TrimStart(new char[] { '\uFEFF' });
+            bool flag = DateTime.TryParse(s, out result);
+            if (item.Length > 23 && flag)
+            {
+              if (i == 0 && this.lastEntryTime.Equals(result))
+                break;
+              if (i == 0) this.lastEntryTime = result;
+              string str2 = strArray[2];
+              string str3 = strArray[3] + str1;
+              if (this.appendItems)
+                this.logListView.Items.Add(new ListViewItem(new string[] { ResourceStrings.LogViewerIconColumnText(), result.ToString(), str2, str3 }));
+              else
+                this.logListView.Items.Insert(i, new ListViewItem(new string[] { ResourceStrings.LogViewerIconColumnText(), result.ToString(), str2, str3 }));
+              ++i;
+              str1 = ResourceStrings.LogViewerIconColumnText();
+            }
+            else
+              str1 = item + ResourceStrings.LogLineJoiner() + str1;
+            // Caps each pass at maxEntries new entries.
+            if (i == this.maxEntries)
+              break;
+          }
+          else
+            str1 = item + ResourceStrings.LogLineJoiner() + str1;
+        }
+        else
+          str1 = item + ResourceStrings.LogLineJoiner() + str1;
+      }
+      int num;
+      // Trims the list back to maxEntries after inserts at the top; the oldest rows are at the
+      // end.
+      if ((num = this.logListView.Items.Count - 1) > this.maxEntries)
+      {
+        for (int index = num; index >= this.maxEntries; --index)
+          this.logListView.Items[index].Remove();
+      }
+    }
+
+    private void LogViewer_Load(object sender, EventArgs e)
+    {
+      LoadLogEntries();
+    }
+
+    private void RefreshTimer_Tick(object sender, EventArgs e)
+    {
+      this.appendItems = false;
+      LoadLogEntries();
+    }
+
+    protected override void Dispose(bool disposing)
+    {
+      if (disposing && components != null)
+      {
+        components.Dispose();
+      }
+      base.Dispose(disposing);
+    }
+
+    private void InitializeComponent()
+    {
+      this.components = new System.ComponentModel.Container();
+      this.refreshTimer = new System.Windows.Forms.Timer(this.components);
+      this.logListView = new System.Windows.Forms.ListView();
+      this.dateColumn = new System.Windows.Forms.ColumnHeader();
+      this.levelColumn = new System.Windows.Forms.ColumnHeader();
+      this.messageColumn = new System.Windows.Forms.ColumnHeader();
+      this.iconColumn = new System.Windows.Forms.ColumnHeader();
+      this.SuspendLayout();
+      this.refreshTimer.Enabled = true;
+      this.refreshTimer.Interval = 5000;
+      this.refreshTimer.Tick += new EventHandler(this.RefreshTimer_Tick);
+      this.logListView.Columns.AddRange(new System.Windows.Forms.ColumnHeader[] {
+            this.iconColumn,
+            this.dateColumn,
+            this.levelColumn,
+            this.messageColumn});
+      this.logListView.Dock = System.Windows.Forms.DockStyle.Fill;
+      this.logListView.Location = new System.Drawing.Point(0, 0);
+      this.logListView.Name = ResourceStrings.LogListViewName();
+      this.logListView.ShowItemToolTips = true;
+      this.logListView.Size = new System.Drawing.Size(817, 454);
+      this.logListView.TabIndex = 0;
+      this.logListView.UseCompatibleStateImageBehavior = false;
+      this.logListView.View = System.Windows.Forms.View.Details;
+      this.dateColumn.Text = ResourceStrings.DateColumnText();
+      this.dateColumn.Width = 150;
+      this.levelColumn.Text = ResourceStrings.LevelColumnText();
+      this.messageColumn.Text = ResourceStrings.MessageColumnText();
+      this.messageColumn.Width = 500;
+      this.iconColumn.Text = ResourceStrings.LogViewerIconColumnText();
+      this.iconColumn.Width = 16;
+      this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+      this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+      this.ClientSize = new System.Drawing.Size(817, 454);
+      this.Controls.Add(this.logListView);
+      this.Name = ResourceStrings.LogViewerName();
+      this.Text = ResourceStrings.LogViewerName();
+      this.Load += new EventHandler(this.LogViewer_Load);
+      this.ResumeLayout(false);
+
+    }
+  }
+}

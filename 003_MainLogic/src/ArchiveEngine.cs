@@ -1,0 +1,274 @@
+/// <summary>
+/// Stores messages on disk through AttachmentStore and keeps their records in the mail sink.
+/// </summary>
+public class ArchiveEngine : IMailArchive, System.IDisposable {
+    protected readonly SelroNix.GoogleApps.GMailBackup.MainLogic.Configurations.DataEngineConfiguration configuration;
+    protected readonly AttachmentStore attachments;
+    protected readonly IMailSink store;
+    /// <summary>
+    /// Constructor
+    /// </summary>
+    public ArchiveEngine(SelroNix.GoogleApps.GMailBackup.MainLogic.Configurations.DataEngineConfiguration configuration) {
+        this.configuration = configuration;
+        attachments = new AttachmentStore(this.configuration);
+        store = ConfigurationHelper.CreateDataEngine(this.configuration, SelroNix.GoogleApps.GMailBackup.MainLogic.Configurations.Configuration.ConfigurationScope.bA);
+    }
+    /// <summary>
+    /// The count returned by the store is also used as the folder id when the folder path is
+    /// registered.
+    /// </summary>
+    public int GetMessageCount(string folderName) {
+        int folderId = store.GetCount(folderName);
+        //then add it to folder id
+        attachments.RegisterFolder(folderName, folderId);
+        return folderId;
+    }
+
+    public System.Collections.Generic.IList<long> ListMessageIds(int folderId, string name) {
+        return store.ListIds(folderId, name);
+    }
+
+    public bool TryFindMessage(int folderId, string name, out int messageId) {
+        return store.TryLocate(folderId, name, out messageId);
+    }
+
+    public void UpdateProgress(int folderId, string name, ulong uid, int messageId) {
+        int count = GetFolderCount(folderId, name);
+        store.UpdateSize(count, messageId, uid);
+        System.Nullable<ulong> lastUid = store.GetUidOf(count);
+        // The stored last UID only moves forward; an older UID never lowers it.
+        if (!lastUid.HasValue || lastUid.Value < uid) {
+            SaveFolderSize(count, uid);
+        }
+    }
+    public System.Nullable<ulong> GetLastUid(int folderId) {
+        return store.GetUidOf(folderId);
+    }
+
+    public System.Nullable<ulong> GetNextUid(int folderId, int messageId) {
+        return store.FindNextUid(folderId, messageId);
+    }
+
+    public void MoveMessage(string source, string target, string name) {
+        store.Rename(source, target, name);
+    }
+
+    public int CountAll() {
+        return store.CountTotal();
+    }
+
+    public System.Collections.Generic.IList<SyncMarker> ListLabels(string key) {
+        return store.ListLabelItems(key);
+    }
+    public SyncMarker FindLabel(string key) {
+        System.Collections.Generic.IList<SyncMarker> labels = ListLabels(key);
+        if (labels.Count == 0) {
+            // With no stored entry, returns a fresh marker that holds only the key.
+            return new SyncMarker { Key = key };
+        }
+        return labels[0];
+    }
+    public MailboxNode GetFolder(string name) {
+        System.Collections.Generic.IList<MailboxNode> folders = store.ListFolderItems(name);
+        if (folders.Count != 0) {
+            return folders[0];
+        }return null;
+    }
+
+    public System.Collections.Generic.IEnumerable<MailboxNode> ListFolders() {
+        return store.ListFolderItems(string.Empty);
+    }
+    public int CountFolderItems(string name) {
+        return store.CountLabel(name);
+    }
+
+    public System.Nullable<System.DateTime> GetLastSyncTime(string name) {
+        return store.GetTimestamp(name);
+    }
+
+    public void DeleteFolder(string name) {
+        store.Delete(name);
+    }
+
+    public int GetFolderCount(int folderId, string name) {
+        return store.CountMatching(folderId, name);
+    }
+
+    public void UpdateMessageSize(int messageId, int folderId, ulong uid) {
+        store.UpdateSize(folderId, messageId, uid);
+    }
+
+    public long GetTotalBytes() {
+        // Reports free disk space on the data drive, not bytes stored; -1 on failure.
+        return attachments.GetFreeSpace();
+    }
+
+    /// <summary>
+    /// Get downloaded messages
+    /// </summary>
+    public System.Collections.Generic.IEnumerable<MessageAttachments> FetchMessageInfos(FolderNode folder, out int total) {
+        //Get downloaded messages info
+        System.Collections.Generic.IList<StoredItem> items = store.ListQueries(folder);
+        //Do the total messages
+        total = items.Count;
+        //create the messages
+        return EnumerateArchives(items);
+    }
+
+    public int CountPending() {
+        return store.CountItems();
+    }
+
+    /// <summary>
+    /// COnstruct the email 
+    /// </summary>
+    /// <returns>stored file name</returns>
+    public string ExportMessage(string folderName, int folderId, Mail.Mime.MimeMessage message, ulong uid, out int size) {
+        AppLog.LogDebug(string.Format(Resources.LogStrings.j(), message.MessageId));
+        //Handling attachment
+        System.Collections.Generic.IList<Mail.Mime.MimeEntity> parts = AttachmentSelector.GetAttachments(message);
+        byte[] data;
+        int count = 0;
+        //We need to separate the stream to be able to 
+        //store the email after removing the attachments
+        using (System.IO.MemoryStream stream = new System.IO.MemoryStream()) {
+            //store info in the memory stream
+            message.WriteTo(stream, default(System.Threading.CancellationToken));
+            // size is the original length with attachments included. It is recorded even though
+            // the file holds only the stripped message.
+            size = (int)stream.Length;
+            count = size;
+            //if there's attachment
+            if (parts.Count != 0) {
+                //Extract the body
+                Mail.Mime.Multipart body = (Mail.Mime.Multipart)message.Body;
+                //then remove the attachments
+                Mail.Mime.MimePart part;
+                foreach (Mail.Mime.MimeEntity entity in parts) {
+                    part = entity as Mail.Mime.MimePart;
+                    // Only MIME parts are taken out of the body. Attached messages stay in the
+                    // stored message but are still written as separate entries.
+                    if (part != null && part.IsAttachment) {
+                        body.Remove(entity);
+                    }
+                }
+                //Reset the stream
+                stream.Seek(0L, System.IO.SeekOrigin.Begin);
+                // Truncate before rewriting, or leftover bytes from the longer first write would
+                // remain.
+                stream.SetLength(0L);
+                //Store the updated message
+                message.WriteTo(stream, default(System.Threading.CancellationToken));
+            }
+            //Extract info from the stream
+            data = stream.GetBuffer();
+            // count is the length actually written to the file, which is smaller than size once
+            // attachments are removed.
+            count = (int)stream.Length;
+        }
+        string fileName;
+        int messageId;
+        string error;
+        //insert info to database
+        try {
+            messageId = SaveMessageFile(folderId, folderName, data, size, count, message.MessageId, uid, out fileName);
+            if (parts.Count != 0) {
+                SaveAttachmentEntries(parts, messageId, fileName);
+            }
+        } catch (System.Exception ex) {
+            string format = Resources.LogStrings.K();
+            object[] args = new object[5];
+            args[0] = folderId;
+            args[1] = folderName;
+            args[2] = size;
+            args[3] = message.MessageId;
+            args[4] = uid;
+            error = string.Format(format, args);
+            // The error is logged and then rethrown. A message file already written before the
+            // failure stays on disk.
+            AppLog.LogErrorException(error, ex);throw;
+        }return fileName;
+    }
+
+    public void CreateFolder(string name) {
+        store.RemoveItem(name);
+    }
+
+    public ProcessingRecord GetMessage(string subject) {
+        int count;
+        // Exactly one match is required; none or several throws.
+        int found = store.TryGetCount(subject, out count);if (found != 1) {
+            throw new System.InvalidOperationException();
+        }
+        return new ProcessingRecord { Subject = subject, Reason = SelroNix.GoogleApps.GMailBackup.MainLogic.DataEngine.DataItems.StopReason.Unknown, Count = new System.Nullable<int>(count) };
+    }
+
+    public ProcessingRecord LookupMessage(string subject) {
+        int count;
+        int found = store.TryGetSize(subject, out count);if (found != 1) {
+            throw new System.InvalidOperationException();
+        }
+        return new ProcessingRecord { Subject = subject, Reason = SelroNix.GoogleApps.GMailBackup.MainLogic.DataEngine.DataItems.StopReason.Unknown, Count = new System.Nullable<int>(count) };
+    }
+
+    public void StoreMessage(ProcessingRecord record) {
+        // The insert must affect exactly one row.
+        int inserted = store.Insert(record);if (inserted != 1) {
+            throw new System.InvalidOperationException(Resources.LogStrings.k());
+        }
+    }
+    public System.Collections.Generic.IEnumerable<ProcessingRecord> ListMessages() {
+        System.Collections.Generic.IEnumerable<ProcessingRecord> records = store.ListAllMessages();return records;
+    }
+
+    public System.Collections.Generic.IEnumerable<ProcessingRecord> ListMessagesIn(string subject) {
+        return System.Linq.Enumerable.Where(store.ListAllMessages(), record => record.Subject == subject);
+    }
+
+    public void ResolveMessageKey(MessageAttachments.AttachmentPart part, out string headersPath, out string contentPath) {
+        attachments.GetArchivePaths(part, out headersPath, out contentPath);
+    }
+    public void Dispose() {
+        store.Dispose();
+    }
+
+    #region Write Download Results
+    protected int SaveMessageFile(int folderId, string subFolderName, byte[] data, int size, int count, string messageKey, ulong uid, out string fileName) {
+        //Store the file in a new directory or in an existing directory
+        attachments.SaveAttachment(folderId, subFolderName, data, count, uid, out fileName);
+        // The file is written before the database row, so a failure in Relabel leaves an orphan
+        // file.
+        int messageId = store.Relabel(folderId, size, messageKey, fileName);
+        //Update the messageSize
+        //and The EmailSize count
+        UpdateProgress(folderId, subFolderName, uid, messageId);
+        return messageId;
+    }
+    protected void SaveFolderSize(int folderId, ulong uid) {
+        store.SetUid(folderId, uid);
+    }
+    #endregion
+    /// <summary>
+    /// Lazy: each message file is opened only as the sequence is enumerated.
+    /// </summary>
+    public System.Collections.Generic.IEnumerable<MessageAttachments> EnumerateArchives(System.Collections.Generic.IList<StoredItem> items) {
+        foreach (StoredItem item in items) {
+            System.Collections.Generic.IList<MessageAttachments.AttachmentPart> parts = store.ListKeys(item);
+            yield return AttachmentStore.LoadMessage(item, parts);
+        }
+    }
+    private void SaveAttachmentEntries(System.Collections.Generic.IList<Mail.Mime.MimeEntity> entries, int messageId, string fileName) {
+        // The attachment folder is named from the message file name plus a fixed suffix.
+        string folder = fileName + Resources.LogStrings.L();
+        //Create attachment folder
+        System.IO.Directory.CreateDirectory(folder);
+        //store attachment info
+        for (int index = 0; index < entries.Count; index++) {
+            Mail.Mime.MimeEntity entry = entries[index];
+            int size;
+            string path;
+            AttachmentStore.SaveEntry(entry, folder, index, out size, out path);
+            store.y(messageId, index, entry.ContentDisposition.FileName, size, path, entry.ContentType.MediaType);
+        }
+    }
+}

@@ -1,0 +1,34 @@
+internal class ProcessTask : TaskBase
+{
+    public ProcessTask(IMailArchive archive)
+        : base(archive)
+    {
+    }
+
+    public override int Order
+    {
+        get { return 3; }
+    }
+
+    public override string Title
+    {
+        get { return Resources.LogStrings.Cn(); }
+    }
+
+    public override string Description
+    {
+        get { return Resources.LogStrings.CO(); }
+    }
+
+    protected override void Run(TaskBase.TaskWriter writer)
+    {
+        writer.A(2);
+        writer.a(0);
+        writer.A(Resources.LogStrings.Cl());
+        Reporter.l(Labels.b());
+        writer.a(1);
+        writer.A(Resources.LogStrings.CK());
+        Reporter.G();
+        writer.a(2);
+    }
+}

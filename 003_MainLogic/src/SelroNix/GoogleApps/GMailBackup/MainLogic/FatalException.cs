@@ -1,0 +1,18 @@
+using System;
+using System.Reflection;
+using Mail.Imap;
+using Mail.Mime;
+
+namespace SelroNix.GoogleApps.GMailBackup.MainLogic
+{
+    [Obfuscation]
+    public class FatalException : Exception
+    {
+        /// <summary>
+        /// Carries only a message; no inner exception or extra state is kept.
+        /// </summary>
+        public FatalException( string p_message ) : base( p_message )
+        {
+        }
+    }
+}
