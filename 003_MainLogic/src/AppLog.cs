@@ -7,7 +7,7 @@ using log4net.Repository.Hierarchy;
 using SelroNix.GoogleApps.GMailBackup.MainLogic.Configurations;
 using System;
 using System.Text;
-using Mail.Imap;
+using MailKit;
 
 /// <summary>
 /// Every call writes through one shared log4net logger, so output depends on the configuration
@@ -92,6 +92,8 @@ internal static class AppLog
     /// </summary>
     private class ProtocolTraceLogger : IProtocolLogger
     {
+        public IAuthenticationSecretDetector AuthenticationSecretDetector { get; set; }
+
         public void LogConnect( Uri p_uri )
         {
             AppLog.LogDebug( Resources.LogStrings.BF() + p_uri.ToString() );

@@ -11,7 +11,7 @@ public class ArchiveEngine : IMailArchive, System.IDisposable {
     public ArchiveEngine(SelroNix.GoogleApps.GMailBackup.MainLogic.Configurations.DataEngineConfiguration configuration) {
         this.configuration = configuration;
         attachments = new AttachmentStore(this.configuration);
-        store = ConfigurationHelper.CreateDataEngine(this.configuration, SelroNix.GoogleApps.GMailBackup.MainLogic.Configurations.Configuration.ConfigurationScope.bA);
+        store = ConfigurationHelper.CreateDataEngine(this.configuration, SelroNix.GoogleApps.GMailBackup.MainLogic.Configurations.Configuration.ConfigurationScope.RemoteFileSettings);
     }
     /// <summary>
     /// The count returned by the store is also used as the folder id when the folder path is
@@ -123,10 +123,10 @@ public class ArchiveEngine : IMailArchive, System.IDisposable {
     /// COnstruct the email 
     /// </summary>
     /// <returns>stored file name</returns>
-    public string ExportMessage(string folderName, int folderId, Mail.Mime.MimeMessage message, ulong uid, out int size) {
+    public string ExportMessage(string folderName, int folderId, MimeKit.MimeMessage message, ulong uid, out int size) {
         AppLog.LogDebug(string.Format(Resources.LogStrings.j(), message.MessageId));
         //Handling attachment
-        System.Collections.Generic.IList<Mail.Mime.MimeEntity> parts = AttachmentSelector.GetAttachments(message);
+        System.Collections.Generic.IList<MimeKit.MimeEntity> parts = AttachmentSelector.GetAttachments(message);
         byte[] data;
         int count = 0;
         //We need to separate the stream to be able to 
@@ -141,11 +141,11 @@ public class ArchiveEngine : IMailArchive, System.IDisposable {
             //if there's attachment
             if (parts.Count != 0) {
                 //Extract the body
-                Mail.Mime.Multipart body = (Mail.Mime.Multipart)message.Body;
+                MimeKit.Multipart body = (MimeKit.Multipart)message.Body;
                 //then remove the attachments
-                Mail.Mime.MimePart part;
-                foreach (Mail.Mime.MimeEntity entity in parts) {
-                    part = entity as Mail.Mime.MimePart;
+                MimeKit.MimePart part;
+                foreach (MimeKit.MimeEntity entity in parts) {
+                    part = entity as MimeKit.MimePart;
                     // Only MIME parts are taken out of the body. Attached messages stay in the
                     // stored message but are still written as separate entries.
                     if (part != null && part.IsAttachment) {
@@ -257,18 +257,18 @@ public class ArchiveEngine : IMailArchive, System.IDisposable {
             yield return AttachmentStore.LoadMessage(item, parts);
         }
     }
-    private void SaveAttachmentEntries(System.Collections.Generic.IList<Mail.Mime.MimeEntity> entries, int messageId, string fileName) {
+    private void SaveAttachmentEntries(System.Collections.Generic.IList<MimeKit.MimeEntity> entries, int messageId, string fileName) {
         // The attachment folder is named from the message file name plus a fixed suffix.
         string folder = fileName + Resources.LogStrings.L();
         //Create attachment folder
         System.IO.Directory.CreateDirectory(folder);
         //store attachment info
         for (int index = 0; index < entries.Count; index++) {
-            Mail.Mime.MimeEntity entry = entries[index];
+            MimeKit.MimeEntity entry = entries[index];
             int size;
             string path;
             AttachmentStore.SaveEntry(entry, folder, index, out size, out path);
-            store.y(messageId, index, entry.ContentDisposition.FileName, size, path, entry.ContentType.MediaType);
+            store.InsertMessage(messageId, index, entry.ContentDisposition.FileName, size, path, entry.ContentType.MediaType);
         }
     }
 }

@@ -6,15 +6,15 @@ public static class AttachmentSelector {
     /// <summary>
     /// Return Attachment list
     /// </summary>
-    public static System.Collections.Generic.IList<Mail.Mime.MimeEntity> GetAttachments(Mail.Mime.MimeMessage message) {
-        Mail.Mime.Multipart body = message.Body as Mail.Mime.Multipart;
+    public static System.Collections.Generic.IList<MimeKit.MimeEntity> GetAttachments(MimeKit.MimeMessage message) {
+        MimeKit.Multipart body = message.Body as MimeKit.Multipart;
         if (body == null) {
             // A body that is not multipart has no attachments, so an empty array is returned.
-            return new Mail.Mime.MimeEntity[0];
+            return new MimeKit.MimeEntity[0];
         }
-        System.Collections.Generic.List<Mail.Mime.MimeEntity> attachments = new System.Collections.Generic.List<Mail.Mime.MimeEntity>();
-        Mail.Mime.ContentDisposition disposition;
-        foreach (Mail.Mime.MimeEntity entity in body) {
+        System.Collections.Generic.List<MimeKit.MimeEntity> attachments = new System.Collections.Generic.List<MimeKit.MimeEntity>();
+        MimeKit.ContentDisposition disposition;
+        foreach (MimeKit.MimeEntity entity in body) {
             disposition = entity.ContentDisposition;
             if (disposition != null) {
                 if (disposition.IsAttachment || !string.IsNullOrEmpty(disposition.FileName)) {

@@ -520,7 +520,7 @@ public class BackupDatabase : IMailSink, IDisposable
 				connection.Open();
 				// The schema is run inside the same open connection. Any failure is logged and
 				// rethrown, which can leave an empty or partly built file behind.
-				ExecuteSqlCommandFromFile(connection, Labels.CreateSchema());
+				ExecuteSqlCommandFromFile(connection, Labels.MessageOne);
 			}
 		}
 		catch(Exception e)

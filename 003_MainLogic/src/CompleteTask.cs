@@ -25,10 +25,10 @@ public class CompleteTask : TaskBase
         writer.A(2);
         writer.a(0);
         writer.A(Resources.LogStrings.Cj());
-        Reporter.l(Labels.D());
+        Reporter.CreateFolder(Labels.MessageFour);
         writer.a(1);
         writer.A(Resources.LogStrings.CK());
-        Reporter.G();
+        Reporter.CountAll();
         writer.a(2);
     }
 }

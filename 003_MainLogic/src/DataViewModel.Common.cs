@@ -111,7 +111,7 @@ public class AttachmentStore {
     /// headers file side by side. A part that is not an attachment gets a content-id reference
     /// instead of a file.
     /// </summary>
-    public static void SaveEntry(Mail.Mime.MimeEntity entity, string folder, int index, out int size, out string path) {
+    public static void SaveEntry(MimeKit.MimeEntity entity, string folder, int index, out int size, out string path) {
         using (System.IO.MemoryStream buffer = new System.IO.MemoryStream()) {
             bool isAttachment = entity.ContentDisposition.IsAttachment;
             string baseName = index.ToString(Resources.LogStrings.H());
@@ -119,11 +119,11 @@ public class AttachmentStore {
             // The index-based fallback name only supplies an extension. The file on disk is always
             // named from the index, not from the sender's file name.
             fileName = string.IsNullOrEmpty(fileName) ? Resources.LogStrings.h() + index.ToString(Resources.LogStrings.H()) : fileName;
-            if (entity is Mail.Mime.MimePart) {
-                Mail.Mime.MimePart part = (Mail.Mime.MimePart)entity;
-                part.ContentObject.DecodeTo(buffer, default(System.Threading.CancellationToken));
-            } else if (entity is Mail.Mime.MessagePart) {
-                Mail.Mime.MessagePart messagePart = (Mail.Mime.MessagePart)entity;
+            if (entity is MimeKit.MimePart) {
+                MimeKit.MimePart part = (MimeKit.MimePart)entity;
+                part.Content.DecodeTo(buffer, default(System.Threading.CancellationToken));
+            } else if (entity is MimeKit.MessagePart) {
+                MimeKit.MessagePart messagePart = (MimeKit.MessagePart)entity;
                 messagePart.Message.WriteTo(buffer, default(System.Threading.CancellationToken));
             } else {
                 // Any entity type other than a MIME part or an attached message is refused.
@@ -170,7 +170,7 @@ public class AttachmentStore {
             } while (!string.IsNullOrEmpty(line));
             writer.Flush();
             headers.Seek(0L, System.IO.SeekOrigin.Begin);
-            Mail.Mime.MimeMessage message = Mail.Mime.MimeMessage.Load(headers, default(System.Threading.CancellationToken));
+            MimeKit.MimeMessage message = MimeKit.MimeMessage.Load(headers, default(System.Threading.CancellationToken));
             result = new MessageAttachments(message, (int)file.Length, item.FilePath, parts);
         }
         return result;

@@ -25,10 +25,10 @@ internal class FinalizeTask : TaskBase
         writer.A(2);
         writer.a(0);
         writer.A(Resources.LogStrings.Cj());
-        Reporter.l(Labels.c());
+        Reporter.CreateFolder(Labels.MessageThree);
         writer.a(1);
         writer.A(Resources.LogStrings.CK());
-        Reporter.G();
+        Reporter.CountAll();
         writer.a(2);
     }
 }

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using Mail;
-using Mail.Imap;
-using Mail.Mime;
+using MailKit;
+using MailKit.Net.Imap;
+using MimeKit;
 
 /// <summary>
 /// Syncs every server folder of one account into the archive, downloading only messages whose
@@ -210,7 +210,7 @@ public class ImapFolderSync
 		AppLog.LogDebug(Resources.LogStrings.FetchStarted());
 		// A null upper bound fetches from firstUid to the end of the folder. Only envelopes are
 		// requested, because matching needs just the Message-ID.
-		IEnumerable<MessageSummary> summaries = folder.Fetch(firstUid.Value, null, MessageSummaryItems.Envelope, cancellationToken);
+		IEnumerable<MessageSummary> summaries = folder.Fetch(new UniqueIdRange(firstUid.Value, UniqueId.MaxValue), MessageSummaryItems.Envelope | MessageSummaryItems.UniqueId, cancellationToken).Cast<MessageSummary>();
 		AppLog.LogDebug(Resources.LogStrings.FetchFinished());
 		return summaries.ToList();
 	}
@@ -258,7 +258,7 @@ public class ImapFolderSync
 				ulong? nextUid = archive.GetNextUid(item.Item2, folderId);
 				if (!nextUid.HasValue)
 				{
-					archive.UpdateMessageSize(item.Item2, folderId, item.Item1.UniqueId.Value.Id);
+					archive.UpdateMessageSize(item.Item2, folderId, item.Item1.UniqueId.Id);
 				}
 			}
 			catch (Exception ex)
@@ -289,7 +289,7 @@ public class ImapFolderSync
 		knownMessages = known;
 		foreach (MessageSummary item in summaries)
 		{
-			UniqueId? uniqueId = item.UniqueId;
+			UniqueId? uniqueId = item.UniqueId.IsValid ? item.UniqueId : default(UniqueId?);
 			if (!uniqueId.HasValue)
 			{
 				AppLog.LogWarning(Resources.LogStrings.MissingUniqueId());
@@ -300,7 +300,7 @@ public class ImapFolderSync
 			{
 				// A summary without a UID gets only a warning above, and then throws here if its
 				// Message-ID is unknown.
-				list.Add(item.UniqueId.Value);
+				list.Add(uniqueId.Value);
 			}
 			else
 			{

@@ -1,9 +1,12 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Threading;
 using SelroNix.GoogleApps.GMailBackup.MainLogic.Configurations;
-using Mail.Imap;
-using Mail.Mime;
+using MailKit;
+using MailKit.Net.Imap;
+using MailKit.Search;
+using MimeKit;
 
 /// <summary>
 /// Pairs one message with the folders it was placed in, each folder keyed once with its id.
@@ -96,7 +99,7 @@ public class ImapSession
     public string Authenticate2( NetworkCredential p_credentials )
     {
         m_imapClient.Authenticate( p_credentials );
-        string result = m_imapClient.EngineState.ToString();
+        string result = m_imapClient.IsAuthenticated.ToString();
 
         return result;
     }
@@ -126,7 +129,7 @@ public class ImapSession
         // The argument is inverted: passing true sends quit as false, and the default false sends
         // quit as true.
         m_imapClient.Disconnect( quit : !p_quit );
-        string result = m_imapClient.EngineState.ToString();
+        string result = m_imapClient.IsConnected.ToString();
 
         AppLog.LogDebug( 
             string.Format( 
@@ -151,12 +154,14 @@ public class ImapSession
     {
         AppLog.LogInfo( Resources.LogStrings.BA() );
 
-        var query = SearchQuery.Header( Resources.LogStrings.Ba(), deleteFlag );
+        var query = SearchQuery.HeaderContains( Resources.LogStrings.Ba(), deleteFlag );
         var incompletes = p_folder.Search( query, p_cancellationToken );
 
-        if ( incompletes.Length > 0 )
+        if ( incompletes.Count > 0 )
         {
-            AppLog.LogInfo( Resources.LogStrings.BB() + incompletes.Length + Resources.LogStrings.Bb() );
+            AppLog.LogInfo( Resources.LogStrings.BB() + incompletes.Count + Resources.LogStrings.Bb() );
+            // Only messages flagged as deleted are expunged.
+            p_folder.AddFlags( incompletes, MessageFlags.Deleted, true, p_cancellationToken );
             p_folder.Expunge( incompletes, p_cancellationToken );
         }
     }
@@ -187,13 +192,13 @@ public class ImapSession
 
     internal IList<ImapFolder> GetFolders()
     {
-        return m_imapClient.ImapFolders;
+        return m_imapClient.GetFolders( m_imapClient.PersonalNamespaces[ 0 ] ).Cast<ImapFolder>().ToList();
     }
 
     public ImapFolder CreateFolder( string p_folder, CancellationToken p_cancellationToken )
     {
         // New folders are created under the first listed folder, so this list must not be empty.
-        ImapFolder root = m_imapClient.ImapFolders[ 0 ];
+        ImapFolder root = GetFolders()[ 0 ];
         ImapFolder result = (ImapFolder)root.Create( p_folder, true, p_cancellationToken );
 
         return result;
@@ -202,7 +207,7 @@ public class ImapSession
     // A meglévő mappa megnyitja vagy, ha nem létezik a mappa akkor létrehozza.
     public ImapFolder GetOrCreateFolder( string p_folderName, CancellationToken p_cancellationToken )
     {
-        IList<ImapFolder> root = m_imapClient.ImapFolders;
+        IList<ImapFolder> root = GetFolders();
         ImapFolder result = null;
 
         foreach ( ImapFolder f in root )

@@ -25,10 +25,10 @@ internal class InitializeTask : TaskBase
         writer.A(2);
         writer.a(0);
         writer.A(Resources.LogStrings.Cl());
-        Reporter.i(Resources.LogStrings.CM());
+        Reporter.CountFolderItems(Resources.LogStrings.CM());
         writer.a(1);
         writer.A(Resources.LogStrings.CK());
-        Reporter.G();
+        Reporter.CountAll();
         writer.a(2);
     }
 }

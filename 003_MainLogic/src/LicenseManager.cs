@@ -13,8 +13,8 @@ public class LicenseManager
         {
             try
             {
-                LicenseFile license;
-                bool loaded = LicenseFile.A(Configuration.DefaultLicenseFileName, out license);
+                FreewareLicense license;
+                bool loaded = FreewareLicense.TryLoadLicense(Configuration.DefaultLicenseFileName, out license);
                 if (!loaded)
                     return false;
 
@@ -27,7 +27,7 @@ public class LicenseManager
                     return false;
                 }
 
-                if (((ILicense)license).a())
+                if (license.VerifyLicense())
                     return true;
             }
             catch (Exception ex)
@@ -42,8 +42,8 @@ public class LicenseManager
     public static string GetLicenseStatus()
     {
         if (!HasValidLicense || string.IsNullOrEmpty(GetLicensedEmail))
-            return Labels.d();
-        return string.Format(Labels.E(), GetLicensedEmail);
+            return Labels.MessageFive;
+        return string.Format(Labels.MessageSix, GetLicensedEmail);
     }
 
     public static string GetLicensedEmail
@@ -52,8 +52,8 @@ public class LicenseManager
         {
             try
             {
-                LicenseFile license;
-                bool loaded = LicenseFile.A(Configuration.DefaultLicenseFileName, out license);
+                FreewareLicense license;
+                bool loaded = FreewareLicense.TryLoadLicense(Configuration.DefaultLicenseFileName, out license);
                 if (!loaded)
                     return string.Empty;
                 return license.Email;
@@ -70,15 +70,15 @@ public class LicenseManager
     {
         int resultCode;
         string resultMessage;
-        LicenseFile license = LicenseFile.A(AppConfig.B().GetCurrentEmail(), Configuration.LicenseProductName,
+        FreewareLicense license = FreewareLicense.RequestLicense(AppConfig.B().GetCurrentEmail(), Configuration.LicenseProductName,
             new Version(Configuration.ApplicationVersion), out resultCode, out resultMessage);
         license.Save(Configuration.DefaultLicenseFileName);
     }
 
     public static void SubmitSupportReport(string message, bool includeLogs)
     {
-        LicenseFile license;
-        LicenseFile.A(Configuration.DefaultLicenseFileName, out license);
+        FreewareLicense license;
+        FreewareLicense.TryLoadLicense(Configuration.DefaultLicenseFileName, out license);
         string attachment = null;
         string reportDirectory = Path.Combine(Configuration.LogFilesDirectory, Resources.LogStrings.Cs());
 
@@ -127,7 +127,7 @@ public class LicenseManager
 
         int resultCode;
         string resultMessage;
-        SupportService.A(license.Email, Configuration.LicenseProductName, new Version(Configuration.ApplicationVersion),
+        FeedbackReporter.SubmitFeedback(license.Email, Configuration.LicenseProductName, new Version(Configuration.ApplicationVersion),
             message, attachment, out resultCode, out resultMessage);
         if (Directory.Exists(reportDirectory))
             Directory.Delete(reportDirectory, true);

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Mail;
-using Mail.Imap;
-using Mail.Mime;
+using MailKit;
+using MailKit.Net.Imap;
+using MimeKit;
 using System.Threading;
 
 public class MessageAppender
@@ -160,7 +160,7 @@ public class MessageAppender
         using (FileStream baseStream = global::System.IO.File.Open(attachmentPath, FileMode.Open, FileAccess.Read))
         {
             MemoryStream contentStream = ReadToMemory(baseStream);
-            mimePart.ContentObject = new ContentObject(contentStream, ContentEncoding.Default);
+            mimePart.Content = new MimeContent(contentStream, ContentEncoding.Default);
         }
         foreach (Header item in headerList)
         {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
-using Mail.Mime;
+using MimeKit;
 
 /// <summary>
 /// Wraps one message with its attachment parts and saves them into a folder, resolving name clashes
@@ -385,7 +385,7 @@ public class MessageAttachments
         // The stream is flushed but not closed, so the handle stays open until the temp file is
         // disposed.
         FileStream s = new FileStream( temp.GetHandle(), FileAccess.ReadWrite );
-        p_entity.ContentObject.DecodeTo( s );
+        p_entity.Content.DecodeTo( s );
         s.Flush();
 
         return temp;

@@ -25,10 +25,10 @@ internal class ProcessTask : TaskBase
         writer.A(2);
         writer.a(0);
         writer.A(Resources.LogStrings.Cl());
-        Reporter.l(Labels.b());
+        Reporter.CreateFolder(Labels.MessageTwo);
         writer.a(1);
         writer.A(Resources.LogStrings.CK());
-        Reporter.G();
+        Reporter.CountAll();
         writer.a(2);
     }
 }

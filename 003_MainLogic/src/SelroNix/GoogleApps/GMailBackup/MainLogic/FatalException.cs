@@ -1,7 +1,7 @@
 using System;
 using System.Reflection;
-using Mail.Imap;
-using Mail.Mime;
+using MailKit.Net.Imap;
+using MimeKit;
 
 namespace SelroNix.GoogleApps.GMailBackup.MainLogic
 {

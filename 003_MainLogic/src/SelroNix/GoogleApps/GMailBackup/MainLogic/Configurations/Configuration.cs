@@ -22,7 +22,10 @@ namespace SelroNix.GoogleApps.GMailBackup.MainLogic.Configurations
         {
             Default,
             Fallback,
-            Custom
+            Custom,
+            LocalFileSettings = Default,
+            RemoteFileSettings = Fallback,
+            ConfigFileSettings = Custom
         }
 
         public static String LogFilesDirectory;
@@ -200,26 +203,26 @@ namespace SelroNix.GoogleApps.GMailBackup.MainLogic.Configurations
         /// </summary>
         private void Initialize()
         {
-            LoggingParams = ConfigurationDefaults.CreateLogConfiguration();
+            LoggingParams = ConfigurationHelper.CreateLogConfiguration();
             DomainConfiguration = new DomainConfiguration();
 
 
             Proxy = new ProxySettings();
 
             ImapEndPoint imapEndPoint = new ImapEndPoint();
-            imapEndPoint.Host = ConfigurationDefaults.AppDescription();
-            imapEndPoint.Port = ConfigurationDefaults.VersionNumber();
-            imapEndPoint.UseSSL = ConfigurationDefaults.IsSupported();
+            imapEndPoint.Host = ConfigurationHelper.AppDescription;
+            imapEndPoint.Port = ConfigurationHelper.VersionNumber;
+            imapEndPoint.UseSSL = ConfigurationHelper.IsSupported;
             ImapEndPoint = imapEndPoint;
 
             String dataDir = Path.Combine(ApplicationHomeDir, @"Data");
             // The value built from dataDir with the Default scope goes only into the connection
             // string.
-            String type = ConfigurationDefaults.CombineConfigPath(dataDir, ConfigurationScope.Default);
+            String type = ConfigurationHelper.CombineConfigPath(dataDir, ConfigurationScope.LocalFileSettings);
 
             DataEngineConfiguration dataEngineConfiguration = new DataEngineConfiguration();
             dataEngineConfiguration.DataFolder = dataDir;
-            dataEngineConfiguration.ConnectionString =ConfigurationDefaults.GetDataEnginePath(type);
+            dataEngineConfiguration.ConnectionString =ConfigurationHelper.GetDataEnginePath(type);
             DataEngineConfiguration = dataEngineConfiguration;
 
             UserAccount = new SingleUserAccount();
@@ -246,7 +249,7 @@ namespace SelroNix.GoogleApps.GMailBackup.MainLogic.Configurations
             if (String.IsNullOrEmpty(UserAccount.EncryptedPassword))
                 UserAccount.Password = String.Empty;
             else
-                UserAccount.Password = CredentialProtector.DecryptString(UserAccount.EncryptedPassword, CredentialProtector.Name());
+                UserAccount.Password = CryptoHelper.DecryptString(UserAccount.EncryptedPassword, CryptoHelper.Name);
 
             switch (UsedAccount)
             {
@@ -265,7 +268,7 @@ namespace SelroNix.GoogleApps.GMailBackup.MainLogic.Configurations
                         else
 
                             InstalledApplicationConfiguration.RefreshToken =
-                                CredentialProtector.DecryptString(InstalledApplicationConfiguration.RefreshTokenEncrypted , CredentialProtector.Name());
+                                CryptoHelper.DecryptString(InstalledApplicationConfiguration.RefreshTokenEncrypted , CryptoHelper.Name);
 
                         break;
                     }
@@ -282,7 +285,7 @@ namespace SelroNix.GoogleApps.GMailBackup.MainLogic.Configurations
             if (String.IsNullOrEmpty(UserAccount.Password))
                 UserAccount.EncryptedPassword = String.Empty;
             else
-                UserAccount.EncryptedPassword = CredentialProtector.EncryptString(UserAccount.Password, CredentialProtector.Name());
+                UserAccount.EncryptedPassword = CryptoHelper.EncryptString(UserAccount.Password, CryptoHelper.Name);
 
            
             // The refresh token is re-encrypted only for InstalledApplications. For any other
@@ -305,7 +308,7 @@ namespace SelroNix.GoogleApps.GMailBackup.MainLogic.Configurations
                         else
 
                             InstalledApplicationConfiguration.RefreshTokenEncrypted =
-                                CredentialProtector.EncryptString(InstalledApplicationConfiguration.RefreshToken, CredentialProtector.Name());
+                                CryptoHelper.EncryptString(InstalledApplicationConfiguration.RefreshToken, CryptoHelper.Name);
 
                         break;
                     }

@@ -1,0 +1,270 @@
+using System.Configuration;
+
+namespace Resources
+{
+    /// <summary>
+    /// The back end's texts: log messages, format strings, JSON keys, HTTP parameters, file names,
+    /// and the archive's SQL statements with their parameter and column names.
+    /// </summary>
+    internal static class LogStrings
+    {
+        // Google's sign-in service by default; the app settings OAuthBaseUrl and OAuthApiBaseUrl
+        // point it elsewhere (the sign-in stand-in for runs and tests).
+        private static string OAuthBase => (ConfigurationManager.AppSettings["OAuthBaseUrl"] ?? "https://accounts.google.com").TrimEnd('/');
+        private static string OAuthApiBase => (ConfigurationManager.AppSettings["OAuthApiBaseUrl"] ?? "https://www.googleapis.com").TrimEnd('/');
+
+        // Files, folders and settings
+        internal static string ApplicationName => "GMailBackup.db3";
+        internal static string ApplicationDescription => "imap.gmail.com";
+        internal static string LogFolderName => "logs";
+        internal static string LogFileName => "GMailBackup.log";
+        internal static string PatternLayout => "%date %level %message%newline";
+        internal static string SettingsFilePath => "{0}";
+        internal static string DestinationDirectoryMissing => "The destination directory does not exist.";
+        internal static string LocalSettingsNotSupported => "Local file settings can't hold the archive.";
+        internal static string BackupFileInfix => ".backup";
+        internal static string BackupFileExtension => ".xml";
+        internal static string BackupFailed => "Could not back up the configuration.";
+        internal static string LabelsResourceName() => "Labels";
+        internal static string MessageOneKey() => "MessageOne";
+        internal static string MessageTwoKey() => "MessageTwo";
+        internal static string MessageThreeKey() => "MessageThree";
+        internal static string MessageFourKey() => "MessageFour";
+        internal static string MessageFiveKey() => "MessageFive";
+        internal static string MessageSixKey() => "MessageSix";
+        internal static string MessageSevenKey() => "MessageSeven";
+        internal static string ObjectDisposedName() => "FileSourceBase";
+        internal static string Be() => "GMailBackup";
+        internal static string CR() => "GMailBackup.Settings";
+        internal static string Cq() => "x2";
+
+        // Archive files
+        internal static string f() => "D10";
+        internal static string G() => ".eml";
+        internal static string g() => "Could not read the free space of the data drive.";
+        internal static string H() => "D3";
+        internal static string h() => "attachment";
+        internal static string I() => "Unsupported entity type: ";
+        internal static string i() => ".headers";
+        internal static string J() => "cid:<";
+        internal static string j() => "Exporting message {0}";
+        internal static string K() => "Could not store the message: folder id {0}, folder {1}, size {2}, Message-ID {3}, UID {4}";
+        internal static string k() => "The run record was not stored.";
+        internal static string L() => AttachmentStore.AttachmentsSuffix;
+        internal static string l() => "--";
+        internal static string M() => "go";
+        internal static string Bh() => "cid:";
+        internal static string BI() => "The part is not a content reference.";
+        internal static string Bg() => " ({0})";
+        internal static string BH() => "A file with the same name already exists.";
+
+        // Logging
+        internal static string Bi() => "p_configuration";
+        internal static string BJ() => "p_appenderConfig";
+        internal static string Bj() => "Only file appenders are supported.";
+        internal static string BF() => "Connected to ";
+        internal static string Bf() => "C: ";
+        internal static string BG() => "S: ";
+
+        // IMAP
+        internal static string ay() => "Disconnecting from the IMAP server.";
+        internal static string aZ() => "Disconnected; connected: {0}";
+        internal static string az() => "Appending messages to a folder.";
+        internal static string BA() => "Removing earlier copies of the message.";
+        internal static string Ba() => "Message-ID";
+        internal static string BB() => "Expunging ";
+        internal static string Bb() => " earlier copies.";
+        internal static string BC() => "Opening folder ";
+        internal static string Bc() => " (";
+        internal static string BD() => ")";
+        internal static string Bd() => "Folder opened.";
+        internal static string BE() => "Could not open folder {0}";
+        internal static string CancelledBeforeOpen() => "The backup was cancelled before a folder was opened.";
+        internal static string CancelledBeforeFolderSync() => "The backup was cancelled before a folder was synchronised.";
+        internal static string CloseFolderFailed() => "Could not close folder ";
+        internal static string CancelledBeforeFetch() => "The backup was cancelled before the fetch.";
+        internal static string CancelledInFolderPrefix() => "The backup was cancelled in folder ";
+        internal static string CancelledInFolderSuffix() => ".";
+        internal static string NewMessagesFormat() => "{0} new messages to download.";
+        internal static string CancelledBeforeDownload() => "The backup was cancelled before a download.";
+        internal static string MessageDownloaded() => "Downloaded message ";
+        internal static string DownloadCancelled() => "Download cancelled: ";
+        internal static string DownloadFailed() => "Could not download a message.";
+        internal static string StoreFailedFormat() => "Could not store a message: {0} (index {1})";
+        internal static string StoreFailedWithIdFormat() => "Could not store message {0} {1}";
+        internal static string InnerExceptionFormat() => "Inner exception {0}: {1}\n{2}";
+        internal static string MissingMessageId() => "The message has no Message-ID and is not stored.";
+        internal static string MessageHeaders() => "Message headers:";
+        internal static string FetchFormat() => "Fetching UIDs {0}:{1} in folder {2}";
+        internal static string FetchUpperBound() => "*";
+        internal static string FetchStarted() => "Fetch started.";
+        internal static string FetchFinished() => "Fetch finished.";
+        internal static string SummariesFormat() => "{0} message summaries.";
+        internal static string UidUpdateFailedFormat() => "Could not record the UID: {0}";
+        internal static string UidUpdateDetailsFormat() => "Account {0}, folder {1}, message {2}, Message-ID {3}";
+        internal static string NewUidsFormat() => "{0} messages are not archived yet.";
+        internal static string MissingUniqueId() => "A message summary has no UID.";
+        internal static string ProgressHandlerFailedFormat() => "A progress handler failed: {0}";
+        internal static string AppendWithCheckStarted() => "Restoring into a folder that holds messages.";
+        internal static string AppendingMessage() => "Restoring message ";
+        internal static string AppendStarted() => "Restoring into an empty folder.";
+        internal static string AppendingToEmpty() => "Restoring message ";
+        internal static string ContentTypeHeader() => "Content-Type";
+
+        // Sign-in
+        internal static string aV() => "https://mail.google.com/";
+        internal static string av() => "https://www.googleapis.com/auth/userinfo.email";
+        internal static string aW() => "https://www.googleapis.com/auth/userinfo.profile";
+        internal static string aw() => OAuthBase + "/o/oauth2/auth?response_type=code&client_id=YOUR_CLIENT_ID.apps.googleusercontent.com";
+        internal static string aX() => OAuthApiBase + "/oauth2/v1/userinfo";
+        internal static string ax() => "urn:ietf:wg:oauth:2.0:oob";
+        internal static string aY() => OAuthBase + "/o/oauth2/token";
+        internal static string RevokeAddress() => OAuthBase + "/o/oauth2/revoke?token=";
+        internal static string IdKey() => "id";
+        internal static string EmailKey() => "email";
+        internal static string NameKey() => "name";
+        internal static string PictureKey() => "picture";
+        internal static string HostedDomainKey() => "hd";
+        internal static string VerifiedEmailKey() => "verified_email";
+        internal static string ProfileUrlKey() => "link";
+        internal static string AccessTokenKey() => "access_token";
+        internal static string TokenTypeKey() => "token_type";
+        internal static string ExpiresInKey() => "expires_in";
+        internal static string ScopeKey() => "scope";
+        internal static string RefreshTokenKey() => "refresh_token";
+        internal static string PostMethod() => "POST";
+        internal static string RequestContentType() => "application/x-www-form-urlencoded";
+        internal static string ClientIdPattern() => "client_id={0}";
+        internal static string ClientSecretPattern() => "&client_secret={0}";
+        internal static string RefreshTokenPattern() => "&refresh_token={0}";
+        internal static string RefreshGrantTypePattern() => "&grant_type=refresh_token";
+        internal static string CodePattern() => "&code={0}";
+        internal static string RedirectUriPattern() => "&redirect_uri={0}";
+        internal static string AuthorizationGrantTypePattern() => "&grant_type=authorization_code";
+        internal static string AccessTokenParameter() => "?access_token=";
+        internal static string ScopeParameter() => "&scope=";
+        internal static string ScopeSeparator() => "%20";
+        internal static string RedirectUriParameter() => "&redirect_uri=";
+        internal static string LoginHintParameter() => "&login_hint=";
+        internal static string EmptyEmailMessage() => "The e-mail address can't be empty.";
+        internal static string EmptyScopeListMessage() => "At least one scope is required.";
+        internal static string InvalidTokenResponseMessage() => "The sign-in service refused the request: ";
+        internal static string RevokeErrorMessage() => "Could not revoke the token.";
+
+        // Upgrade tasks
+        internal static string Ck() => "Initialize";
+        internal static string CL() => "Prepares the archive for the upgrade.";
+        internal static string Cn() => "Process";
+        internal static string CO() => "Indexes the stored messages.";
+        internal static string Cm() => "Finalize";
+        internal static string CN() => "Indexes the stored attachments.";
+        internal static string Cp() => "Complete";
+        internal static string CQ() => "Refreshes the archive statistics.";
+        internal static string Co() => "Progress";
+        internal static string CP() => "Shows the upgrade progress.";
+        internal static string Cl() => "Checking the archive";
+        internal static string Cj() => "Updating the archive";
+        internal static string CK() => "Saving the archive version";
+        internal static string CM() => "CREATE INDEX IF NOT EXISTS IX_Message_MessageId ON Message (folderId, messageId)";
+
+        // Licence and support report
+        internal static string Cr() => "Could not check the licence.";
+        internal static string CS() => "Could not read the licensed e-mail address.";
+        internal static string Cs() => "SupportReport";
+        internal static string CT() => "report.zip";
+        internal static string Ct() => "The file is too large.";
+        internal static string CU() => "Unexpected end of file.";
+
+        // Text helpers
+        internal static string Cu() => "0.00";
+        internal static string CV() => " GB";
+        internal static string Cv() => " MB";
+        internal static string CW() => "0.0";
+        internal static string Cw() => " KB";
+        internal static string CX() => "0";
+        internal static string Cx() => " bytes";
+        internal static string CY() => "Character {1} at {0} can't be decoded in {2}";
+        internal static string CZ() => "Bad escape at {0} in {1}";
+        internal static string Cy() => "%";
+        internal static string Cz() => "Password";
+        internal static string cA() => "RefreshToken";
+        internal static string ca() => "PrivateKeyPassword";
+        internal static string cB() => "ClientId";
+        internal static string cb() => "PublicKeyFingerprints";
+        internal static string cC() => "PrivateKeyFile";
+        internal static string cc() => "(?<=<{0}>)[^<]*(?=</{0}>)";
+        internal static string cD() => "*****";
+
+        // Archive database: parameter and column names
+        internal static string FolderIdKey() => "folderId";
+        internal static string MessageIdKey() => "messageId";
+        internal static string SizeKey() => "size";
+        internal static string FileKey() => "file";
+        internal static string DestinationNameKey() => "destinationName";
+        internal static string DestinationFolderIdKey() => "destinationFolderId";
+        internal static string DestinationAccountKey() => "destinationAccount";
+        internal static string DestinationFolderKey() => "destinationFolder";
+        internal static string AccountIdKey() => "accountId";
+        internal static string UidValueKey() => "uidValue";
+        internal static string UidKey() => "uid";
+        internal static string MailKey() => "mail";
+        internal static string MailFolderKey() => "mailFolder";
+        internal static string MailIdKey() => "mailId";
+        internal static string ContentIdKey() => "contentId";
+        internal static string StoragePathKey() => "storagePath";
+        internal static string SenderKey() => "sender";
+        internal static string FolderNameKey() => "folderName";
+        internal static string LastSyncKey() => "lastSync";
+        internal static string SynchronizedKey() => "synchronized";
+        internal static string ModeKey() => "mode";
+        internal static string StartDateKey() => "startDate";
+        internal static string EndDateKey() => "endDate";
+        internal static string StopReasonKey() => "stopReason";
+        internal static string CountKey() => "count";
+        internal static string BytesKey() => "bytes";
+        internal static string RetriesKey() => "retries";
+        internal static string DateKey() => "date";
+        internal static string RowIdKey() => "rowId";
+        internal static string MaxDestFolderKey() => "version";
+
+        // Archive database: statements
+        internal static string SelectFolderByName() => "SELECT id FROM Mailbox WHERE name = @name";
+        internal static string InsertFolder() => "INSERT INTO Mailbox (name) VALUES (@name)";
+        internal static string SelectIdsWithoutData() => "SELECT u.mail FROM MessageUid u JOIN Folder f ON f.id = u.accountId WHERE f.destinationFolderId = @destinationAccount AND f.destinationName = @destinationFolder";
+        internal static string SelectMessageId() => "SELECT id FROM Message WHERE messageId = @messageId AND folderId = @folderId";
+        internal static string InsertDestinationFolder() => "INSERT INTO Message (folderId, messageId, size, file) VALUES (@folderId, @messageId, @size, @file)";
+        internal static string SelectDestinationFolder() => "SELECT id FROM Folder WHERE destinationFolderId = @destinationFolderId AND destinationName = @destinationName";
+        internal static string InsertSenderFolder() => "INSERT INTO Folder (destinationFolderId, destinationName, sender) VALUES (@destinationFolderId, @destinationName, @sender)";
+        internal static string InsertDestinationUid() => "INSERT INTO MessageUid (mail, accountId, uid) VALUES (@mail, @accountId, @uid)";
+        internal static string UpdateUid() => "UPDATE Folder SET lastUid = @uidValue WHERE id = @accountId";
+        internal static string SelectMaxUid() => "SELECT lastUid FROM Folder WHERE id = @accountId";
+        internal static string SelectMaxUidByFolder() => "SELECT uid FROM MessageUid WHERE mail = @mail AND accountId = @accountId";
+        internal static string InsertMail() => "INSERT INTO Attachment (mailId, mailFolder, file, size, contentId, storagePath) VALUES (@mailId, @mailFolder, @file, @size, @contentId, @storagePath)";
+        internal static string SelectLastRowId() => "SELECT last_insert_rowid()";
+        internal static string SelectAllMailboxes() => "SELECT id AS folderId, name FROM Mailbox ORDER BY name";
+        internal static string SelectMailboxesLike() => "SELECT id AS folderId, name FROM Mailbox WHERE name LIKE @name ORDER BY name";
+        internal static string SelectFolderChildren() => "SELECT id AS accountId, destinationName FROM Folder WHERE destinationFolderId = @folderId ORDER BY destinationName";
+        internal static string SelectAttachments() => "SELECT file, size, contentId, storagePath FROM Attachment WHERE mailId = @mailId ORDER BY mailFolder";
+        internal static string SelectAllFolders() => "SELECT b.name, b.lastSync, count(m.id) AS synchronized, total(m.size) AS size FROM Mailbox b LEFT JOIN Message m ON m.folderId = b.id";
+        internal static string WhereFolderIsLike() => " WHERE b.name LIKE @folderName";
+        internal static string OrderFoldersDesc() => " GROUP BY b.id ORDER BY b.lastSync DESC";
+        internal static string UpdateFolderSynchronized() => "UPDATE Message SET file = @file WHERE messageId = @messageId AND folderId = @folderId";
+        internal static string MoreThanOneFolderUpdated() => "More than one message was updated.";
+        internal static string FolderToUpdateNotFound() => "The message to update was not found.";
+        internal static string SelectMaxDestFolder() => "SELECT version FROM DbVersion";
+        internal static string MaxDestFolderError() => "Could not read the archive version.";
+        internal static string UpdateMaxDestFolder() => "UPDATE DbVersion SET version = @version";
+        internal static string MaxDestFolderRowsAffected() => "Updating the archive version changed {0} rows.";
+        internal static string MaxDestFolderUpdateError() => "Could not update the archive version.";
+        internal static string SelectLastSync() => "SELECT lastSync FROM Mailbox WHERE name = @folderName";
+        internal static string UpdateLastSync() => "UPDATE Mailbox SET lastSync = @lastSync WHERE name = @folderName";
+        internal static string SelectMailboxItems() => "SELECT u.mail AS mailId, m.date, m.size, m.file FROM MessageUid u JOIN Message m ON m.id = u.mail WHERE m.folderId = @folderId GROUP BY u.mail";
+        internal static string SelectFolderItems() => "SELECT m.id AS rowId, m.date, m.size, m.file FROM MessageUid u JOIN Message m ON m.id = u.mail WHERE u.accountId = @accountId";
+        internal static string InsertRun() => "INSERT INTO Run (folderId, mode, startDate, stopReason) VALUES (@folderId, @mode, @startDate, @stopReason)";
+        internal static string InsertRecord() => "UPDATE Run SET endDate = @endDate, bytes = @bytes, retries = @retries, stopReason = @stopReason WHERE id = @count";
+        internal static string RecordRequired() => "record";
+        internal static string SelectAllRecords() => "SELECT r.mode, b.name, r.startDate, r.endDate, r.bytes, r.retries, r.stopReason FROM Run r JOIN Mailbox b ON b.id = r.folderId ORDER BY r.id DESC";
+        internal static string InsertDestinationFolderError() => "Could not store message: folder id {0}, Message-ID {1}, size {2}, file {3}";
+        internal static string CreateDatabaseError() => "Could not create the archive database.";
+    }
+}
