@@ -6,13 +6,13 @@ using System.Collections.Generic;
 public class ListItemSorter : IComparer<ListRow>
 {
 	/// <summary>
-	/// Column 3 is NextRunTime, so a new sorter orders by next run time, latest first.
+	/// Column 3 is Sent, so a new sorter orders by date sent, latest first.
 	/// </summary>
 	private int sortColumn = 3;
 	private System.Windows.Forms.SortOrder sortOrder = System.Windows.Forms.SortOrder.Descending;
 
-	public int SortColumn { get { return sortColumn; } set { sortColumn = value; } }
-	public System.Windows.Forms.SortOrder SortDirection { get { return sortOrder; } set { sortOrder = value; } }
+	public int SortColumn() { return sortColumn; } public void SetSortColumn(int value) { sortColumn = value; }
+	public System.Windows.Forms.SortOrder SortDirection() { return sortOrder; } public void SetSortDirection(System.Windows.Forms.SortOrder value) { sortOrder = value; }
 
 	/// <summary>
 	/// Compares two list rows, and returns an integer telling whether 
@@ -26,23 +26,23 @@ public class ListItemSorter : IComparer<ListRow>
 		try {
 			int returnVal;
 
-			switch (SortColumn) {
+			switch (SortColumn()) {
 				case 0:
-					returnVal = CompareText(v1.TaskName, v2.TaskName);
+					returnVal = CompareText(v1.From, v2.From);
 					break;
 				case 1:
-					returnVal = CompareText(v1.TaskDescription, v2.TaskDescription);
+					returnVal = CompareText(v1.Subject, v2.Subject);
 					break;
 				case 2:
-					returnVal = CompareText(v1.TaskTrigger, v2.TaskTrigger);
+					returnVal = CompareText(v1.To, v2.To);
 					break;
 				case 3:
-					returnVal = DateTimeOffset.Compare(v1.NextRunTime, v2.NextRunTime);
+					returnVal = DateTimeOffset.Compare(v1.Sent, v2.Sent);
 					break;
 				case 4:
-					// Comparing as long keeps the type order without subtracting values, which
+					// Comparing as long keeps the size order without subtracting values, which
 					// could overflow.
-					returnVal = LongCompare((long)v1.TaskType, (long)v2.TaskType);
+					returnVal = LongCompare(v1.MsgLength, v2.MsgLength);
 					break;
 				default:
 					returnVal = CompareText(v1.ToString(), v2.ToString());

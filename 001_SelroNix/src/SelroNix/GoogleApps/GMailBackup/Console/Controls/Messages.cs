@@ -8,8 +8,8 @@ using System.Windows.Forms;
 using SelroNix.GoogleApps.GMailBackup.Console.Dialogs;
 using SelroNix.GoogleApps.GMailBackup.Console.Properties;
 using SelroNix.GoogleApps.GMailBackup.MainLogic;
-using SelroNix.GoogleApps.GMailBackup.Mail;
-using SelroNix.GoogleApps.GMailBackup.Mail.Mime;
+using MailKit;
+using MimeKit;
 
 namespace SelroNix.GoogleApps.GMailBackup.Console.Controls
 {
@@ -33,8 +33,8 @@ namespace SelroNix.GoogleApps.GMailBackup.Console.Controls
             InitializeComponent();
             listView.Init();
 
-            imageList.Images.Add(Resources.mail_without_attach);
-            imageList.Images.Add(Resources.mail_with_attach);
+            imageList.Images.Add(Properties.Resources.mail_without_attach);
+            imageList.Images.Add(Properties.Resources.mail_with_attach);
 
             if (DesignMode)
             {
@@ -392,7 +392,7 @@ namespace SelroNix.GoogleApps.GMailBackup.Console.Controls
             // Restoring is refused while a backup is running.
             if (Service.IsStarted())
             {
-                NotRegisteredMessage.ShowDialog(this, false, Resources.WarningTextBackupInProgress);
+                NotRegisteredMessage.ShowDialog(this, false, Properties.Resources.WarningTextBackupInProgress);
                 return;
             }
             RestoringMessagesDialog.ShowDialog(this, list);

@@ -33,15 +33,15 @@ namespace SelroNix.GoogleApps.GMailBackup.Console.Controls.Options
         {
             get
             {
-                // Any state where the OAuth radio is not checked reads as GMAIL_ACCOUNT.
-                return rdbGoogleOAuth.Checked ? Configuration.UsedAccountType.GOOGLE_OAUTH : Configuration.UsedAccountType.GMAIL_ACCOUNT;
+                // Any state where the OAuth radio is not checked reads as SingleUser.
+                return rdbGoogleOAuth.Checked ? Configuration.UsedAccountType.InstalledApplications : Configuration.UsedAccountType.SingleUser;
             }
             set
             {
                 // Values other than these two leave the radios as they are.
                 switch (value)
                 {
-                    case Configuration.UsedAccountType.GOOGLE_OAUTH:
+                    case Configuration.UsedAccountType.InstalledApplications:
                         rdbGoogleOAuth.Checked = true;
                         // Only rdbGmailAccount has a CheckedChanged handler, so if the OAuth radio
                         // was already checked no event fires. This call refreshes the sign-in
@@ -49,7 +49,7 @@ namespace SelroNix.GoogleApps.GMailBackup.Console.Controls.Options
                         CheckAuthorization();
                         break;
 
-                    case Configuration.UsedAccountType.GMAIL_ACCOUNT:
+                    case Configuration.UsedAccountType.SingleUser:
                         rdbGmailAccount.Checked = true;
                         break;
                 }
@@ -104,7 +104,7 @@ namespace SelroNix.GoogleApps.GMailBackup.Console.Controls.Options
             {
                 switch (AccountType)
                 {
-                    case Configuration.UsedAccountType.GOOGLE_OAUTH:
+                    case Configuration.UsedAccountType.InstalledApplications:
                         // This read-only box is filled only by CheckAuthorization when signed in,
                         // so empty means not signed in.
                         if (string.IsNullOrEmpty(GmailAccount))
@@ -148,9 +148,9 @@ namespace SelroNix.GoogleApps.GMailBackup.Console.Controls.Options
         {
             switch (AccountType) 
             {
-                case Configuration.UsedAccountType.GOOGLE_OAUTH:
+                case Configuration.UsedAccountType.InstalledApplications:
                     return GmailAccount;
-                case Configuration.UsedAccountType.GMAIL_ACCOUNT:
+                case Configuration.UsedAccountType.SingleUser:
                     return Email;
                 default:
                     return string.Empty;
@@ -179,8 +179,8 @@ namespace SelroNix.GoogleApps.GMailBackup.Console.Controls.Options
         private void CheckAuthorization() 
         {
             // This reads the stored Configuration.UsedAccount, not the radio buttons. While it is
-            // GMAIL_ACCOUNT, the panel shows the signed-out state.
-            if (Service.IsSignInRequired() || Configuration.UsedAccount == Configuration.UsedAccountType.GMAIL_ACCOUNT)
+            // SingleUser, the panel shows the signed-out state.
+            if (Service.IsSignInRequired() || Configuration.UsedAccount == Configuration.UsedAccountType.SingleUser)
             {
                 btnSignIn.Visible = true;
                 btnSignOut.Visible = false;
@@ -209,7 +209,7 @@ namespace SelroNix.GoogleApps.GMailBackup.Console.Controls.Options
         {
             // This is set before signing in so that the following CheckAuthorization can show the
             // signed-in address.
-            Configuration.UsedAccount = Configuration.UsedAccountType.GOOGLE_OAUTH;
+            Configuration.UsedAccount = Configuration.UsedAccountType.InstalledApplications;
             Service.SignIn();
             CheckAuthorization();
         }

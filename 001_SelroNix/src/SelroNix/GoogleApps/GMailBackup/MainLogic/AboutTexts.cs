@@ -1,0 +1,32 @@
+namespace SelroNix.GoogleApps.GMailBackup.MainLogic.Properties
+{
+    /// <summary>
+    /// Texts of the About box.
+    /// </summary>
+    public static class Labels
+    {
+        /// <summary>
+        /// {0} application group, {1} application name, {2} version.
+        /// </summary>
+        public static string ApplicationDescription { get { return "{0} {1}"; } }
+        public static string ProductVersion { get { return "Version "; } }
+        public static string BusinessPage { get { return "https://www.example.com/"; } }
+        public static string LogDirectory { get { return "logs"; } }
+    }
+
+    public static class Messages
+    {
+        public static string ErrorAtOpening { get { return "Opening the log folder failed"; } }
+    }
+}
+
+namespace SelroNix.GoogleApps.GMailBackup.MainLogic.Helpers
+{
+    public static class Assembly
+    {
+        /// <summary>
+        /// The program's own version.
+        /// </summary>
+        public static string Version { get { return typeof(Assembly).Assembly.GetName().Version.ToString(); } }
+    }
+}
