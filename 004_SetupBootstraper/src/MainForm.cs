@@ -16,6 +16,7 @@ using System.Reflection;
 using System.Resources;
 using System.ComponentModel.Design;
 using Microsoft.Win32;
+using ErrorEventArgs = Microsoft.Tools.WindowsInstallerXml.Bootstrapper.ErrorEventArgs;
 
 #endregion
 
