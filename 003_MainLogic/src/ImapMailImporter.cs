@@ -98,7 +98,10 @@ public class ImapSession
     /// </summary>
     public string Authenticate2( NetworkCredential p_credentials )
     {
-        m_imapClient.Authenticate( p_credentials );
+        // XOAUTH2 (an access token as the password) is tried first, as Gmail wants it for tokens;
+        // when refused, the server's other mechanisms are tried with the same credentials.
+        try { m_imapClient.Authenticate( new MailKit.Security.SaslMechanismOAuth2( p_credentials ) ); }
+        catch ( MailKit.Security.AuthenticationException ) { m_imapClient.Authenticate( p_credentials ); }
         string result = m_imapClient.IsAuthenticated.ToString();
 
         return result;
@@ -192,7 +195,9 @@ public class ImapSession
 
     internal IList<ImapFolder> GetFolders()
     {
-        return m_imapClient.GetFolders( m_imapClient.PersonalNamespaces[ 0 ] ).Cast<ImapFolder>().ToList();
+        // The namespace's root folder (no full name) comes first, then every folder under it.
+        FolderNamespace ns = m_imapClient.PersonalNamespaces[ 0 ];
+        return new[] { m_imapClient.GetFolder( ns ) }.Concat( m_imapClient.GetFolders( ns ) ).Cast<ImapFolder>().ToList();
     }
 
     public ImapFolder CreateFolder( string p_folder, CancellationToken p_cancellationToken )

@@ -193,18 +193,17 @@ public class MessageAppender
             while (!streamReader.EndOfStream)
             {
                 string input = streamReader.ReadLine();
-                // Splitting on every colon keeps only the text before a second colon. A line with
-                // no colon is added as another value under the previous header name, which is
-                // empty for a first line.
-                string[] array = input.Split(':');
-                if (array.Length > 1)
+                // The name ends at the first colon. A folded line (starting with white space) goes
+                // on the previous header's value. The empty line that ends the block is skipped.
+                string[] array = input.Split(new[] { ':' }, 2);
+                if (array.Length > 1 && !char.IsWhiteSpace(input[0]))
                 {
                     text = array[0];
                     headerList.Add(array[0], array[1].TrimStart(' '));
                 }
-                else
+                else if (input.Length > 0)
                 {
-                    headerList.Add(text, array[0]);
+                    headerList[text] += input;
                 }
             }
         }
