@@ -16,7 +16,7 @@ namespace SelroNix.GoogleApps.GMailBackup.Console
     public class MainForm : Form
     {
         private readonly Messages m_messages = new Messages { Dock = DockStyle.Fill };
-        private readonly ToolStripStatusLabel m_status = new ToolStripStatusLabel();
+        private readonly ToolStripStatusLabel m_status = new ToolStripStatusLabel("Ready");
 
         private static GoogleAuthService Service
         {

@@ -11,7 +11,10 @@ namespace SelroNix.GoogleApps.GMailBackup.MainLogic.Properties
         public static string ApplicationDescription { get { return "{0} {1}"; } }
         public static string ProductVersion { get { return "Version "; } }
         public static string BusinessPage { get { return "https://www.example.com/"; } }
-        public static string LogDirectory { get { return "logs"; } }
+        /// <summary>
+        /// The folder the log files are written to (a full path, so it stands alone when combined).
+        /// </summary>
+        public static string LogDirectory { get { return Configurations.Configuration.LogFilesDirectory; } }
     }
 
     public static class Messages
