@@ -57,7 +57,8 @@ public static class LogConfigurator
 
         if ( appenderSkeleton != null )
         {
-            string levelName = Enum.GetName( typeof ( LoggingLevel ), p_configuration.LoggingLevel );
+            // "No log" (Int32.MaxValue) has no member name; log4net names that value OFF.
+            string levelName = Enum.GetName( typeof ( LoggingLevel ), p_configuration.LoggingLevel ) ?? Level.Off.Name;
             // The enum's numeric value is used directly as the log4net level value, so it must
             // match log4net's level scale.
             appenderSkeleton.Threshold = new Level(
@@ -73,7 +74,8 @@ public static class LogConfigurator
         }
 
         // BasicConfigurator adds the appender to the root rather than replacing earlier ones, so
-        // applying twice can log each line twice.
+        // the earlier appenders are closed and dropped first.
+        LogManager.GetRepository().ResetConfiguration();
         BasicConfigurator.Configure( appender );
 
         Hierarchy hierarchy = (Hierarchy)LogManager.GetRepository();
@@ -97,6 +99,7 @@ public static class LogConfigurator
             RollingFileAppender appender = new RollingFileAppender
             {
                 File = ( p_appenderConfig as FileAppender ).FileName,
+                MaxFileSize = ( p_appenderConfig as FileAppender ).MaxFileSize,
                 Encoding = Encoding.UTF8,
                 Layout = patternLayout,
                 ImmediateFlush = true,

@@ -9,9 +9,12 @@ namespace Resources
     internal static class LogStrings
     {
         // Google's sign-in service by default; the app settings OAuthBaseUrl and OAuthApiBaseUrl
-        // point it elsewhere (the sign-in stand-in for runs and tests).
-        private static string OAuthBase => (ConfigurationManager.AppSettings["OAuthBaseUrl"] ?? "https://accounts.google.com").TrimEnd('/');
-        private static string OAuthApiBase => (ConfigurationManager.AppSettings["OAuthApiBaseUrl"] ?? "https://www.googleapis.com").TrimEnd('/');
+        // point it elsewhere (the sign-in stand-in for runs and tests). They are read from the
+        // config file itself: under Mono a SOAP client can swap the configuration system that
+        // ConfigurationManager.AppSettings reads (seen in the tests' app domain).
+        private static string OAuthBase => Setting("OAuthBaseUrl", "https://accounts.google.com");
+        private static string OAuthApiBase => Setting("OAuthApiBaseUrl", "https://www.googleapis.com");
+        private static string Setting(string key, string google) => (ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).AppSettings.Settings[key]?.Value ?? google).TrimEnd('/');
 
         // Files, folders and settings
         internal static string ApplicationName => "GMailBackup.db3";
