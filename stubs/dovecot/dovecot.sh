@@ -10,6 +10,8 @@ start)
   mkdir -p "$dir/mail" "$dir/run/state"
   chmod 755 "$dir"; chown dovecot:dovecot "$dir/mail"
   sed -e "s|DIR|$dir|g" -e "s|PORT|$port|g" "$(dirname "$0")/dovecot.conf.in" > "$dir/dovecot.conf"
+  # Without a sign-in stand-in to check tokens, XOAUTH2 is not offered.
+  [ -n "${SIGNIN_URL:-}" ] || sed -i 's/^auth_mechanisms = plain login .*/auth_mechanisms = plain login/' "$dir/dovecot.conf"
   url=${SIGNIN_URL:-http://127.0.0.1:1}/tokeninfo?access_token=
   printf 'introspection_mode = get\nintrospection_url = %s\ntokeninfo_url = %s\nusername_attribute = email\n' "$url" "$url" > "$dir/oauth2.conf"
   touch "$dir/users"
