@@ -59,6 +59,8 @@ namespace SelroNix.GoogleApps.GMailBackup.Console
             if (Service.IsStarted())
                 return;
             var errors = AppConfig.B().CheckForErrors();
+            if (errors.Count == 0 && string.IsNullOrEmpty(Service.UserEmail))
+                errors.Add(Properties.Resources.strGmailAccountIsNotSpecified);
             if (errors.Count > 0)
             {
                 ErrorDialog.ShowError(this, "Back up", string.Join(Environment.NewLine, errors));
@@ -145,7 +147,7 @@ namespace SelroNix.GoogleApps.GMailBackup.Console
         {
             if (!LicenseManager.HasValidLicense)
             {
-                NotRegisteredMessage.ShowDialog(this, true, "The support report is open to registered users. " + LicenseManager.GetLicenseStatus());
+                NotRegisteredMessage.ShowDialog(this, true, "The support report is open to registered users." + Environment.NewLine + LicenseManager.GetLicenseStatus());
                 return;
             }
             using (var form = new BaseForm { Text = "Support report", ClientSize = new Size(420, 250), FormBorderStyle = FormBorderStyle.FixedDialog, MaximizeBox = false, MinimizeBox = false })
