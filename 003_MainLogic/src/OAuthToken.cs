@@ -310,7 +310,7 @@ public class OAuthToken
             string address = Resources.LogStrings.RevokeAddress() + token;
 
             WebRequest request = HttpWebRequest.Create(address);
-            request.GetResponse();
+            request.GetResponse().Close();
         }
         catch (IOException ex)
         {

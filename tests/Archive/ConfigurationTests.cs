@@ -25,6 +25,7 @@ public class ConfigurationTests
     public void SavedSecretsAreEncryptedAndLoadPlain()
     {
         Configuration configuration = TestArchive.Configuration();
+        configuration.UsedAccount = Configuration.UsedAccountType.InstalledApplications;
         configuration.UserAccount.EMail = "someone@example.com";
         configuration.UserAccount.Password = "secret password";
         configuration.InstalledApplicationConfiguration.RefreshToken = "1/refresh-token";

@@ -85,10 +85,14 @@ namespace SelroNix.GoogleApps.GMailBackup.Console
         /// </summary>
         public void SignIn()
         {
+            string code = SignInDialog.AskForCode(Form.ActiveForm, Configuration.InstalledApplicationConfiguration.EMail);
+            if (code != null)
+                CompleteSignIn(code);
+        }
+
+        public void CompleteSignIn(string code)
+        {
             InstalledApplicationConfiguration app = Configuration.InstalledApplicationConfiguration;
-            string code = SignInDialog.AskForCode(Form.ActiveForm, app.EMail);
-            if (code == null)
-                return;
             OAuthToken token = OAuthToken.RequestToken(code, app.ClientId, app.ClientSecret);
             if (token == null)
                 throw new InvalidOperationException("Google refused the sign-in code.");

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using log4net;
 using SelroNix.GoogleApps.GMailBackup.Console.Controls;
 using SelroNix.GoogleApps.GMailBackup.Console.Controls.Options;
 using SelroNix.GoogleApps.GMailBackup.Console.Dialogs;
@@ -118,24 +117,27 @@ namespace SelroNix.GoogleApps.GMailBackup.Console
                 if (form.ShowDialog(this) != DialogResult.OK)
                     return;
             }
+            ApplyOptions(config, account, logging);
+            m_messages.FillLabelComboBox();
+        }
+
+        public static void ApplyOptions(Configuration config, AccountOptions account, LoggingOptions logging)
+        {
             config.UsedAccount = account.AccountType;
             config.UserAccount.EMail = account.Email;
             config.UserAccount.Password = account.Password;
             config.InstalledApplicationConfiguration.SignOutOnExit = account.SignOutOnExit;
             config.LoggingParams.LoggingLevel = logging.LogLevel;
             ((FileAppender)((Log4NetConfiguration)config.LoggingParams).LogAppenderConfig).FileName = logging.LogFile;
-            // The appender is replaced, not added beside the old one.
-            LogManager.ResetConfiguration();
             LogConfigurator.Configure((Log4NetConfiguration)config.LoggingParams);
             config.Save();
-            m_messages.FillLabelComboBox();
         }
 
         private void ShowHistory()
         {
             using (var form = new UsageHistoryTestForm { Text = "Backup history" })
             {
-                form.DisplayHistory(Service.Archive.ListMessages().OrderByDescending(r => r.Received).Select(r => new UsageRecord(r)).ToList());
+                form.DisplayHistory(Service.Archive.ListMessages().Select(r => new UsageRecord(r)).ToList());
                 form.ShowDialog(this);
             }
         }

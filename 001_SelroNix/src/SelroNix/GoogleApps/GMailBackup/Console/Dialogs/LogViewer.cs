@@ -67,16 +67,16 @@ namespace SelroNix.GoogleApps.GMailBackup.Console.Dialogs
               str1 = ResourceStrings.LogViewerIconColumnText();
             }
             else
-              str1 = item + ResourceStrings.LogLineJoiner() + str1;
+              str1 = ResourceStrings.LogLineJoiner() + item + str1;
             // Caps each pass at maxEntries new entries.
             if (i == this.maxEntries)
               break;
           }
           else
-            str1 = item + ResourceStrings.LogLineJoiner() + str1;
+            str1 = ResourceStrings.LogLineJoiner() + item + str1;
         }
         else
-          str1 = item + ResourceStrings.LogLineJoiner() + str1;
+          str1 = ResourceStrings.LogLineJoiner() + item + str1;
       }
       int num;
       // Trims the list back to maxEntries after inserts at the top; the oldest rows are at the

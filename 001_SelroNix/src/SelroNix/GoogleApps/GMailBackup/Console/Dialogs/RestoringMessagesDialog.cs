@@ -39,25 +39,34 @@ namespace SelroNix.GoogleApps.GMailBackup.Console.Dialogs
                 f.ShowDialog(owner);
         }
 
+        /// <summary>
+        /// Appends the messages, rebuilt with their attachments, to the restore folder; progress
+        /// gets the number appended so far.
+        /// </summary>
+        public static void Restore(IList<ListRow> messages, Action<int> progress, CancellationToken token)
+        {
+            GoogleAuthService service = ServiceLocator.Instance;
+            ImapSession session = service.OpenSession();
+            try
+            {
+                var appender = new MessageAppender(service.Archive, session);
+                appender.Appended += (s, e) => progress(e.GetCount());
+                appender.AppendMessages(ServiceLocator.GetConfiguration().RestorationTargetFolder, messages.Select(m => m.Message).ToList(), token);
+            }
+            finally
+            {
+                if (session.IsConnected)
+                    session.Disconnect2();
+            }
+        }
+
         private void Restore()
         {
             string result;
             string folder = ServiceLocator.GetConfiguration().RestorationTargetFolder;
             try
             {
-                GoogleAuthService service = ServiceLocator.Instance;
-                ImapSession session = service.OpenSession();
-                try
-                {
-                    var appender = new MessageAppender(service.Archive, session);
-                    appender.Appended += (s, e) => BeginInvoke(new MethodInvoker(() => m_progress.Value = e.GetCount()));
-                    appender.AppendMessages(folder, m_messages.Select(m => m.Message).ToList(), m_cancel.Token);
-                }
-                finally
-                {
-                    if (session.IsConnected)
-                        session.Disconnect2();
-                }
+                Restore(m_messages, count => BeginInvoke(new MethodInvoker(() => m_progress.Value = count)), m_cancel.Token);
                 result = null;
             }
             catch (OperationCanceledException)
