@@ -87,6 +87,7 @@ public class ConsoleTests : IClassFixture<StandIns>
     {
         Configuration config = TestArchive.Configuration();
         config.UsedAccount = Configuration.UsedAccountType.InstalledApplications;
+        Assert.Throws<InvalidOperationException>(() => Service.CompleteSignIn("not a code"));
         string page = new WebClient().DownloadString(OAuthToken.BuildAuthorizationUrl("oauth@example.com", GoogleAuthService.Scopes));
         Service.CompleteSignIn(Regex.Match(page, "value=\"([^\"]+)\"").Groups[1].Value);
         InstalledApplicationConfiguration app = config.InstalledApplicationConfiguration;
