@@ -8,15 +8,10 @@ using System.Collections.Generic;
 public interface IMailArchive : IDisposable
 {
     int GetMessageCount(string folderName);
-    IList<long> ListMessageIds(int folderId, string name);
     bool TryFindMessage(int folderId, string name, out int messageId);
-    void UpdateProgress(int folderId, string name, ulong uid, int messageId);
     ulong? GetLastUid(int folderId);
     ulong? GetNextUid(int folderId, int messageId);
-    void MoveMessage(string source, string target, string name);
     int CountAll();
-    IList<SyncMarker> ListLabels(string key);
-    SyncMarker FindLabel(string key);
     MailboxNode GetFolder(string name);
     IEnumerable<MailboxNode> ListFolders();
     int CountFolderItems(string name);
@@ -24,7 +19,6 @@ public interface IMailArchive : IDisposable
     void DeleteFolder(string name);
     int GetFolderCount(int folderId, string name);
     void UpdateMessageSize(int messageId, int folderId, ulong uid);
-    long GetTotalBytes();
     IEnumerable<MessageAttachments> FetchMessageInfos(FolderNode folder, out int total);
     int CountPending();
     string ExportMessage(string folderName, int folderId, MimeKit.MimeMessage message, ulong uid, out int size);
