@@ -20,12 +20,13 @@ namespace ServiceStandIns
             doc.LoadXml(body);
             var ns = new XmlNamespaceManager(doc.NameTable);
             ns.AddNamespace("s", "http://schemas.xmlsoap.org/soap/envelope/");
-            ns.AddNamespace("f", "http://privalix.com/");
-            if (doc.SelectSingleNode("/s:Envelope/s:Body/f:SendFeedback/f:message", ns) == null)
+            // The reply is written in the namespace the request's SendFeedback element uses.
+            XmlNode request = doc.SelectSingleNode("/s:Envelope/s:Body/*[local-name()='SendFeedback']", ns);
+            if (request?.SelectSingleNode("*[local-name()='message']") == null)
                 return Reply.SoapFault("Client", "The request holds no SendFeedback message.");
             lock (_lock)
                 System.IO.File.WriteAllText(File, body);
-            return new Reply(200, Reply.SoapType, Reply.SoapEnvelope("<SendFeedbackResponse xmlns=\"http://privalix.com/\" />"));
+            return new Reply(200, Reply.SoapType, Reply.SoapEnvelope("<SendFeedbackResponse xmlns=\"" + request.NamespaceURI + "\" />"));
         }
     }
 }

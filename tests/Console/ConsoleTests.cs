@@ -62,7 +62,7 @@ public class ConsoleTests : IClassFixture<StandIns>
         TestArchive.Configuration().LoggingParams.LoggingLevel = LoggingLevel.Debug;
         Program.Start();
         Assert.True(File.Exists(Configuration.DefaultConfigurationFileName));
-        Assert.True(File.Exists(Path.Combine(AppConfig.B().DataEngineConfiguration.DataFolder, "GMailBackup.db3")));
+        Assert.True(File.Exists(Path.Combine(AppConfig.B().DataEngineConfiguration.DataFolder, ConfigurationHelper.AppName)));
         Assert.Contains("Program started", File.ReadAllText(LogConfigurator.GetLogFileName()));
     }
 

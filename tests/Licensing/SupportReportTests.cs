@@ -41,7 +41,7 @@ public class SupportReportTests : IClassFixture<StandIns>
         byte[] zipped = Convert.FromBase64String(received.GetElementsByTagName("log")[0].InnerText);
         using (var zip = new ZipFile(new MemoryStream(zipped)))
         {
-            Assert.Contains("WARN Could not revoke the token.", Entry(zip, "GMailBackup.log"));
+            Assert.Contains("WARN Could not revoke the token.", Entry(zip, Path.GetFileName(LogConfigurator.GetLogFileName())));
             Assert.Contains("<email>me@example.com</email>", Entry(zip, "license.xml"));
             string settings = Entry(zip, "Settings.xml");
             Assert.Contains("<Password>*****</Password>", settings);

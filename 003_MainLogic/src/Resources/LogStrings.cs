@@ -17,10 +17,10 @@ namespace Resources
         private static string Setting(string key, string google) => (ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).AppSettings.Settings[key]?.Value ?? google).TrimEnd('/');
 
         // Files, folders and settings
-        internal static string ApplicationName => "GMailBackup.db3";
+        internal static string ApplicationName => "Archive.db3";
         internal static string ApplicationDescription => "imap.gmail.com";
         internal static string LogFolderName => "logs";
-        internal static string LogFileName => "GMailBackup.log";
+        internal static string LogFileName => "Backup.log";
         internal static string PatternLayout => "%date %level %message%newline";
         internal static string SettingsFilePath => "{0}";
         internal static string DestinationDirectoryMissing => "The destination directory does not exist.";
@@ -37,8 +37,8 @@ namespace Resources
         internal static string MessageSixKey() => "MessageSix";
         internal static string MessageSevenKey() => "MessageSeven";
         internal static string ObjectDisposedName() => "FileSourceBase";
-        internal static string Be() => "GMailBackup";
-        internal static string CR() => "GMailBackup.Settings";
+        internal static string Be() => "MainLogic";
+        internal static string CR() => "Settings";
         internal static string Cq() => "x2";
 
         // Archive files

@@ -36,7 +36,7 @@ namespace SelroNix.GoogleApps.GMailBackup.Console.Properties
         internal static global::System.Drawing.Bitmap mail_with_attach { get { return Image("mail_with_attach"); } }
         internal static global::System.Drawing.Bitmap warning { get { return Image("warning"); } }
         internal static global::System.Drawing.Bitmap aboutLogo { get { return Image("aboutLogo"); } }
-        internal static string ProductName { get { return Text("ProductName"); } }
+        internal static string ProductName { get { return SelroNix.GoogleApps.GMailBackup.MainLogic.Configurations.Configuration.ApplicationName; } }
         internal static string WarningTextBackupInProgress { get { return Text("WarningTextBackupInProgress"); } }
         internal static string strGmailAccountIsNotSpecified { get { return Text("strGmailAccountIsNotSpecified"); } }
         internal static string strEmailIsNotSpecified { get { return Text("strEmailIsNotSpecified"); } }
