@@ -22,7 +22,7 @@ namespace ServiceStandIns
             ns.AddNamespace("s", "http://schemas.xmlsoap.org/soap/envelope/");
             // The reply is written in the namespace the request's SendFeedback element uses.
             XmlNode request = doc.SelectSingleNode("/s:Envelope/s:Body/*[local-name()='SendFeedback']", ns);
-            if (request?.SelectSingleNode("*[local-name()='message']") == null)
+            if (request?["message", request.NamespaceURI] == null)
                 return Reply.SoapFault("Client", "The request holds no SendFeedback message.");
             lock (_lock)
                 System.IO.File.WriteAllText(File, body);
