@@ -283,6 +283,8 @@ public class BackupDatabase : IMailSink, IDisposable
 			                 	};
 			markers.Add(elementAux);
 		}
+		reader.Close();
+		command.Dispose();
 		return markers;
 	}  /**********************************************************************/
 	/// <summary>
@@ -500,6 +502,8 @@ public class BackupDatabase : IMailSink, IDisposable
 	/// </summary>
 	public void Dispose()
 	{
+		foreach (SQLiteCommand statement in new[] { statementGetFolderByName, statementGetOrInsertFolderName, statementCheckDestWithoutData, statementContainsId, statementInsertDestinationFolder, statementGetOrInsertDestinationFolder, statementInsertSenderFolder, statementInsertDestinationUid, statementRowId, statementUpdateUid, statementMaxUid, statementMaxUidAndFolder, statementInsertMail })
+			statement.Dispose();
 		connection.Dispose();
 	}  /**********************************************************************/
 
@@ -746,6 +750,7 @@ public class BackupDatabase : IMailSink, IDisposable
 			part.SetStoragePath((string) reader[Resources.LogStrings.StoragePathKey()]);
 			parts.Add(part);
 		}
+		reader.Close();
 		return parts;
 	}  /**********************************************************************/
 	public int TryGetCount(string folderName, out int rowId)

@@ -155,9 +155,9 @@ public class ImapFolderSync
 			string text = string.Format(Resources.LogStrings.StoreFailedFormat(), ex.Message, index);
 			if (message != null)
 			{
-				// Replaces the first text, so the exception message and index appear in the log
-				// only when message is null.
-				text = string.Format(Resources.LogStrings.StoreFailedWithIdFormat(), 0, message.MessageId);
+				// Replaces the first text with the index and Message-ID; the exception is logged with
+				// it.
+				text = string.Format(Resources.LogStrings.StoreFailedWithIdFormat(), index, message.MessageId);
 			}
 			AppLog.LogErrorException(text, ex);
 			if (ex.InnerException != null)

@@ -126,12 +126,11 @@ public class ImapSession
         }
     }
 
-    public void Disconnect2( bool p_quit = false )
+    public void Disconnect2( bool p_quit = true )
     {
         AppLog.LogDebug( Resources.LogStrings.ay() );
-        // The argument is inverted: passing true sends quit as false, and the default false sends
-        // quit as true.
-        m_imapClient.Disconnect( quit : !p_quit );
+        // The default sends quit (LOGOUT) before closing the connection.
+        m_imapClient.Disconnect( quit : p_quit );
         string result = m_imapClient.IsConnected.ToString();
 
         AppLog.LogDebug( 

@@ -120,6 +120,7 @@ public class LicenseManager
                 zip.CommitUpdate();
                 zip.Close();
             }
+            File.Delete(maskedConfigPath);
 
             byte[] content = ReadFileBytes(zipPath);
             attachment = Convert.ToBase64String(content);

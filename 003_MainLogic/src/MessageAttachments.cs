@@ -34,8 +34,8 @@ public class MessageAttachments
         {
             if ( IsContentReference == false ) throw new System.InvalidOperationException( Resources.LogStrings.BI() );
 
-            // Strips the marker plus one more character from the front and one from the end; with
-            // a 4-character marker and an 11-character id, 5 characters are taken from index 5.
+            // Strips the marker plus the one character that AttachmentStore.SaveEntry writes after
+            // it; the rest is the content id.
             int StartIndex = ContentId.Length - Resources.LogStrings.Bh().Length - 1;
             string result = ContentId.Substring( Resources.LogStrings.Bh().Length + 1, StartIndex );
 
@@ -383,9 +383,17 @@ public class MessageAttachments
         string ext = Path.GetExtension( p_attachment.FileName );
         TempFile temp = new TempFile( ext );
         // The stream is flushed but not closed, so the handle stays open until the temp file is
-        // disposed.
+        // disposed; a failed decode disposes the temp file at once.
         FileStream s = new FileStream( temp.GetHandle(), FileAccess.ReadWrite );
-        p_entity.Content.DecodeTo( s );
+        try
+        {
+            p_entity.Content.DecodeTo( s );
+        }
+        catch
+        {
+            temp.Dispose();
+            throw;
+        }
         s.Flush();
 
         return temp;

@@ -23,8 +23,8 @@ public class OAuthToken
         public string ProfileUrl { get; private set; }
 
         /// <summary>
-        /// Only the hosted-domain entry is tested for absence. The verified-email flag is read only
-        /// when a hosted domain is present.
+        /// Only the hosted-domain and lifetime entries are tested for absence. The verified-email flag
+        /// is read only when a hosted domain is present.
         /// </summary>
         public static UserProfile Parse(string p_serializedProfile)
         {
@@ -34,7 +34,7 @@ public class OAuthToken
             __result.Email = __profile[Resources.LogStrings.EmailKey()].Value<string>();
             __result.Name = __profile[Resources.LogStrings.NameKey()].Value<string>();
             __result.Picture = __profile[Resources.LogStrings.PictureKey()].Value<string>();
-            __result.Level = __profile[Resources.LogStrings.ExpiresInKey()].Value<int>();
+            __result.Level = __profile.Value<int?>(Resources.LogStrings.ExpiresInKey()) ?? 0;
 
             // With no hosted-domain entry, HostedDomain stays null and VerifiedEmail stays false.
             JToken __hostedDomain = __profile[Resources.LogStrings.HostedDomainKey()];
@@ -181,7 +181,8 @@ public class OAuthToken
         __result.TokenType = __deserializedToken[Resources.LogStrings.TokenTypeKey()].Value<string>();
         __result.ExpiresIn = __deserializedToken[Resources.LogStrings.ExpiresInKey()].Value<int>();
         __result.Scope = __deserializedToken[Resources.LogStrings.ScopeKey()].Value<string>();
-        __result.RefreshToken = __deserializedToken[Resources.LogStrings.RefreshTokenKey()].ToString();
+        // A response without a refresh token (consent given earlier) leaves RefreshToken null.
+        __result.RefreshToken = __deserializedToken.Value<string>(Resources.LogStrings.RefreshTokenKey());
 
         return __result;
     }
@@ -257,7 +258,7 @@ public class OAuthToken
         // SixthText is also posted as the redirect value in RequestToken. The two must stay
         // identical or the code exchange is refused.
         return (ResourceStrings.QuaternaryText + Resources.LogStrings.ScopeParameter() + __requttedScopes
-                + Resources.LogStrings.RedirectUriParameter() + ResourceStrings.SixthText + Resources.LogStrings.LoginHintParameter() + p_userEmail);
+                + Resources.LogStrings.RedirectUriParameter() + ResourceStrings.SixthText + Resources.LogStrings.LoginHintParameter() + TextEncoding.EncodeUriComponent(p_userEmail));
     }
 
     /// <summary>

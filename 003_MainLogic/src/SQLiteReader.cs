@@ -35,7 +35,7 @@ public abstract class StatementRunner {
                     ExecuteBuffered(buffer);buffer.Clear();
                     continue;
                 }
-            }buffer.Append(line);
+            }buffer.AppendLine(line);
         }ExecuteBuffered(buffer);
     }
     /// <summary>
@@ -60,7 +60,7 @@ public abstract class StatementRunner {
                             ExecuteBuffered(buffer);buffer.Clear();
                             continue;
                         }
-                    }buffer.Append(line);
+                    }buffer.AppendLine(line);
                 }
             }ExecuteBuffered(buffer);
         }
@@ -74,7 +74,7 @@ public sealed class SqliteStatementRunner : StatementRunner {
     }
     public override int ExecuteStatement(string statement) {
         // Each call creates a command and runs the whole batch text as one statement set. The
-        // command is not disposed.
-        System.Data.SQLite.SQLiteCommand command = connection.CreateCommand();command.CommandType = System.Data.CommandType.Text;command.CommandText = statement;int affected = command.ExecuteNonQuery();return affected;
+        // command is disposed after it runs.
+        using (System.Data.SQLite.SQLiteCommand command = connection.CreateCommand()) {command.CommandType = System.Data.CommandType.Text;command.CommandText = statement;int affected = command.ExecuteNonQuery();return affected;}
     }
 }

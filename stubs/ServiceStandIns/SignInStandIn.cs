@@ -131,8 +131,7 @@ namespace ServiceStandIns
                 ["email"] = email,
                 ["name"] = email.Split('@')[0],
                 ["picture"] = "http://127.0.0.1/picture/" + AccountId(email),
-                ["link"] = "http://127.0.0.1/profile/" + AccountId(email),
-                ["expires_in"] = SecondsLeft(issued)
+                ["link"] = "http://127.0.0.1/profile/" + AccountId(email)
             });
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -134,6 +135,20 @@ public class ArchiveTests
             Assert.True(history[1].Completed >= history[1].Received);
             Assert.True(DateTime.Now - archive.GetLastSyncTime("runs@example.com").Value < TimeSpan.FromMinutes(1));
             Assert.Throws<InvalidOperationException>(() => archive.StoreMessage(new ProcessingRecord { Count = -1 }));
+        }
+    }
+
+    [Fact]
+    public void ScriptsRunStatementsSpreadOverLines()
+    {
+        string script = string.Join(Environment.NewLine, "CREATE TEMP TABLE Probe", "(a INT);", "INSERT INTO Probe", "VALUES (1);");
+        using (IMailArchive archive = Archive())
+            archive.CreateFolder(script);
+        using (var connection = new SQLiteConnection("Data Source=:memory:"))
+        {
+            connection.Open();
+            new SqliteStatementRunner(connection).RunScriptStream(new MemoryStream(Encoding.ASCII.GetBytes(script)));
+            Assert.Equal(1, Convert.ToInt32(new SQLiteCommand("SELECT a FROM Probe", connection).ExecuteScalar()));
         }
     }
 

@@ -31,6 +31,7 @@ public class OAuthTokenTests : IClassFixture<StandIns>
         OAuthToken.UserProfile profile;
         Assert.True(token.GetUserProfile(out profile));
         Assert.Equal("ann@example.com", profile.Email);
+        Assert.Null(OAuthToken.FromJson("{\"access_token\":\"a\",\"token_type\":\"Bearer\",\"expires_in\":3600,\"scope\":\"email\"}").RefreshToken);
 
         OAuthToken stored = OAuthToken.Authorize(token.RefreshToken, ClientId, Secret);
         Assert.NotEqual(token.AccessToken, stored.AccessToken);
