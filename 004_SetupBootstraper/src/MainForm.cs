@@ -216,8 +216,8 @@ namespace SetupBootstraper
 			if (!this.EnabledDetectionReaction)
 				return;
 
-			// Installed together with RelatedBundleInformation matches no scenario and throws
-			// below, on the UI thread.
+			// Installed together with RelatedBundleInformation matches no scenario: the error screen
+			// says so, and the action button closes the form.
 			if ((!this.BootstrapperApplication.Installed) && (this.BootstrapperApplication.RelatedBundleInformation == null))
 			{
 				this.BootstrapperApplication.Log("scenario = NotFinded");
@@ -235,7 +235,12 @@ namespace SetupBootstraper
 				m_scenario = new Installed(this, m_bootstrapperApplication);
 			}
 			else
-				throw new NotSupportedException("this installation scenario not supported");
+			{
+				this.SetSreenCaption(UserMessages.ErrorScreen_Caption, UserMessages.ErrorScreen_Comment);
+				this.ShowErrorPanel("this installation scenario not supported");
+				this.HideCancelButton();
+				this.SetActionButtonText(UserMessages.ResultScreen_ActionButtonText);
+			}
 
 		}
 

@@ -13,8 +13,8 @@ namespace BurnHost
 {
     /// <summary>
     /// Command line: [-state FILE] [-version X.Y.Z.W] [/repair] [Name=Value ...].
-    /// The state file holds the version of the installed bundle; the bundle is this one when the
-    /// versions match, else an older or newer related bundle. Name=Value sets a string variable.
+    /// The state file holds the versions of the installed bundles, one a line; a version that matches
+    /// is this bundle, any other an older or newer related bundle. Name=Value sets a string variable.
     /// Requests of the application run one after another on the thread that called Run.
     /// </summary>
     public class StandInEngine : IBootstrapperEngine
@@ -63,22 +63,23 @@ namespace BurnHost
         {
             m_requests.Add(delegate
             {
-                Version installed = null;
+                Version[] installed = new Version[0];
                 int status = 0;
                 try
                 {
                     if (File.Exists(m_stateFile))
-                        installed = new Version(File.ReadAllText(m_stateFile).Trim());
+                        installed = Array.ConvertAll(File.ReadAllText(m_stateFile).Trim().Split('\n'), line => new Version(line));
                 }
                 catch (Exception e)
                 {
                     status = e.HResult < 0 ? e.HResult : E_FAIL;
                     Log(LogLevel.Error, "Detect: " + e.Message);
                 }
-                m_application.OnDetectBegin(installed == m_version, 1);
-                if (installed != null && installed != m_version)
-                    m_application.OnDetectRelatedBundle("bundle " + installed, RelationType.Upgrade, "", false, Engine.VersionToLong(installed),
-                        installed < m_version ? RelatedOperation.MajorUpgrade : RelatedOperation.Downgrade);
+                m_application.OnDetectBegin(Array.IndexOf(installed, m_version) >= 0, 1);
+                foreach (Version related in installed)
+                    if (related != m_version)
+                        m_application.OnDetectRelatedBundle("bundle " + related, RelationType.Upgrade, "", false, Engine.VersionToLong(related),
+                            related < m_version ? RelatedOperation.MajorUpgrade : RelatedOperation.Downgrade);
                 m_application.OnDetectComplete(status);
             });
         }

@@ -74,6 +74,20 @@ public class WizardTests
     }
 
     [Fact]
+    public void InstalledBundleWithARelatedOneShowsTheErrorScreen()
+    {
+        File.WriteAllText(State, "1.0.0.0\n0.9.0.0");
+        WizardRun run = new WizardRun("-state", State);
+        string error = "this installation scenario not supported";
+        Assert.Equal(error, run.Window.WaitText("textStopText", error));
+        Assert.False(run.Window.Visible("btnCancel"));
+        run.Window.Click("btnAction");
+
+        Assert.NotEqual(0, run.ExitCode());
+        Assert.Equal("1.0.0.0\n0.9.0.0", File.ReadAllText(State));
+    }
+
+    [Fact]
     public void RepairCommandRepairsInsteadOfUninstalling()
     {
         File.WriteAllText(State, "1.0.0.0");
