@@ -292,14 +292,14 @@ namespace SetupBootstraper
 		/// </summary>
 		internal void PlanAndApply()
 		{
-			this.actionComment.Text += "planing " + this.m_bootstrapperApplication.PlannedAction.ToString() + "\r\n";
+			this.BeginInvoke(new Action(delegate { this.actionComment.Text += "planing " + this.m_bootstrapperApplication.PlannedAction.ToString() + "\r\n"; }));
 			BootstrapperApplication.Plan();
 			BootstrapperApplication.WaitCompleted();
 			if (BootstrapperApplication.ErrorInfo != null) return;
 
-			this.actionComment.Text += "Applying " + "\r\n";
-			// The form's handle is passed to Apply as the parent window.
-			BootstrapperApplication.Apply(base.Handle);
+			this.BeginInvoke(new Action(delegate { this.actionComment.Text += "Applying " + "\r\n"; }));
+			// The form's handle, read on the form's thread, is passed to Apply as the parent window.
+			BootstrapperApplication.Apply((IntPtr)this.Invoke(new Func<IntPtr>(delegate { return base.Handle; })));
 			this.BootstrapperApplication.WaitCompleted();
 		}
 
@@ -374,8 +374,9 @@ namespace SetupBootstraper
 		{
 			
 			// ProgressBar defaults to a 0–100 range. A value outside the bar's range throws
-			// ArgumentOutOfRangeException.
-			this.progressBar.Value = p_progressEventArgs.OverallPercentage;
+			// ArgumentOutOfRangeException. Progress comes on the engine's thread, so the bar is set on
+			// the form's thread.
+			this.BeginInvoke(new Action(delegate { this.progressBar.Value = p_progressEventArgs.OverallPercentage; }));
 		}
 
 		internal void ShowChoiceScreen()

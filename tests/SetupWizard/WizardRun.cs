@@ -1,4 +1,4 @@
-// Test helper: starts the stand-in Burn host in an application domain that reads BootstrapperCore.config, and works the wizard's window.
+// Test helper: starts the stand-in Burn host in an application domain that reads BootstrapperCore.config and refuses control access from other threads, and works the wizard's window.
 using System;
 using System.IO;
 using System.Threading;
@@ -20,8 +20,11 @@ sealed class WizardRun
     public WizardRun(params string[] args)
     {
         if (s_domain == null)
+        {
             s_domain = AppDomain.CreateDomain("BootstrapperApplication", null,
                 new AppDomainSetup { ApplicationBase = s_dir, ConfigurationFile = Path.Combine(s_dir, "BootstrapperCore.config") });
+            s_domain.DoCallBack(() => Control.CheckForIllegalCrossThreadCalls = true);
+        }
         Window = (WizardWindow)s_domain.CreateInstanceAndUnwrap(typeof(WizardWindow).Assembly.FullName, typeof(WizardWindow).FullName);
         m_host = new Thread(() => m_exitCode = s_domain.ExecuteAssembly(Path.Combine(s_dir, "BurnHost.exe"), args));
         m_host.Start();
