@@ -283,7 +283,8 @@ namespace SetupBootstraper
 			bool isNull = (manifestResourceStream == null) ? true : false;
 			this.BootstrapperApplication.Log("manifestResourceStream isNull =" + isNull); 
 			if (!isNull)
-				this.licenseText.LoadFile(manifestResourceStream, RichTextBoxStreamType.RichText);
+				using (manifestResourceStream)
+					this.licenseText.LoadFile(manifestResourceStream, RichTextBoxStreamType.RichText);
 		}
 
 		/// <summary>
