@@ -190,8 +190,13 @@ namespace SetupBootstraper
 			this.BootstrapperApplication.Log("EnabledDetectionReaction=" + EnabledDetectionReaction);
 
 			// Always queued onto the UI thread, so OnDetectCompleteInvoked runs after this handler
-			// has returned.
-			Action action = OnDetectCompleteInvoked; this.BeginInvoke(action);
+			// has returned; what it throws goes to the error screen, as in btnAction_Click.
+			Action action = delegate
+			{
+				try { OnDetectCompleteInvoked(); }
+				catch (Exception ex) { this.BootstrapperApplication.LogError(ex.ToString()); ShowErrorPanel(ex.Message); this.HideCancelButton(); }
+			};
+			this.BeginInvoke(action);
 		}
 
 
@@ -216,8 +221,8 @@ namespace SetupBootstraper
 			if (!this.EnabledDetectionReaction)
 				return;
 
-			// Installed together with RelatedBundleInformation matches no scenario: the error screen
-			// says so, and the action button closes the form.
+			// Installed together with RelatedBundleInformation matches no scenario and throws
+			// below; the error screen shows it, and the action button closes the form.
 			if ((!this.BootstrapperApplication.Installed) && (this.BootstrapperApplication.RelatedBundleInformation == null))
 			{
 				this.BootstrapperApplication.Log("scenario = NotFinded");
@@ -235,12 +240,7 @@ namespace SetupBootstraper
 				m_scenario = new Installed(this, m_bootstrapperApplication);
 			}
 			else
-			{
-				this.SetSreenCaption(UserMessages.ErrorScreen_Caption, UserMessages.ErrorScreen_Comment);
-				this.ShowErrorPanel("this installation scenario not supported");
-				this.HideCancelButton();
-				this.SetActionButtonText(UserMessages.ResultScreen_ActionButtonText);
-			}
+				throw new NotSupportedException("this installation scenario not supported");
 
 		}
 
