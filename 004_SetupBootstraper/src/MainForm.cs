@@ -190,8 +190,13 @@ namespace SetupBootstraper
 			this.BootstrapperApplication.Log("EnabledDetectionReaction=" + EnabledDetectionReaction);
 
 			// Always queued onto the UI thread, so OnDetectCompleteInvoked runs after this handler
-			// has returned.
-			Action action = OnDetectCompleteInvoked; this.BeginInvoke(action);
+			// has returned; what it throws goes to the error screen, as in btnAction_Click.
+			Action action = delegate
+			{
+				try { OnDetectCompleteInvoked(); }
+				catch (Exception ex) { this.BootstrapperApplication.LogError(ex.ToString()); ShowErrorPanel(ex.Message); this.HideCancelButton(); }
+			};
+			this.BeginInvoke(action);
 		}
 
 
@@ -217,7 +222,7 @@ namespace SetupBootstraper
 				return;
 
 			// Installed together with RelatedBundleInformation matches no scenario and throws
-			// below, on the UI thread.
+			// below; the error screen shows it, and the action button closes the form.
 			if ((!this.BootstrapperApplication.Installed) && (this.BootstrapperApplication.RelatedBundleInformation == null))
 			{
 				this.BootstrapperApplication.Log("scenario = NotFinded");
@@ -278,7 +283,8 @@ namespace SetupBootstraper
 			bool isNull = (manifestResourceStream == null) ? true : false;
 			this.BootstrapperApplication.Log("manifestResourceStream isNull =" + isNull); 
 			if (!isNull)
-				this.licenseText.LoadFile(manifestResourceStream, RichTextBoxStreamType.RichText);
+				using (manifestResourceStream)
+					this.licenseText.LoadFile(manifestResourceStream, RichTextBoxStreamType.RichText);
 		}
 
 		/// <summary>
@@ -287,14 +293,14 @@ namespace SetupBootstraper
 		/// </summary>
 		internal void PlanAndApply()
 		{
-			this.actionComment.Text += "planing " + this.m_bootstrapperApplication.PlannedAction.ToString() + "\r\n";
+			this.BeginInvoke(new Action(delegate { this.actionComment.Text += "planing " + this.m_bootstrapperApplication.PlannedAction.ToString() + "\r\n"; }));
 			BootstrapperApplication.Plan();
 			BootstrapperApplication.WaitCompleted();
 			if (BootstrapperApplication.ErrorInfo != null) return;
 
-			this.actionComment.Text += "Applying " + "\r\n";
-			// The form's handle is passed to Apply as the parent window.
-			BootstrapperApplication.Apply(base.Handle);
+			this.BeginInvoke(new Action(delegate { this.actionComment.Text += "Applying " + "\r\n"; }));
+			// The form's handle, read on the form's thread, is passed to Apply as the parent window.
+			BootstrapperApplication.Apply((IntPtr)this.Invoke(new Func<IntPtr>(delegate { return base.Handle; })));
 			this.BootstrapperApplication.WaitCompleted();
 		}
 
@@ -369,8 +375,9 @@ namespace SetupBootstraper
 		{
 			
 			// ProgressBar defaults to a 0–100 range. A value outside the bar's range throws
-			// ArgumentOutOfRangeException.
-			this.progressBar.Value = p_progressEventArgs.OverallPercentage;
+			// ArgumentOutOfRangeException. Progress comes on the engine's thread, so the bar is set on
+			// the form's thread.
+			this.BeginInvoke(new Action(delegate { this.progressBar.Value = p_progressEventArgs.OverallPercentage; }));
 		}
 
 		internal void ShowChoiceScreen()
