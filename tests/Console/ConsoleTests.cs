@@ -229,6 +229,26 @@ public class ConsoleTests : IClassFixture<StandIns>
     }
 
     [Fact]
+    public void LogViewerRefreshAddsOnlyTheEntriesWrittenSince()
+    {
+        TestArchive.Configuration();
+        LogConfigurator.SetLogFileName(Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".log"));
+        Logger.Error("first entry");
+        Logger.Error("second entry");
+        using (var viewer = new LogViewer())
+        {
+            viewer.Show();
+            var list = (ListView)viewer.Controls[0];
+            // The viewer tells entries apart by the second, and its timer refreshes every 5 s.
+            Thread.Sleep(1100);
+            Logger.Error("third entry");
+            for (DateTime end = DateTime.Now.AddSeconds(10); list.Items.Count == 2 && DateTime.Now < end; Thread.Sleep(50))
+                Application.DoEvents();
+            Assert.Equal(new[] { "third entry", "second entry", "first entry" }, list.Items.Cast<ListViewItem>().Select(i => i.SubItems[3].Text));
+        }
+    }
+
+    [Fact]
     public void AboutShowsTheProductAndVersion()
     {
         using (var about = new About())

@@ -14,8 +14,8 @@ namespace SelroNix.GoogleApps.GMailBackup.Console.Dialogs
     private ColumnHeader messageColumn;
     private ColumnHeader iconColumn;
     /// <summary>
-    /// Timestamp of the first entry read last time; an equal first entry on the next pass means
-    /// nothing new to add.
+    /// Timestamp of the newest entry read last time; a pass stops at the first entry no newer than
+    /// it, as that one and all older ones are already in the list.
     /// </summary>
     private DateTime lastEntryTime = DateTime.MinValue;
     /// <summary>
@@ -35,6 +35,7 @@ namespace SelroNix.GoogleApps.GMailBackup.Console.Dialogs
       // prepended to the next entry's message.
       LogLineReader enumerableLogText = new LogLineReader(LogFiles.CurrentLogFile());
       int i = 0;
+      DateTime shownUntil = this.lastEntryTime;
       string str1 = ResourceStrings.LogViewerIconColumnText();
       foreach (string item in enumerableLogText)
       {
@@ -54,7 +55,7 @@ namespace SelroNix.GoogleApps.GMailBackup.Console.Dialogs
             bool flag = DateTime.TryParse(s, out result);
             if (item.Length > 23 && flag)
             {
-              if (i == 0 && this.lastEntryTime.Equals(result))
+              if (result <= shownUntil)
                 break;
               if (i == 0) this.lastEntryTime = result;
               string str2 = strArray[2];
