@@ -80,6 +80,11 @@ internal class FlatTabControl : TabControl
     protected override void OnPaintBackground(PaintEventArgs e)
     {
         base.OnPaintBackground(e);
+        // Without tab pages there is no tab to size the header band by.
+        if (TabCount == 0)
+        {
+            return;
+        }
         Rectangle firstTab = GetTabRect(0);
         Region headerRegion = new Region(new Rectangle(0, 0, this.Width, firstTab.Height + firstTab.Y));
         e.Graphics.FillRegion(Brushes.White, headerRegion);

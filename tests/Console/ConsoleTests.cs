@@ -249,6 +249,14 @@ public class ConsoleTests : IClassFixture<StandIns>
     }
 
     [Fact]
+    public void ATabStripWithoutPagesPaints()
+    {
+        using (var tabs = (TabControl)Activator.CreateInstance(typeof(MainForm).Assembly.GetType("FlatTabControl"), true))
+        using (var bitmap = new System.Drawing.Bitmap(200, 100))
+            tabs.DrawToBitmap(bitmap, new System.Drawing.Rectangle(0, 0, 200, 100));
+    }
+
+    [Fact]
     public void AboutShowsTheProductAndVersion()
     {
         using (var about = new About())
