@@ -82,7 +82,7 @@ namespace SelroNix.GoogleApps.GMailBackup.Console.Dialogs
       int num;
       // Trims the list back to maxEntries after inserts at the top; the oldest rows are at the
       // end.
-      if ((num = this.logListView.Items.Count - 1) > this.maxEntries)
+      if ((num = this.logListView.Items.Count - 1) >= this.maxEntries)
       {
         for (int index = num; index >= this.maxEntries; --index)
           this.logListView.Items[index].Remove();
