@@ -86,8 +86,10 @@ internal class FlatTabControl : TabControl
             return;
         }
         Rectangle firstTab = GetTabRect(0);
-        Region headerRegion = new Region(new Rectangle(0, 0, this.Width, firstTab.Height + firstTab.Y));
-        e.Graphics.FillRegion(Brushes.White, headerRegion);
+        using (Region headerRegion = new Region(new Rectangle(0, 0, this.Width, firstTab.Height + firstTab.Y)))
+        {
+            e.Graphics.FillRegion(Brushes.White, headerRegion);
+        }
         // Two separator lines sit 2 px and 1 px above the bottom of the header.
         e.Graphics.DrawLine(Pens.DimGray, 0, firstTab.Height + firstTab.Y - 2, this.Width, firstTab.Height + firstTab.Y - 2);
         e.Graphics.DrawLine(Pens.WhiteSmoke, 0, firstTab.Height + firstTab.Y - 1, this.Width, firstTab.Height + firstTab.Y - 1);
