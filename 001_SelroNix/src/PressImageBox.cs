@@ -84,13 +84,13 @@ public class PressImageBox : PictureBox
         base.OnMouseMove(e);
         if (_isPressed)
         {
-            // Bounds are inclusive on Right and Bottom, so a point one pixel past the last column
-            // or row (e.g. X == Width) still counts as inside.
+            // Bounds are exclusive on Right and Bottom, so a point one pixel past the last column
+            // or row (e.g. X == Width) counts as outside.
             var bounds = new Rectangle(0, 0, Width, Height);
             // Falls back to the released picture whenever the pointer is dragged off the control
             // while the button is held, and swaps back to the pressed one on re-entry.
             Image = ReleasedImage;
-            if (e.X >= bounds.Left && e.X <= bounds.Right && e.Y >= bounds.Top && e.Y <= bounds.Bottom)
+            if (e.X >= bounds.Left && e.X < bounds.Right && e.Y >= bounds.Top && e.Y < bounds.Bottom)
             {
                 Image = PressedImage;
             }
