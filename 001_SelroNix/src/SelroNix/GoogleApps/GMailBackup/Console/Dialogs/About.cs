@@ -68,8 +68,9 @@ namespace SelroNix.GoogleApps.GMailBackup.Console.Dialogs
         {
             // Width and height are reduced by one because the pen draws on the right and bottom
             // edge pixels, e.g. a 300-wide form ends at x 299.
-            e.Graphics.DrawRectangle(new Pen(Color.FromArgb(0, 149, 204), 1), DisplayRectangle.X, DisplayRectangle.Y,
-                DisplayRectangle.Width - 1, DisplayRectangle.Height - 1);
+            using (var pen = new Pen(Color.FromArgb(0, 149, 204), 1))
+                e.Graphics.DrawRectangle(pen, DisplayRectangle.X, DisplayRectangle.Y,
+                    DisplayRectangle.Width - 1, DisplayRectangle.Height - 1);
         }
 
         protected override void Dispose(bool disposing)
