@@ -86,18 +86,20 @@ namespace SelroNix.GoogleApps.GMailBackup.Console.Controls.Options
         }
         private void btnBrowse_Click(object sender, EventArgs e)
         {
-            SaveFileDialog saveFileDialog = new SaveFileDialog();
-            // Appends .log when the user types a name without an extension.
-            saveFileDialog.AddExtension = true;
-            saveFileDialog.DefaultExt = "log";
-            if (!String.IsNullOrEmpty(LogFile))
-                saveFileDialog.InitialDirectory = new FileInfo(LogFile).Directory.FullName;
-            saveFileDialog.ShowHelp = false;
-            saveFileDialog.Title = String.Format("Select target file for {0} logging", SelroNix.GoogleApps.GMailBackup.Console.Properties.Resources.ProductName);
+            using (SaveFileDialog saveFileDialog = new SaveFileDialog())
+            {
+                // Appends .log when the user types a name without an extension.
+                saveFileDialog.AddExtension = true;
+                saveFileDialog.DefaultExt = "log";
+                if (!String.IsNullOrEmpty(LogFile))
+                    saveFileDialog.InitialDirectory = new FileInfo(LogFile).Directory.FullName;
+                saveFileDialog.ShowHelp = false;
+                saveFileDialog.Title = String.Format("Select target file for {0} logging", SelroNix.GoogleApps.GMailBackup.Console.Properties.Resources.ProductName);
 
-            DialogResult dialogResult = saveFileDialog.ShowDialog(this);
-            if (dialogResult == DialogResult.OK)
-                LogFile = saveFileDialog.FileName;
+                DialogResult dialogResult = saveFileDialog.ShowDialog(this);
+                if (dialogResult == DialogResult.OK)
+                    LogFile = saveFileDialog.FileName;
+            }
         }
         /// <summary>
         /// Combo box entry: a level plus the text shown for it, returned by ToString.
