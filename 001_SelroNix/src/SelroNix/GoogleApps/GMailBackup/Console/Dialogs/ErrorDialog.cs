@@ -18,12 +18,14 @@ namespace SelroNix.GoogleApps.GMailBackup.Console.Dialogs
 
     public static void ShowError(IWin32Window owner, string title_p, string error_p)
     {
-      // Modal and blocking; returns only after the dialog closes. The form is never disposed here.
-      ErrorDialog f = new ErrorDialog();
-      // Replaces the default message text set by InitializeComponent.
-      f.messageTextBox.Text = error_p;
-      f.Text = title_p;
-      f.ShowDialog(owner);
+      // Modal and blocking; returns only after the dialog closes, and disposes the form then.
+      using (ErrorDialog f = new ErrorDialog())
+      {
+        // Replaces the default message text set by InitializeComponent.
+        f.messageTextBox.Text = error_p;
+        f.Text = title_p;
+        f.ShowDialog(owner);
+      }
     }
 
     protected override void Dispose(bool disposing)

@@ -30,14 +30,15 @@ namespace SelroNix.GoogleApps.GMailBackup.Console.Dialogs
     public static ListRow.FileExistsChoice PromptForAction(IWin32Window owner, string destinationFolder, string fileName,
         out bool applyChanges)
     {
-      FileExistsActionDialog f = new FileExistsActionDialog();
+      using (FileExistsActionDialog f = new FileExistsActionDialog())
+      {
+        f.messageTextBox.Text = String.Format(ResourceStrings.FileExistsMessageFormat(), destinationFolder, fileName);
 
-      f.messageTextBox.Text = String.Format(ResourceStrings.FileExistsMessageFormat(), destinationFolder, fileName);
-
-      f.ShowDialog(owner);
-      // Read after ShowDialog returns, so it holds the box's final state.
-      applyChanges = f.applyToAllCheckBox.Checked;
-      return f.selectedAction;
+        f.ShowDialog(owner);
+        // Read after ShowDialog returns, so it holds the box's final state.
+        applyChanges = f.applyToAllCheckBox.Checked;
+        return f.selectedAction;
+      }
     }
 
     /// <summary>
