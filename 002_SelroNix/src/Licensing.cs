@@ -63,12 +63,12 @@ public class FreewareLicense : SignedLicense
     {
         errcode = -1;
         errmsg = StringTable.EmptyValue();
-        SelroNix.Licensing.com.privalix.Licensing l = new SelroNix.Licensing.com.privalix.Licensing();
+        SelroNix.Licensing.com.privalix.Licensing service = new SelroNix.Licensing.com.privalix.Licensing();
         if (!String.IsNullOrEmpty(ServiceEndpoint.ServiceBaseUrl))
-            l.Url = ServiceEndpoint.ServiceBaseUrl.TrimEnd(new char[] { '/' }) + StringTable.LicensingServicePath();
+            service.Url = ServiceEndpoint.ServiceBaseUrl.TrimEnd(new char[] { '/' }) + StringTable.LicensingServicePath();
         // Any configured base URL replaces the proxy's default address. Parsing the returned text
         // does not check its signature; VerifyLicense does.
-        var result = l.RequestFreewareLicense(email, product, version.ToString());
+        var result = service.RequestFreewareLicense(email, product, version.ToString());
         FreewareLicense f = new FreewareLicense(result);
         return f;
     }
