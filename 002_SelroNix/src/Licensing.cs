@@ -69,8 +69,7 @@ public class FreewareLicense : SignedLicense
         // Any configured base URL replaces the proxy's default address. Parsing the returned text
         // does not check its signature; VerifyLicense does.
         var result = service.RequestFreewareLicense(email, product, version.ToString());
-        FreewareLicense f = new FreewareLicense(result);
-        return f;
+        return new FreewareLicense(result);
     }
 
     /// <summary>
