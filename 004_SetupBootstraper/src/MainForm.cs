@@ -819,7 +819,5 @@ namespace SetupBootstraper
 
 		private PictureBox pictureBoxExplanation;
 
-		private delegate void Action();
-
 	}
 }
