@@ -78,7 +78,7 @@ namespace SetupBootstraper
 
 			
 			// Subscribe before Detect so that an early DetectComplete is not missed.
-			this.BootstrapperApplication.DetectComplete += new EventHandler<DetectCompleteEventArgs>(this.OnDetectPackage);
+			this.BootstrapperApplication.DetectComplete += this.OnDetectComplete;
 
 			this.EnabledDetectionReaction = true;
 
@@ -184,7 +184,7 @@ namespace SetupBootstraper
 			
 		}
 
-		private void OnDetectPackage(object p_sender, DetectCompleteEventArgs p_args)
+		private void OnDetectComplete(object p_sender, DetectCompleteEventArgs p_args)
 		{
 			this.BootstrapperApplication.Log("MainForm.OnDetectPackageComplete Status=" + p_args.Status);
 			this.BootstrapperApplication.Log("EnabledDetectionReaction=" + EnabledDetectionReaction);
