@@ -280,7 +280,7 @@ namespace SetupBootstraper
 			Assembly assembly = base.GetType().Assembly;
 			Stream manifestResourceStream = assembly.GetManifestResourceStream("SetupBootstraper.Resources.license.rtf");
 			// If the resource is missing, the licence panel still shows, with an empty text box.
-			bool isNull = (manifestResourceStream == null) ? true : false;
+			bool isNull = manifestResourceStream == null;
 			this.BootstrapperApplication.Log("manifestResourceStream isNull =" + isNull); 
 			if (!isNull)
 				using (manifestResourceStream)
@@ -335,7 +335,7 @@ namespace SetupBootstraper
 		private void btnCancel_Click(object sender, EventArgs e)
 		{
 			// Record the cancel result before closing.
-			this.m_bootstrapperApplication.FinalResult = Microsoft.Tools.WindowsInstallerXml.Bootstrapper.Result.Cancel;
+			this.m_bootstrapperApplication.FinalResult = Result.Cancel;
 			base.Close();
 		}
 
@@ -408,8 +408,7 @@ namespace SetupBootstraper
 		public DialogResult ShowMessageBox(string p_messageText)
 		{
 
-			DialogResult result = MessageBox.Show(this, p_messageText, this.Text, MessageBoxButtons.OKCancel);
-			return result;
+			return MessageBox.Show(this, p_messageText, this.Text, MessageBoxButtons.OKCancel);
 			
 		}
 
