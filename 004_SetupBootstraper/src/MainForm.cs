@@ -13,9 +13,6 @@ using System.IO;
 
 using System.Windows.Forms;
 using System.Reflection;
-using System.Resources;
-using System.ComponentModel.Design;
-using Microsoft.Win32;
 using ErrorEventArgs = Microsoft.Tools.WindowsInstallerXml.Bootstrapper.ErrorEventArgs;
 
 #endregion
