@@ -13,9 +13,6 @@ using System.IO;
 
 using System.Windows.Forms;
 using System.Reflection;
-using System.Resources;
-using System.ComponentModel.Design;
-using Microsoft.Win32;
 using ErrorEventArgs = Microsoft.Tools.WindowsInstallerXml.Bootstrapper.ErrorEventArgs;
 
 #endregion
@@ -78,7 +75,7 @@ namespace SetupBootstraper
 
 			
 			// Subscribe before Detect so that an early DetectComplete is not missed.
-			this.BootstrapperApplication.DetectComplete += new EventHandler<DetectCompleteEventArgs>(this.OnDetectPackage);
+			this.BootstrapperApplication.DetectComplete += this.OnDetectComplete;
 
 			this.EnabledDetectionReaction = true;
 
@@ -184,7 +181,7 @@ namespace SetupBootstraper
 			
 		}
 
-		private void OnDetectPackage(object p_sender, DetectCompleteEventArgs p_args)
+		private void OnDetectComplete(object p_sender, DetectCompleteEventArgs p_args)
 		{
 			this.BootstrapperApplication.Log("MainForm.OnDetectPackageComplete Status=" + p_args.Status);
 			this.BootstrapperApplication.Log("EnabledDetectionReaction=" + EnabledDetectionReaction);
@@ -280,7 +277,7 @@ namespace SetupBootstraper
 			Assembly assembly = base.GetType().Assembly;
 			Stream manifestResourceStream = assembly.GetManifestResourceStream("SetupBootstraper.Resources.license.rtf");
 			// If the resource is missing, the licence panel still shows, with an empty text box.
-			bool isNull = (manifestResourceStream == null) ? true : false;
+			bool isNull = manifestResourceStream == null;
 			this.BootstrapperApplication.Log("manifestResourceStream isNull =" + isNull); 
 			if (!isNull)
 				using (manifestResourceStream)
@@ -335,7 +332,7 @@ namespace SetupBootstraper
 		private void btnCancel_Click(object sender, EventArgs e)
 		{
 			// Record the cancel result before closing.
-			this.m_bootstrapperApplication.FinalResult = Microsoft.Tools.WindowsInstallerXml.Bootstrapper.Result.Cancel;
+			this.m_bootstrapperApplication.FinalResult = Result.Cancel;
 			base.Close();
 		}
 
@@ -408,8 +405,7 @@ namespace SetupBootstraper
 		public DialogResult ShowMessageBox(string p_messageText)
 		{
 
-			DialogResult result = MessageBox.Show(this, p_messageText, this.Text, MessageBoxButtons.OKCancel);
-			return result;
+			return MessageBox.Show(this, p_messageText, this.Text, MessageBoxButtons.OKCancel);
 			
 		}
 
@@ -818,8 +814,6 @@ namespace SetupBootstraper
 		private Label labelWarning;
 
 		private PictureBox pictureBoxExplanation;
-
-		private delegate void Action();
 
 	}
 }
