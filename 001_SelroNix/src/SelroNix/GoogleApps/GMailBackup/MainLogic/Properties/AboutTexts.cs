@@ -22,14 +22,3 @@ namespace SelroNix.GoogleApps.GMailBackup.MainLogic.Properties
         public static string ErrorAtOpening { get { return "Opening the log folder failed"; } }
     }
 }
-
-namespace SelroNix.GoogleApps.GMailBackup.MainLogic.Helpers
-{
-    public static class Assembly
-    {
-        /// <summary>
-        /// The program's own version.
-        /// </summary>
-        public static string Version { get { return typeof(Assembly).Assembly.GetName().Version.ToString(); } }
-    }
-}
