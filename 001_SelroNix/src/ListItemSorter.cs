@@ -11,8 +11,8 @@ public class ListItemSorter : IComparer<ListRow>
 	private int sortColumn = 3;
 	private System.Windows.Forms.SortOrder sortOrder = System.Windows.Forms.SortOrder.Descending;
 
-	public int SortColumn() { return sortColumn; } public void SetSortColumn(int value) { sortColumn = value; }
-	public System.Windows.Forms.SortOrder SortDirection() { return sortOrder; } public void SetSortDirection(System.Windows.Forms.SortOrder value) { sortOrder = value; }
+	public int SortColumn { get { return sortColumn; } set { sortColumn = value; } }
+	public System.Windows.Forms.SortOrder SortDirection { get { return sortOrder; } set { sortOrder = value; } }
 
 	/// <summary>
 	/// Compares two list rows, and returns an integer telling whether 
@@ -26,7 +26,7 @@ public class ListItemSorter : IComparer<ListRow>
 		try {
 			int returnVal;
 
-			switch (SortColumn()) {
+			switch (SortColumn) {
 				case 0:
 					returnVal = CompareText(v1.From, v2.From);
 					break;

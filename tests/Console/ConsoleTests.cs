@@ -157,11 +157,11 @@ public class ConsoleTests : IClassFixture<StandIns>
 
         List<ListRow> rows = Rows(user, "INBOX");
         var sorter = new ListItemSorter();
-        sorter.SetSortColumn(4);
-        sorter.SetSortDirection(SortOrder.Ascending);
+        sorter.SortColumn = 4;
+        sorter.SortDirection = SortOrder.Ascending;
         rows.Sort(sorter);
         Assert.Equal("About short@example.com", rows[0].Subject);
-        sorter.SetSortDirection(SortOrder.Descending);
+        sorter.SortDirection = SortOrder.Descending;
         rows.Sort(sorter);
         Assert.Equal("About short@example.com", rows[1].Subject);
 

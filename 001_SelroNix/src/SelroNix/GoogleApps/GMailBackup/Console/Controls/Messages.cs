@@ -293,18 +293,18 @@ namespace SelroNix.GoogleApps.GMailBackup.Console.Controls
             }
 
             // Trying to recognize the clicked column
-            if (e.Column == m_sorter.SortColumn())
+            if (e.Column == m_sorter.SortColumn)
             {
                 // Setting the sort order to descending 
                 // when same column clicked again
-                m_sorter.SetSortDirection(m_sorter.SortDirection() == SortOrder.Ascending ? SortOrder.Descending : SortOrder.Ascending);
+                m_sorter.SortDirection = m_sorter.SortDirection == SortOrder.Ascending ? SortOrder.Descending : SortOrder.Ascending;
             }
             else
             {
                 // Sets the column number, 
                 // sets the sort order to ascending when clicede the first time
-                m_sorter.SetSortColumn(e.Column);
-                m_sorter.SetSortDirection(SortOrder.Ascending);
+                m_sorter.SortColumn = e.Column;
+                m_sorter.SortDirection = SortOrder.Ascending;
             }
 
             // Start the sort with the list class
@@ -341,8 +341,8 @@ namespace SelroNix.GoogleApps.GMailBackup.Console.Controls
                 m_storedMessages.Sort(m_sorter);
                 for (int i = 0; i < listView.Columns.Count; i++)
                 {
-                    SortableListView.SetSortIcon(listView, i, i == m_sorter.SortColumn()
-                        ? m_sorter.SortDirection()
+                    SortableListView.SetSortIcon(listView, i, i == m_sorter.SortColumn
+                        ? m_sorter.SortDirection
                         : SortOrder.None);
                 }
 
