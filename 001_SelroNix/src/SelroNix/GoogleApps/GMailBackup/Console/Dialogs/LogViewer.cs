@@ -33,58 +33,58 @@ namespace SelroNix.GoogleApps.GMailBackup.Console.Dialogs
     {
       // The reader appears to yield lines newest first, since lines without a timestamp are
       // prepended to the next entry's message.
-      LogLineReader enumerableLogText = new LogLineReader(LogFiles.CurrentLogFile());
+      LogLineReader logLines = new LogLineReader(LogFiles.CurrentLogFile());
       int i = 0;
       DateTime shownUntil = this.lastEntryTime;
-      string str1 = ResourceStrings.LogViewerIconColumnText();
-      foreach (string item in enumerableLogText)
+      string continuation = string.Empty;
+      foreach (string item in logLines)
       {
         // Limit of 4 keeps any separators inside the message text within the last field.
-        string[] strArray = item.Split(new string[] { ResourceStrings.LogFieldSeparator() }, 4, StringSplitOptions.RemoveEmptyEntries);
-        DateTime result = DateTime.MinValue;
-        if (strArray.Length >= 4)
+        string[] fields = item.Split(new string[] { ResourceStrings.LogFieldSeparator() }, 4, StringSplitOptions.RemoveEmptyEntries);
+        DateTime entryTime = DateTime.MinValue;
+        if (fields.Length >= 4)
         {
           // Text before the comma is the fractional seconds; only the date and time up to it are
           // parsed.
-          int index = strArray[1].IndexOf(',');
+          int index = fields[1].IndexOf(',');
           if (index >= 0)
           {
-            string s = strArray[0] + ResourceStrings.LogFieldSeparator() + strArray[1].Substring(0, index);
+            string timestamp = fields[0] + ResourceStrings.LogFieldSeparator() + fields[1].Substring(0, index);
             // Removes a byte order mark left on the file's first line.
-            s = s.TrimStart(new char[] { '\uFEFF' });
-            bool flag = DateTime.TryParse(s, out result);
-            if (item.Length > 23 && flag)
+            timestamp = timestamp.TrimStart(new char[] { '\uFEFF' });
+            bool parsed = DateTime.TryParse(timestamp, out entryTime);
+            if (item.Length > 23 && parsed)
             {
-              if (result <= shownUntil)
+              if (entryTime <= shownUntil)
                 break;
-              if (i == 0) this.lastEntryTime = result;
-              string str2 = strArray[2];
-              string str3 = strArray[3] + str1;
+              if (i == 0) this.lastEntryTime = entryTime;
+              string level = fields[2];
+              string message = fields[3] + continuation;
               if (this.appendItems)
-                this.logListView.Items.Add(new ListViewItem(new string[] { ResourceStrings.LogViewerIconColumnText(), result.ToString(), str2, str3 }));
+                this.logListView.Items.Add(new ListViewItem(new string[] { ResourceStrings.LogViewerIconColumnText(), entryTime.ToString(), level, message }));
               else
-                this.logListView.Items.Insert(i, new ListViewItem(new string[] { ResourceStrings.LogViewerIconColumnText(), result.ToString(), str2, str3 }));
+                this.logListView.Items.Insert(i, new ListViewItem(new string[] { ResourceStrings.LogViewerIconColumnText(), entryTime.ToString(), level, message }));
               ++i;
-              str1 = ResourceStrings.LogViewerIconColumnText();
+              continuation = string.Empty;
             }
             else
-              str1 = ResourceStrings.LogLineJoiner() + item + str1;
+              continuation = ResourceStrings.LogLineJoiner() + item + continuation;
             // Caps each pass at maxEntries new entries.
             if (i == this.maxEntries)
               break;
           }
           else
-            str1 = ResourceStrings.LogLineJoiner() + item + str1;
+            continuation = ResourceStrings.LogLineJoiner() + item + continuation;
         }
         else
-          str1 = ResourceStrings.LogLineJoiner() + item + str1;
+          continuation = ResourceStrings.LogLineJoiner() + item + continuation;
       }
-      int num;
+      int lastIndex;
       // Trims the list back to maxEntries after inserts at the top; the oldest rows are at the
       // end.
-      if ((num = this.logListView.Items.Count - 1) >= this.maxEntries)
+      if ((lastIndex = this.logListView.Items.Count - 1) >= this.maxEntries)
       {
-        for (int index = num; index >= this.maxEntries; --index)
+        for (int index = lastIndex; index >= this.maxEntries; --index)
           this.logListView.Items[index].Remove();
       }
     }
