@@ -13,13 +13,13 @@ namespace SelroNix.GoogleApps.GMailBackup.Console.Dialogs
 {
     public class About : BaseForm
     {
-        private IContainer _iContainer;
-        private Button button1;
+        private IContainer components;
+        private Button btnClose;
         private PictureBox pbLogo;
         private Label lbProductName;
         private Label lbVersion;
-        private LinkLabel linkLabel3;
-        private LinkLabel linkLabel4;
+        private LinkLabel lnkWebSite;
+        private LinkLabel lnkLogFolder;
 
         public About()
         {
@@ -44,12 +44,12 @@ namespace SelroNix.GoogleApps.GMailBackup.Console.Dialogs
             f.ShowDialog(owner);
         }
 
-        private void linkLabel3_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        private void lnkWebSite_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             Process.Start(Labels.BusinessPage);
         }
 
-        private void linkLabel4_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        private void lnkLogFolder_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             try
             {
@@ -75,9 +75,9 @@ namespace SelroNix.GoogleApps.GMailBackup.Console.Dialogs
 
         protected override void Dispose(bool disposing)
         {
-            if (disposing && _iContainer != null)
+            if (disposing && components != null)
             {
-                _iContainer.Dispose();
+                components.Dispose();
             }
 
             base.Dispose(disposing);
@@ -87,19 +87,19 @@ namespace SelroNix.GoogleApps.GMailBackup.Console.Dialogs
         private void InitializeComponent()
         {
             var resources = new ComponentResourceManager(typeof(About));
-            button1 = new Button();
+            btnClose = new Button();
             pbLogo = new PictureBox();
             lbProductName = new Label();
             lbVersion = new Label();
-            linkLabel3 = new LinkLabel();
-            linkLabel4 = new LinkLabel();
+            lnkWebSite = new LinkLabel();
+            lnkLogFolder = new LinkLabel();
             ((ISupportInitialize)(pbLogo)).BeginInit();
             SuspendLayout();
-            resources.ApplyResources(button1, "btnClose");
-            button1.DialogResult = DialogResult.OK;
-            button1.ForeColor = Color.FromArgb(0, 149, 204);
-            button1.Name = "btnClose";
-            button1.UseVisualStyleBackColor = true;
+            resources.ApplyResources(btnClose, "btnClose");
+            btnClose.DialogResult = DialogResult.OK;
+            btnClose.ForeColor = Color.FromArgb(0, 149, 204);
+            btnClose.Name = "btnClose";
+            btnClose.UseVisualStyleBackColor = true;
             pbLogo.Image = Properties.Resources.aboutLogo;
             resources.ApplyResources(pbLogo, "pbLogo");
             pbLogo.Name = "pbLogo";
@@ -108,25 +108,25 @@ namespace SelroNix.GoogleApps.GMailBackup.Console.Dialogs
             lbProductName.Name = "lbProductName";
             resources.ApplyResources(lbVersion, "lbVersion");
             lbVersion.Name = "lbVersion";
-            resources.ApplyResources(linkLabel3, "linkLabel3");
-            linkLabel3.LinkColor = Color.DarkTurquoise;
-            linkLabel3.Name = "linkLabel3";
-            linkLabel3.TabStop = true;
-            linkLabel3.LinkClicked += linkLabel3_LinkClicked;
-            resources.ApplyResources(linkLabel4, "linkLabel4");
-            linkLabel4.LinkColor = Color.DarkTurquoise;
-            linkLabel4.Name = "linkLabel4";
-            linkLabel4.TabStop = true;
-            linkLabel4.UseCompatibleTextRendering = true;
-            linkLabel4.LinkClicked += linkLabel4_LinkClicked;
+            resources.ApplyResources(lnkWebSite, "lnkWebSite");
+            lnkWebSite.LinkColor = Color.DarkTurquoise;
+            lnkWebSite.Name = "lnkWebSite";
+            lnkWebSite.TabStop = true;
+            lnkWebSite.LinkClicked += lnkWebSite_LinkClicked;
+            resources.ApplyResources(lnkLogFolder, "lnkLogFolder");
+            lnkLogFolder.LinkColor = Color.DarkTurquoise;
+            lnkLogFolder.Name = "lnkLogFolder";
+            lnkLogFolder.TabStop = true;
+            lnkLogFolder.UseCompatibleTextRendering = true;
+            lnkLogFolder.LinkClicked += lnkLogFolder_LinkClicked;
             resources.ApplyResources(this, "$this");
             AutoScaleMode = AutoScaleMode.Font;
             BackColor = Color.White;
-            Controls.Add(linkLabel4);
-            Controls.Add(linkLabel3);
+            Controls.Add(lnkLogFolder);
+            Controls.Add(lnkWebSite);
             Controls.Add(lbVersion);
             Controls.Add(lbProductName);
-            Controls.Add(button1);
+            Controls.Add(btnClose);
             Controls.Add(pbLogo);
             ForeColor = Color.FromArgb(0, 149, 204);
             FormBorderStyle = FormBorderStyle.FixedSingle;
