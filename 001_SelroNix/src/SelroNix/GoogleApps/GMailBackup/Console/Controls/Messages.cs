@@ -248,15 +248,15 @@ namespace SelroNix.GoogleApps.GMailBackup.Console.Controls
             }
 
 
-            GoogleAuthService sevice = ServiceLocator.Instance;
+            GoogleAuthService service = ServiceLocator.Instance;
             int messagesCount;
-            foreach (var message in sevice.GetMessages(m_currentMailboxFolder, out messagesCount))
+            foreach (var message in service.GetMessages(m_currentMailboxFolder, out messagesCount))
             {
                 // Cancellation is checked once per message, between additions.
                 if (worker != null && worker.CancellationPending)
                 {
                     e.Cancel = true;
-                    StopTimerAsync((Timer)e.Argument);
+                    StopTimer((Timer)e.Argument);
                     break;
                 }
                 lock (m_lockStoredMessages)
@@ -264,14 +264,14 @@ namespace SelroNix.GoogleApps.GMailBackup.Console.Controls
                     m_storedMessages.Add(message);
                 }
             }
-            StopTimerAsync((Timer)e.Argument);
+            StopTimer((Timer)e.Argument);
         }
 
         /// <summary>
         /// Invoke runs the stop on the UI thread and blocks the worker until it finishes. The extra
         /// tick after stopping makes the last messages added since the previous tick appear.
         /// </summary>
-        private void StopTimerAsync(Timer timer)
+        private void StopTimer(Timer timer)
         {
             Invoke(new MethodInvoker(() =>
             {
