@@ -68,10 +68,10 @@ namespace SelroNix.GoogleApps.GMailBackup.Console.Controls.Options
         {
             // Opens the log with the file's associated program. Nothing happens when the path is
             // blank or the file does not exist.
-            FileInfo bakFile = String.IsNullOrEmpty(LogFile) ? null : new FileInfo(LogFile);
-            if (bakFile != null && bakFile.Exists)
+            FileInfo logFile = String.IsNullOrEmpty(LogFile) ? null : new FileInfo(LogFile);
+            if (logFile != null && logFile.Exists)
             {
-                ProcessStartInfo info = new ProcessStartInfo(bakFile.FullName);
+                ProcessStartInfo info = new ProcessStartInfo(logFile.FullName);
                 try
                 {
                     Process.Start(info);
@@ -126,9 +126,9 @@ namespace SelroNix.GoogleApps.GMailBackup.Console.Controls.Options
                     LoggingLevel value = (LoggingLevel)obj;
                     // Technical, Low and Error all match the "Low level" entry. Reading LogLevel
                     // back then returns Low, so the other two are saved as Low.
-                    if (((int)value == (int)LoggingLevel.Technical) || ((int)value == (int)LoggingLevel.Low) || ((int)value == (int)LoggingLevel.Error))
-                        return (int)GetLevel() == (int)LoggingLevel.Low;
-                    return GetLevel() == (LoggingLevel)obj;
+                    if (value == LoggingLevel.Technical || value == LoggingLevel.Low || value == LoggingLevel.Error)
+                        return GetLevel() == LoggingLevel.Low;
+                    return GetLevel() == value;
                 }
                 return base.Equals(obj);
             }
