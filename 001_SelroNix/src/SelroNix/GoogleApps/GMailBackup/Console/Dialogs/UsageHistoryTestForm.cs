@@ -18,27 +18,27 @@ namespace SelroNix.GoogleApps.GMailBackup.Console.Dialogs
         public void DisplayHistory(IEnumerable<UsageRecord> p_usageHistory)
         {
             // Records pass to the control unchanged; this form neither sorts nor filters them.
-            this.usageHistory1.DisplayHistory(p_usageHistory);
+            this.usageHistory.DisplayHistory(p_usageHistory);
         }
 
         private void InitializeComponent()
         {
-            this.usageHistory1 = new SelroNix.GoogleApps.GMailBackup.Console.Controls.UsageHistory();
+            this.usageHistory = new SelroNix.GoogleApps.GMailBackup.Console.Controls.UsageHistory();
             this.SuspendLayout();
             // 
-            // usageHistory1
+            // usageHistory
             // 
-            this.usageHistory1.Location = new System.Drawing.Point(-1, 0);
-            this.usageHistory1.Name = "usageHistory1";
-            this.usageHistory1.Size = new System.Drawing.Size(720, 237);
-            this.usageHistory1.TabIndex = 0;
+            this.usageHistory.Location = new System.Drawing.Point(-1, 0);
+            this.usageHistory.Name = "usageHistory";
+            this.usageHistory.Size = new System.Drawing.Size(720, 237);
+            this.usageHistory.TabIndex = 0;
             // 
             // UsageHistoryTestForm
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(725, 248);
-            this.Controls.Add(this.usageHistory1);
+            this.Controls.Add(this.usageHistory);
             this.Name = "UsageHistoryTestForm";
             this.Text = "UsageHistoryTestForm";
             this.ResumeLayout(false);
@@ -48,7 +48,7 @@ namespace SelroNix.GoogleApps.GMailBackup.Console.Dialogs
 
         private IContainer components = null;
 
-        private UsageHistory usageHistory1;
+        private UsageHistory usageHistory;
 
         protected override void Dispose(bool disposing)
         {
