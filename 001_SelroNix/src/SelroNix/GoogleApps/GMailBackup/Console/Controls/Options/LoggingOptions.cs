@@ -111,10 +111,10 @@ namespace SelroNix.GoogleApps.GMailBackup.Console.Controls.Options
 
             public LoggingLevel GetLevel() { return _value; }
 
-            public LogLevelItem(LoggingLevel Value, String Name)
+            public LogLevelItem(LoggingLevel value, String name)
             {
-                this._value = Value;
-                this._name = Name;
+                this._value = value;
+                this._name = name;
             }
 
             public override bool Equals(object obj)
