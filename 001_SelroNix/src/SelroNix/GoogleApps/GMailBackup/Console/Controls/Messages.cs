@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using SelroNix.GoogleApps.GMailBackup.Console.Dialogs;
 using SelroNix.GoogleApps.GMailBackup.Console.Properties;
 using SelroNix.GoogleApps.GMailBackup.MainLogic;
-using MailKit;
 using MimeKit;
 
 namespace SelroNix.GoogleApps.GMailBackup.Console.Controls
