@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using SelroNix.GoogleApps.GMailBackup.Console.Dialogs;
 using SelroNix.GoogleApps.GMailBackup.Console.Properties;
 using SelroNix.GoogleApps.GMailBackup.MainLogic;
-using MailKit;
 using MimeKit;
 
 namespace SelroNix.GoogleApps.GMailBackup.Console.Controls
@@ -248,15 +247,15 @@ namespace SelroNix.GoogleApps.GMailBackup.Console.Controls
             }
 
 
-            GoogleAuthService sevice = ServiceLocator.Instance;
+            GoogleAuthService service = ServiceLocator.Instance;
             int messagesCount;
-            foreach (var message in sevice.GetMessages(m_currentMailboxFolder, out messagesCount))
+            foreach (var message in service.GetMessages(m_currentMailboxFolder, out messagesCount))
             {
                 // Cancellation is checked once per message, between additions.
                 if (worker != null && worker.CancellationPending)
                 {
                     e.Cancel = true;
-                    StopTimerAsync((Timer)e.Argument);
+                    StopTimer((Timer)e.Argument);
                     break;
                 }
                 lock (m_lockStoredMessages)
@@ -264,14 +263,14 @@ namespace SelroNix.GoogleApps.GMailBackup.Console.Controls
                     m_storedMessages.Add(message);
                 }
             }
-            StopTimerAsync((Timer)e.Argument);
+            StopTimer((Timer)e.Argument);
         }
 
         /// <summary>
         /// Invoke runs the stop on the UI thread and blocks the worker until it finishes. The extra
         /// tick after stopping makes the last messages added since the previous tick appear.
         /// </summary>
-        private void StopTimerAsync(Timer timer)
+        private void StopTimer(Timer timer)
         {
             Invoke(new MethodInvoker(() =>
             {
@@ -293,18 +292,18 @@ namespace SelroNix.GoogleApps.GMailBackup.Console.Controls
             }
 
             // Trying to recognize the clicked column
-            if (e.Column == m_sorter.SortColumn())
+            if (e.Column == m_sorter.SortColumn)
             {
                 // Setting the sort order to descending 
                 // when same column clicked again
-                m_sorter.SetSortDirection(m_sorter.SortDirection() == SortOrder.Ascending ? SortOrder.Descending : SortOrder.Ascending);
+                m_sorter.SortDirection = m_sorter.SortDirection == SortOrder.Ascending ? SortOrder.Descending : SortOrder.Ascending;
             }
             else
             {
                 // Sets the column number, 
                 // sets the sort order to ascending when clicede the first time
-                m_sorter.SetSortColumn(e.Column);
-                m_sorter.SetSortDirection(SortOrder.Ascending);
+                m_sorter.SortColumn = e.Column;
+                m_sorter.SortDirection = SortOrder.Ascending;
             }
 
             // Start the sort with the list class
@@ -341,8 +340,8 @@ namespace SelroNix.GoogleApps.GMailBackup.Console.Controls
                 m_storedMessages.Sort(m_sorter);
                 for (int i = 0; i < listView.Columns.Count; i++)
                 {
-                    SortableListView.SetSortIcon(listView, i, i == m_sorter.SortColumn()
-                        ? m_sorter.SortDirection()
+                    SortableListView.SetSortIcon(listView, i, i == m_sorter.SortColumn
+                        ? m_sorter.SortDirection
                         : SortOrder.None);
                 }
 
