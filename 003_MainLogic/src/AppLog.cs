@@ -15,7 +15,7 @@ using MailKit;
 /// </summary>
 internal static class AppLog
 {
-    private static readonly ILog s_logger = LogManager.GetLogger( Resources.LogStrings.Be() );
+    private static readonly ILog s_logger = LogManager.GetLogger( Resources.LogStrings.LoggerName() );
 
     internal static void ApplyLog4NetConfiguration( Log4NetConfiguration p_configuration )
     {
@@ -96,7 +96,7 @@ internal static class AppLog
 
         public void LogConnect( Uri p_uri )
         {
-            AppLog.LogDebug( Resources.LogStrings.BF() + p_uri.ToString() );
+            AppLog.LogDebug( Resources.LogStrings.ConnectedTo() + p_uri.ToString() );
         }
 
         public void LogClient( byte[] p_buffer, int p_offset, int p_count )
@@ -104,13 +104,13 @@ internal static class AppLog
            // Decoded as ASCII; bytes above 127 appear as question marks, so 8-bit content is not
            // shown faithfully.
            string s = Encoding.ASCII.GetString( p_buffer, p_offset, p_count );
-           AppLog.LogDebug( Resources.LogStrings.Bf() + s );
+           AppLog.LogDebug( Resources.LogStrings.ClientLinePrefix() + s );
         }
 
         public void LogServer( byte[] p_buffer, int p_offset, int p_count )
         {
             string s = Encoding.ASCII.GetString( p_buffer, p_offset, p_count );
-            AppLog.LogDebug( Resources.LogStrings.BG() + s );
+            AppLog.LogDebug( Resources.LogStrings.ServerLinePrefix() + s );
         }
 
         public void Dispose()

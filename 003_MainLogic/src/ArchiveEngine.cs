@@ -124,7 +124,7 @@ public class ArchiveEngine : IMailArchive, System.IDisposable {
     /// </summary>
     /// <returns>stored file name</returns>
     public string ExportMessage(string folderName, int folderId, MimeKit.MimeMessage message, ulong uid, out int size) {
-        AppLog.LogDebug(string.Format(Resources.LogStrings.j(), message.MessageId));
+        AppLog.LogDebug(string.Format(Resources.LogStrings.ExportingMessageFormat(), message.MessageId));
         //Handling attachment
         System.Collections.Generic.IList<MimeKit.MimeEntity> parts = AttachmentSelector.GetAttachments(message);
         byte[] data;
@@ -176,7 +176,7 @@ public class ArchiveEngine : IMailArchive, System.IDisposable {
                 SaveAttachmentEntries(parts, messageId, fileName);
             }
         } catch (System.Exception ex) {
-            string format = Resources.LogStrings.K();
+            string format = Resources.LogStrings.StoreMessageErrorFormat();
             object[] args = new object[5];
             args[0] = folderId;
             args[1] = folderName;
@@ -214,7 +214,7 @@ public class ArchiveEngine : IMailArchive, System.IDisposable {
     public void StoreMessage(ProcessingRecord record) {
         // The insert must affect exactly one row.
         int inserted = store.Insert(record);if (inserted != 1) {
-            throw new System.InvalidOperationException(Resources.LogStrings.k());
+            throw new System.InvalidOperationException(Resources.LogStrings.RunRecordNotStored());
         }
     }
     public System.Collections.Generic.IEnumerable<ProcessingRecord> ListMessages() {
@@ -259,7 +259,7 @@ public class ArchiveEngine : IMailArchive, System.IDisposable {
     }
     private void SaveAttachmentEntries(System.Collections.Generic.IList<MimeKit.MimeEntity> entries, int messageId, string fileName) {
         // The attachment folder is named from the message file name plus a fixed suffix.
-        string folder = fileName + Resources.LogStrings.L();
+        string folder = fileName + Resources.LogStrings.AttachmentsFolderSuffix();
         //Create attachment folder
         System.IO.Directory.CreateDirectory(folder);
         //store attachment info

@@ -12,22 +12,22 @@ public class CompleteTask : TaskBase
 
     public override string Title
     {
-        get { return Resources.LogStrings.Cp(); }
+        get { return Resources.LogStrings.CompleteTaskTitle(); }
     }
 
     public override string Description
     {
-        get { return Resources.LogStrings.CQ(); }
+        get { return Resources.LogStrings.CompleteTaskDescription(); }
     }
 
     protected override void Run(TaskBase.TaskWriter writer)
     {
         writer.A(2);
         writer.a(0);
-        writer.A(Resources.LogStrings.Cj());
+        writer.A(Resources.LogStrings.UpdatingArchive());
         Reporter.CreateFolder(Labels.MessageFour);
         writer.a(1);
-        writer.A(Resources.LogStrings.CK());
+        writer.A(Resources.LogStrings.SavingArchiveVersion());
         Reporter.CountAll();
         writer.a(2);
     }

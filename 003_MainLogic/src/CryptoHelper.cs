@@ -54,7 +54,7 @@ public static class CryptoHelper
         StringBuilder builder = new StringBuilder();
         for (int i = 0; i < hash.Length; i++)
         {
-            builder.Append(hash[i].ToString(Resources.LogStrings.Cq()));
+            builder.Append(hash[i].ToString(Resources.LogStrings.HexByteFormat()));
         }
         return builder.ToString();
     }
@@ -66,6 +66,6 @@ public static class CryptoHelper
 
     public static string Name
     {
-        get { return Resources.LogStrings.CR(); }
+        get { return Resources.LogStrings.SettingsEncryptionPassword(); }
     }
 }

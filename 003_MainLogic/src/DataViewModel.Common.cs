@@ -37,7 +37,7 @@ public class AttachmentStore {
         // Creates the per-folder subfolder if it is missing. Throws if the id was never
         // registered.
         string folder = this.GetSubFolder(folderId, subFolderName);
-        fileName = System.IO.Path.Combine(folder, uid.ToString(Resources.LogStrings.f()) + Resources.LogStrings.G());
+        fileName = System.IO.Path.Combine(folder, uid.ToString(Resources.LogStrings.MessageFileUidFormat()) + Resources.LogStrings.MessageFileExtension());
         using (System.IO.FileStream file = System.IO.File.Create(fileName)) {
             // Only the first count bytes are written, so a pooled or oversized buffer can be
             // passed without its unused tail reaching the file.
@@ -101,7 +101,7 @@ public class AttachmentStore {
             System.IO.DriveInfo drive = new System.IO.DriveInfo(driveName);
             return drive.AvailableFreeSpace;
         } catch (System.Exception ex) {
-            AppLog.LogErrorException(Resources.LogStrings.g(), ex);
+            AppLog.LogErrorException(Resources.LogStrings.FreeSpaceReadError(), ex);
             // -1 means the free space could not be read, not that the disk is full.
             return -1L;
         }
@@ -114,11 +114,11 @@ public class AttachmentStore {
     public static void SaveEntry(MimeKit.MimeEntity entity, string folder, int index, out int size, out string path) {
         using (System.IO.MemoryStream buffer = new System.IO.MemoryStream()) {
             bool isAttachment = entity.ContentDisposition.IsAttachment;
-            string baseName = index.ToString(Resources.LogStrings.H());
+            string baseName = index.ToString(Resources.LogStrings.AttachmentIndexFormat());
             string fileName = entity.ContentDisposition.FileName;
             // The index-based fallback name only supplies an extension. The file on disk is always
             // named from the index, not from the sender's file name.
-            fileName = string.IsNullOrEmpty(fileName) ? Resources.LogStrings.h() + index.ToString(Resources.LogStrings.H()) : fileName;
+            fileName = string.IsNullOrEmpty(fileName) ? Resources.LogStrings.AttachmentFileNamePrefix() + index.ToString(Resources.LogStrings.AttachmentIndexFormat()) : fileName;
             if (entity is MimeKit.MimePart) {
                 MimeKit.MimePart part = (MimeKit.MimePart)entity;
                 part.Content.DecodeTo(buffer, default(System.Threading.CancellationToken));
@@ -127,7 +127,7 @@ public class AttachmentStore {
                 messagePart.Message.WriteTo(buffer, default(System.Threading.CancellationToken));
             } else {
                 // Any entity type other than a MIME part or an attached message is refused.
-                throw new System.NotImplementedException(Resources.LogStrings.I() + entity.GetType());
+                throw new System.NotImplementedException(Resources.LogStrings.UnsupportedEntityType() + entity.GetType());
             }
             // The cast overflows for parts over 2 GB.
             size = (int)buffer.Length;
@@ -141,7 +141,7 @@ public class AttachmentStore {
                     byte[] data = buffer.GetBuffer();
                     file.Write(data, 0, size);
                 }
-                string headersPath = baseName + Resources.LogStrings.i();
+                string headersPath = baseName + Resources.LogStrings.HeadersFileExtension();
                 headersPath = System.IO.Path.Combine(folder, headersPath);
                 using (System.IO.FileStream headers = System.IO.File.Create(headersPath)) {
                     entity.Headers.WriteTo(headers, default(System.Threading.CancellationToken));
@@ -149,7 +149,7 @@ public class AttachmentStore {
             } else {
                 // No file is written here. The returned path is a content-id reference, not a file
                 // location.
-                path = Resources.LogStrings.J() + entity.ContentId;
+                path = Resources.LogStrings.ContentIdReferencePrefix() + entity.ContentId;
             }
         }
     }
@@ -184,7 +184,7 @@ public class AttachmentStore {
         // to it, with the same base name.
         string folder = System.IO.Path.GetDirectoryName(part.ContentId);
         contentPath = part.ContentId;
-        string headersName = System.IO.Path.GetFileNameWithoutExtension(contentPath) + Resources.LogStrings.i();
+        string headersName = System.IO.Path.GetFileNameWithoutExtension(contentPath) + Resources.LogStrings.HeadersFileExtension();
         headersPath = System.IO.Path.Combine(folder, headersName);
     }
 }

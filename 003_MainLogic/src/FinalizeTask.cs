@@ -12,22 +12,22 @@ internal class FinalizeTask : TaskBase
 
     public override string Title
     {
-        get { return Resources.LogStrings.Cm(); }
+        get { return Resources.LogStrings.FinalizeTaskTitle(); }
     }
 
     public override string Description
     {
-        get { return Resources.LogStrings.CN(); }
+        get { return Resources.LogStrings.FinalizeTaskDescription(); }
     }
 
     protected override void Run(TaskBase.TaskWriter writer)
     {
         writer.A(2);
         writer.a(0);
-        writer.A(Resources.LogStrings.Cj());
+        writer.A(Resources.LogStrings.UpdatingArchive());
         Reporter.CreateFolder(Labels.MessageThree);
         writer.a(1);
-        writer.A(Resources.LogStrings.CK());
+        writer.A(Resources.LogStrings.SavingArchiveVersion());
         Reporter.CountAll();
         writer.a(2);
     }

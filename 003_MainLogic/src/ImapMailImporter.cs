@@ -128,20 +128,20 @@ public class ImapSession
 
     public void Disconnect2( bool p_quit = true )
     {
-        AppLog.LogDebug( Resources.LogStrings.ay() );
+        AppLog.LogDebug( Resources.LogStrings.Disconnecting() );
         // The default sends quit (LOGOUT) before closing the connection.
         m_imapClient.Disconnect( quit : p_quit );
         string result = m_imapClient.IsConnected.ToString();
 
         AppLog.LogDebug( 
             string.Format( 
-                Resources.LogStrings.aZ(), 
+                Resources.LogStrings.DisconnectedFormat(), 
                 result ) );
     }
 
     public void AppendToFolder( string p_folder, IEnumerable<MimeMessage> p_messages, CancellationToken p_cancellationToken )
     {
-        AppLog.LogInfo( Resources.LogStrings.az() );
+        AppLog.LogInfo( Resources.LogStrings.AppendingToFolder() );
         // The folder is opened read-write before appending.
         ImapFolder folder = (ImapFolder)m_imapClient.GetFolder( p_folder );
         OpenFolder( folder, FolderAccess.ReadWrite );
@@ -154,14 +154,14 @@ public class ImapSession
     /// </summary>
     public static void ExpungeByHeader( ImapFolder p_folder, CancellationToken p_cancellationToken, string deleteFlag )
     {
-        AppLog.LogInfo( Resources.LogStrings.BA() );
+        AppLog.LogInfo( Resources.LogStrings.RemovingEarlierCopies() );
 
-        var query = SearchQuery.HeaderContains( Resources.LogStrings.Ba(), deleteFlag );
+        var query = SearchQuery.HeaderContains( Resources.LogStrings.MessageIdHeader(), deleteFlag );
         var incompletes = p_folder.Search( query, p_cancellationToken );
 
         if ( incompletes.Count > 0 )
         {
-            AppLog.LogInfo( Resources.LogStrings.BB() + incompletes.Count + Resources.LogStrings.Bb() );
+            AppLog.LogInfo( Resources.LogStrings.ExpungingPrefix() + incompletes.Count + Resources.LogStrings.EarlierCopiesSuffix() );
             // Only messages flagged as deleted are expunged.
             p_folder.AddFlags( incompletes, MessageFlags.Deleted, true, p_cancellationToken );
             p_folder.Expunge( incompletes, p_cancellationToken );
@@ -173,18 +173,18 @@ public class ImapSession
         try
         {
             AppLog.LogDebug( 
-                Resources.LogStrings.BC() 
+                Resources.LogStrings.OpeningFolderPrefix() 
                 + p_folder.FullName 
-                + Resources.LogStrings.Bc() 
+                + Resources.LogStrings.FolderAccessPrefix() 
                 + p_folderAccess 
-                + Resources.LogStrings.BD() );
+                + Resources.LogStrings.FolderAccessSuffix() );
             p_folder.Open( p_folderAccess );
-            AppLog.LogDebug( Resources.LogStrings.Bd() );
+            AppLog.LogDebug( Resources.LogStrings.FolderOpened() );
         }
         catch( System.Exception ex )
         {
             var errormessage = string.Format(
-                Resources.LogStrings.BE(),
+                Resources.LogStrings.OpenFolderErrorFormat(),
                 p_folder.FullName );
             AppLog.LogErrorException( errormessage, ex );
             AppLog.LogWarning( errormessage );

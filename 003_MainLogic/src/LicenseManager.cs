@@ -80,7 +80,7 @@ public class LicenseManager
         FreewareLicense license;
         FreewareLicense.TryLoadLicense(Configuration.DefaultLicenseFileName, out license);
         string attachment = null;
-        string reportDirectory = Path.Combine(Configuration.LogFilesDirectory, Resources.LogStrings.Cs());
+        string reportDirectory = Path.Combine(Configuration.LogFilesDirectory, Resources.LogStrings.SupportReportFolderName());
 
         if (includeLogs)
         {
@@ -88,7 +88,7 @@ public class LicenseManager
                 Directory.Delete(reportDirectory, true);
             Directory.CreateDirectory(reportDirectory);
 
-            string zipPath = Path.Combine(reportDirectory, Resources.LogStrings.CT());
+            string zipPath = Path.Combine(reportDirectory, Resources.LogStrings.SupportReportZipName());
             Dictionary<string, string> files = new Dictionary<string, string>();
 
             string logFile = ((FileAppender)((Log4NetConfiguration)AppConfig.B().LoggingParams).LogAppenderConfig).FileName;
@@ -142,7 +142,7 @@ public class LicenseManager
             int offset = 0;
             long length = stream.Length;
             if (length > int.MaxValue)
-                throw new IOException(Resources.LogStrings.Ct());
+                throw new IOException(Resources.LogStrings.FileTooLarge());
 
             int remaining = (int)length;
             buffer = new byte[remaining];
@@ -150,7 +150,7 @@ public class LicenseManager
             {
                 int read = stream.Read(buffer, offset, remaining);
                 if (read == 0)
-                    throw new EndOfStreamException(Resources.LogStrings.CU());
+                    throw new EndOfStreamException(Resources.LogStrings.UnexpectedEndOfFile());
                 offset += read;
                 remaining -= read;
             }

@@ -48,7 +48,7 @@ public static class LogConfigurator
     private static void _Apply( Log4NetConfiguration p_configuration )
     {
         if (p_configuration == null)
-            throw new ArgumentNullException( Resources.LogStrings.Bi() );
+            throw new ArgumentNullException( Resources.LogStrings.ConfigurationParameterName() );
 
         var tx = p_configuration.LogAppenderConfig;
 
@@ -87,7 +87,7 @@ public static class LogConfigurator
     private static IAppender _CreateAppender( LogAppender p_appenderConfig )
     {
         if (p_appenderConfig == null)
-            throw new ArgumentNullException( Resources.LogStrings.BJ() );
+            throw new ArgumentNullException( Resources.LogStrings.AppenderConfigParameterName() );
 
         if ( p_appenderConfig is FileAppender )
         {
@@ -114,6 +114,6 @@ public static class LogConfigurator
         }
 
         // Only file appenders are supported; any other appender type fails here.
-        throw new NotImplementedException( Resources.LogStrings.Bj() );
+        throw new NotImplementedException( Resources.LogStrings.OnlyFileAppendersSupported() );
     }
 }

@@ -26,18 +26,18 @@ public class MessageAttachments
             {
                 // Parts whose content id begins with the marker refer to a body part in the stored
                 // message rather than a file path.
-                return this.ContentId.StartsWith( Resources.LogStrings.Bh() );
+                return this.ContentId.StartsWith( Resources.LogStrings.ContentIdPrefix() );
             }
         }
 
         public string GetContentId()
         {
-            if ( IsContentReference == false ) throw new System.InvalidOperationException( Resources.LogStrings.BI() );
+            if ( IsContentReference == false ) throw new System.InvalidOperationException( Resources.LogStrings.NotContentReference() );
 
             // Strips the marker plus the one character that AttachmentStore.SaveEntry writes after
             // it; the rest is the content id.
-            int StartIndex = ContentId.Length - Resources.LogStrings.Bh().Length - 1;
-            string result = ContentId.Substring( Resources.LogStrings.Bh().Length + 1, StartIndex );
+            int StartIndex = ContentId.Length - Resources.LogStrings.ContentIdPrefix().Length - 1;
+            string result = ContentId.Substring( Resources.LogStrings.ContentIdPrefix().Length + 1, StartIndex );
 
             return result;
         }
@@ -322,7 +322,7 @@ public class MessageAttachments
                             for ( int i = 1; i < int.MaxValue; i++ )
                             {
                                 string conflictReconcile = string.Format(
-                                    Resources.LogStrings.Bg(), 
+                                    Resources.LogStrings.NameClashSuffixFormat(), 
                                     i.ToString() );
 
                                 string newName = nameNoExt + conflictReconcile + ext;
@@ -420,6 +420,6 @@ public class MessageAttachments
     /// </summary>
     private static ConflictAction _DefaultActionOnUniqueness( string p_meName, out bool p_allAction )
     {
-        throw new System.IO.IOException( Resources.LogStrings.BH() );
+        throw new System.IO.IOException( Resources.LogStrings.FileAlreadyExists() );
     }
 }

@@ -12,22 +12,22 @@ internal class ProcessTask : TaskBase
 
     public override string Title
     {
-        get { return Resources.LogStrings.Cn(); }
+        get { return Resources.LogStrings.ProcessTaskTitle(); }
     }
 
     public override string Description
     {
-        get { return Resources.LogStrings.CO(); }
+        get { return Resources.LogStrings.ProcessTaskDescription(); }
     }
 
     protected override void Run(TaskBase.TaskWriter writer)
     {
         writer.A(2);
         writer.a(0);
-        writer.A(Resources.LogStrings.Cl());
+        writer.A(Resources.LogStrings.CheckingArchive());
         Reporter.CreateFolder(Labels.MessageTwo);
         writer.a(1);
-        writer.A(Resources.LogStrings.CK());
+        writer.A(Resources.LogStrings.SavingArchiveVersion());
         Reporter.CountAll();
         writer.a(2);
     }

@@ -9,12 +9,12 @@ public class ProgressTask : TaskBase
 
     public override string Title
     {
-        get { return Resources.LogStrings.Co(); }
+        get { return Resources.LogStrings.ProgressTaskTitle(); }
     }
 
     public override string Description
     {
-        get { return Resources.LogStrings.CP(); }
+        get { return Resources.LogStrings.ProgressTaskDescription(); }
     }
 
     public override int Order

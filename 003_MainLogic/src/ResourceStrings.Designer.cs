@@ -4,7 +4,7 @@ public static class ResourceStrings
     {
         get 
         { 
-            return Resources.LogStrings.aV(); 
+            return Resources.LogStrings.MailScope(); 
         }
     }
 
@@ -12,7 +12,7 @@ public static class ResourceStrings
     {
         get 
         { 
-            return Resources.LogStrings.av();
+            return Resources.LogStrings.EmailScope();
         }
     }
 
@@ -20,7 +20,7 @@ public static class ResourceStrings
     {
         get 
         { 
-            return Resources.LogStrings.aW(); 
+            return Resources.LogStrings.ProfileScope(); 
         }
     }
 
@@ -28,7 +28,7 @@ public static class ResourceStrings
     {
         get 
         { 
-            return Resources.LogStrings.aw(); 
+            return Resources.LogStrings.AuthorizationUrl(); 
         }
     }
 
@@ -36,7 +36,7 @@ public static class ResourceStrings
     {
         get 
         { 
-            return Resources.LogStrings.aX();
+            return Resources.LogStrings.UserInfoUrl();
         }
     }
 
@@ -44,7 +44,7 @@ public static class ResourceStrings
     {
         get 
         { 
-            return Resources.LogStrings.ax(); 
+            return Resources.LogStrings.OutOfBandRedirectUri(); 
         }
     }
 
@@ -52,7 +52,7 @@ public static class ResourceStrings
     {
         get 
         { 
-            return Resources.LogStrings.aY(); 
+            return Resources.LogStrings.TokenUrl(); 
         }
     }
 
@@ -60,7 +60,7 @@ public static class ResourceStrings
     {
         get 
         { 
-            return Resources.LogStrings.aY(); 
+            return Resources.LogStrings.TokenUrl(); 
         }
     }
 }

@@ -29,9 +29,9 @@ public abstract class StatementRunner {
             // One-character lines cannot carry a prefix and are appended as they are.
             if (line.Length > 1) {
                 string prefix = line.Substring(0, 2);
-                if (prefix == Resources.LogStrings.l()) {
+                if (prefix == Resources.LogStrings.SqlCommentPrefix()) {
                     continue;
-                }if (prefix.ToLower() == Resources.LogStrings.M()) {
+                }if (prefix.ToLower() == Resources.LogStrings.SqlBatchSeparator()) {
                     ExecuteBuffered(buffer);buffer.Clear();
                     continue;
                 }
@@ -54,9 +54,9 @@ public abstract class StatementRunner {
                 string line = reader.ReadLine();if (!string.IsNullOrEmpty(line)) {
                     if (line.Length > 1) {
                         string prefix = line.Substring(0, 2);
-                        if (prefix == Resources.LogStrings.l()) {
+                        if (prefix == Resources.LogStrings.SqlCommentPrefix()) {
                             continue;
-                        }if (prefix.ToLower() == Resources.LogStrings.M()) {
+                        }if (prefix.ToLower() == Resources.LogStrings.SqlBatchSeparator()) {
                             ExecuteBuffered(buffer);buffer.Clear();
                             continue;
                         }

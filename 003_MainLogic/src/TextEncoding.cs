@@ -14,12 +14,12 @@ public static class TextEncoding
         double roundedGigabytes = Math.Round(gigabytes);
 
         if (roundedGigabytes > 0d)
-            return gigabytes.ToString(Resources.LogStrings.Cu()) + Resources.LogStrings.CV();
+            return gigabytes.ToString(Resources.LogStrings.TwoDecimalsFormat()) + Resources.LogStrings.GigabytesSuffix();
         if (roundedMegabytes > 0d)
-            return megabytes.ToString(Resources.LogStrings.Cu()) + Resources.LogStrings.Cv();
+            return megabytes.ToString(Resources.LogStrings.TwoDecimalsFormat()) + Resources.LogStrings.MegabytesSuffix();
         if (roundedKilobytes > 0d)
-            return kilobytes.ToString(Resources.LogStrings.CW()) + Resources.LogStrings.Cw();
-        return bytes.ToString(Resources.LogStrings.CX()) + Resources.LogStrings.Cx();
+            return kilobytes.ToString(Resources.LogStrings.OneDecimalFormat()) + Resources.LogStrings.KilobytesSuffix();
+        return bytes.ToString(Resources.LogStrings.WholeNumberFormat()) + Resources.LogStrings.BytesSuffix();
     }
 
     public static string EncodeUriComponent(string text)
@@ -44,7 +44,7 @@ public static class TextEncoding
         {
             char ch = text[index];
             if ((ch & 0xFF00) != 0)
-                throw new Exception(string.Format(Resources.LogStrings.CY(), index, (uint)ch, text));
+                throw new Exception(string.Format(Resources.LogStrings.UndecodableCharacterFormat(), index, (uint)ch, text));
 
             if (ch != '%')
             {
@@ -74,7 +74,7 @@ public static class TextEncoding
             if (IsUnescaped(value, component))
                 builder.Append((char)value);
             else
-                builder.Append(Resources.LogStrings.Cy()).Append(ToHex(value));
+                builder.Append(Resources.LogStrings.PercentSign()).Append(ToHex(value));
         }
         return builder.ToString();
     }
@@ -109,7 +109,7 @@ public static class TextEncoding
     private static byte ParseHexByte(string text, int index)
     {
         if (text.Length < index + 2)
-            throw new Exception(string.Format(Resources.LogStrings.CZ(), index, text));
+            throw new Exception(string.Format(Resources.LogStrings.BadEscapeFormat(), index, text));
 
         char high = text[index];
         char low = text[index + 1];
@@ -122,7 +122,7 @@ public static class TextEncoding
         else if (low >= 'a' && low <= 'f')
             result = (byte)(low - 87);
         else
-            throw new Exception(string.Format(Resources.LogStrings.CZ(), index, text));
+            throw new Exception(string.Format(Resources.LogStrings.BadEscapeFormat(), index, text));
 
         if (high >= '0' && high <= '9')
             result |= (byte)((high - '0') << 4);
@@ -131,7 +131,7 @@ public static class TextEncoding
         else if (high >= 'a' && high <= 'f')
             result |= (byte)((high - 87) << 4);
         else
-            throw new Exception(string.Format(Resources.LogStrings.CZ(), index, text));
+            throw new Exception(string.Format(Resources.LogStrings.BadEscapeFormat(), index, text));
 
         return result;
     }
@@ -140,19 +140,19 @@ public static class TextEncoding
     {
         string[] keys =
         {
-            Resources.LogStrings.Cz(),
-            Resources.LogStrings.cA(),
-            Resources.LogStrings.ca(),
-            Resources.LogStrings.cB(),
-            Resources.LogStrings.cb(),
-            Resources.LogStrings.cC()
+            Resources.LogStrings.PasswordElement(),
+            Resources.LogStrings.RefreshTokenElement(),
+            Resources.LogStrings.PrivateKeyPasswordElement(),
+            Resources.LogStrings.ClientIdElement(),
+            Resources.LogStrings.PublicKeyFingerprintsElement(),
+            Resources.LogStrings.PrivateKeyFileElement()
         };
 
         foreach (string key in keys)
         {
-            string pattern = string.Format(Resources.LogStrings.cc(), key);
+            string pattern = string.Format(Resources.LogStrings.ElementTextPatternFormat(), key);
             Regex regex = new Regex(pattern);
-            text = regex.Replace(text, Resources.LogStrings.cD());
+            text = regex.Replace(text, Resources.LogStrings.MaskText());
         }
         return text;
     }

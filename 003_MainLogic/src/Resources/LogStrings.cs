@@ -37,51 +37,51 @@ namespace Resources
         internal static string MessageSixKey() => "MessageSix";
         internal static string MessageSevenKey() => "MessageSeven";
         internal static string ObjectDisposedName() => "FileSourceBase";
-        internal static string Be() => "MainLogic";
-        internal static string CR() => "Settings";
-        internal static string Cq() => "x2";
+        internal static string LoggerName() => "MainLogic";
+        internal static string SettingsEncryptionPassword() => "Settings";
+        internal static string HexByteFormat() => "x2";
 
         // Archive files
-        internal static string f() => "D10";
-        internal static string G() => ".eml";
-        internal static string g() => "Could not read the free space of the data drive.";
-        internal static string H() => "D3";
-        internal static string h() => "attachment";
-        internal static string I() => "Unsupported entity type: ";
-        internal static string i() => ".headers";
-        internal static string J() => "cid:<";
-        internal static string j() => "Exporting message {0}";
-        internal static string K() => "Could not store the message: folder id {0}, folder {1}, size {2}, Message-ID {3}, UID {4}";
-        internal static string k() => "The run record was not stored.";
-        internal static string L() => AttachmentStore.AttachmentsSuffix;
-        internal static string l() => "--";
-        internal static string M() => "go";
-        internal static string Bh() => "cid:";
-        internal static string BI() => "The part is not a content reference.";
-        internal static string Bg() => " ({0})";
-        internal static string BH() => "A file with the same name already exists.";
+        internal static string MessageFileUidFormat() => "D10";
+        internal static string MessageFileExtension() => ".eml";
+        internal static string FreeSpaceReadError() => "Could not read the free space of the data drive.";
+        internal static string AttachmentIndexFormat() => "D3";
+        internal static string AttachmentFileNamePrefix() => "attachment";
+        internal static string UnsupportedEntityType() => "Unsupported entity type: ";
+        internal static string HeadersFileExtension() => ".headers";
+        internal static string ContentIdReferencePrefix() => "cid:<";
+        internal static string ExportingMessageFormat() => "Exporting message {0}";
+        internal static string StoreMessageErrorFormat() => "Could not store the message: folder id {0}, folder {1}, size {2}, Message-ID {3}, UID {4}";
+        internal static string RunRecordNotStored() => "The run record was not stored.";
+        internal static string AttachmentsFolderSuffix() => AttachmentStore.AttachmentsSuffix;
+        internal static string SqlCommentPrefix() => "--";
+        internal static string SqlBatchSeparator() => "go";
+        internal static string ContentIdPrefix() => "cid:";
+        internal static string NotContentReference() => "The part is not a content reference.";
+        internal static string NameClashSuffixFormat() => " ({0})";
+        internal static string FileAlreadyExists() => "A file with the same name already exists.";
 
         // Logging
-        internal static string Bi() => "p_configuration";
-        internal static string BJ() => "p_appenderConfig";
-        internal static string Bj() => "Only file appenders are supported.";
-        internal static string BF() => "Connected to ";
-        internal static string Bf() => "C: ";
-        internal static string BG() => "S: ";
+        internal static string ConfigurationParameterName() => "p_configuration";
+        internal static string AppenderConfigParameterName() => "p_appenderConfig";
+        internal static string OnlyFileAppendersSupported() => "Only file appenders are supported.";
+        internal static string ConnectedTo() => "Connected to ";
+        internal static string ClientLinePrefix() => "C: ";
+        internal static string ServerLinePrefix() => "S: ";
 
         // IMAP
-        internal static string ay() => "Disconnecting from the IMAP server.";
-        internal static string aZ() => "Disconnected; connected: {0}";
-        internal static string az() => "Appending messages to a folder.";
-        internal static string BA() => "Removing earlier copies of the message.";
-        internal static string Ba() => "Message-ID";
-        internal static string BB() => "Expunging ";
-        internal static string Bb() => " earlier copies.";
-        internal static string BC() => "Opening folder ";
-        internal static string Bc() => " (";
-        internal static string BD() => ")";
-        internal static string Bd() => "Folder opened.";
-        internal static string BE() => "Could not open folder {0}";
+        internal static string Disconnecting() => "Disconnecting from the IMAP server.";
+        internal static string DisconnectedFormat() => "Disconnected; connected: {0}";
+        internal static string AppendingToFolder() => "Appending messages to a folder.";
+        internal static string RemovingEarlierCopies() => "Removing earlier copies of the message.";
+        internal static string MessageIdHeader() => "Message-ID";
+        internal static string ExpungingPrefix() => "Expunging ";
+        internal static string EarlierCopiesSuffix() => " earlier copies.";
+        internal static string OpeningFolderPrefix() => "Opening folder ";
+        internal static string FolderAccessPrefix() => " (";
+        internal static string FolderAccessSuffix() => ")";
+        internal static string FolderOpened() => "Folder opened.";
+        internal static string OpenFolderErrorFormat() => "Could not open folder {0}";
         internal static string CancelledBeforeOpen() => "The backup was cancelled before a folder was opened.";
         internal static string CancelledBeforeFolderSync() => "The backup was cancelled before a folder was synchronised.";
         internal static string CloseFolderFailed() => "Could not close folder ";
@@ -115,13 +115,13 @@ namespace Resources
         internal static string ContentTypeHeader() => "Content-Type";
 
         // Sign-in
-        internal static string aV() => "https://mail.google.com/";
-        internal static string av() => "https://www.googleapis.com/auth/userinfo.email";
-        internal static string aW() => "https://www.googleapis.com/auth/userinfo.profile";
-        internal static string aw() => OAuthBase + "/o/oauth2/auth?response_type=code&client_id=YOUR_CLIENT_ID.apps.googleusercontent.com";
-        internal static string aX() => OAuthApiBase + "/oauth2/v1/userinfo";
-        internal static string ax() => "urn:ietf:wg:oauth:2.0:oob";
-        internal static string aY() => OAuthBase + "/o/oauth2/token";
+        internal static string MailScope() => "https://mail.google.com/";
+        internal static string EmailScope() => "https://www.googleapis.com/auth/userinfo.email";
+        internal static string ProfileScope() => "https://www.googleapis.com/auth/userinfo.profile";
+        internal static string AuthorizationUrl() => OAuthBase + "/o/oauth2/auth?response_type=code&client_id=YOUR_CLIENT_ID.apps.googleusercontent.com";
+        internal static string UserInfoUrl() => OAuthApiBase + "/oauth2/v1/userinfo";
+        internal static string OutOfBandRedirectUri() => "urn:ietf:wg:oauth:2.0:oob";
+        internal static string TokenUrl() => OAuthBase + "/o/oauth2/token";
         internal static string RevokeAddress() => OAuthBase + "/o/oauth2/revoke?token=";
         internal static string IdKey() => "id";
         internal static string EmailKey() => "email";
@@ -155,48 +155,48 @@ namespace Resources
         internal static string RevokeErrorMessage() => "Could not revoke the token.";
 
         // Upgrade tasks
-        internal static string Ck() => "Initialize";
-        internal static string CL() => "Prepares the archive for the upgrade.";
-        internal static string Cn() => "Process";
-        internal static string CO() => "Indexes the stored messages.";
-        internal static string Cm() => "Finalize";
-        internal static string CN() => "Indexes the stored attachments.";
-        internal static string Cp() => "Complete";
-        internal static string CQ() => "Refreshes the archive statistics.";
-        internal static string Co() => "Progress";
-        internal static string CP() => "Shows the upgrade progress.";
-        internal static string Cl() => "Checking the archive";
-        internal static string Cj() => "Updating the archive";
-        internal static string CK() => "Saving the archive version";
-        internal static string CM() => "CREATE INDEX IF NOT EXISTS IX_Message_MessageId ON Message (folderId, messageId)";
+        internal static string InitializeTaskTitle() => "Initialize";
+        internal static string InitializeTaskDescription() => "Prepares the archive for the upgrade.";
+        internal static string ProcessTaskTitle() => "Process";
+        internal static string ProcessTaskDescription() => "Indexes the stored messages.";
+        internal static string FinalizeTaskTitle() => "Finalize";
+        internal static string FinalizeTaskDescription() => "Indexes the stored attachments.";
+        internal static string CompleteTaskTitle() => "Complete";
+        internal static string CompleteTaskDescription() => "Refreshes the archive statistics.";
+        internal static string ProgressTaskTitle() => "Progress";
+        internal static string ProgressTaskDescription() => "Shows the upgrade progress.";
+        internal static string CheckingArchive() => "Checking the archive";
+        internal static string UpdatingArchive() => "Updating the archive";
+        internal static string SavingArchiveVersion() => "Saving the archive version";
+        internal static string CreateMessageIdIndex() => "CREATE INDEX IF NOT EXISTS IX_Message_MessageId ON Message (folderId, messageId)";
 
         // Licence and support report
         internal static string Cr() => "Could not check the licence.";
         internal static string CS() => "Could not read the licensed e-mail address.";
-        internal static string Cs() => "SupportReport";
-        internal static string CT() => "report.zip";
-        internal static string Ct() => "The file is too large.";
-        internal static string CU() => "Unexpected end of file.";
+        internal static string SupportReportFolderName() => "SupportReport";
+        internal static string SupportReportZipName() => "report.zip";
+        internal static string FileTooLarge() => "The file is too large.";
+        internal static string UnexpectedEndOfFile() => "Unexpected end of file.";
 
         // Text helpers
-        internal static string Cu() => "0.00";
-        internal static string CV() => " GB";
-        internal static string Cv() => " MB";
-        internal static string CW() => "0.0";
-        internal static string Cw() => " KB";
-        internal static string CX() => "0";
-        internal static string Cx() => " bytes";
-        internal static string CY() => "Character {1} at {0} can't be decoded in {2}";
-        internal static string CZ() => "Bad escape at {0} in {1}";
-        internal static string Cy() => "%";
-        internal static string Cz() => "Password";
-        internal static string cA() => "RefreshToken";
-        internal static string ca() => "PrivateKeyPassword";
-        internal static string cB() => "ClientId";
-        internal static string cb() => "PublicKeyFingerprints";
-        internal static string cC() => "PrivateKeyFile";
-        internal static string cc() => "(?<=<{0}>)[^<]*(?=</{0}>)";
-        internal static string cD() => "*****";
+        internal static string TwoDecimalsFormat() => "0.00";
+        internal static string GigabytesSuffix() => " GB";
+        internal static string MegabytesSuffix() => " MB";
+        internal static string OneDecimalFormat() => "0.0";
+        internal static string KilobytesSuffix() => " KB";
+        internal static string WholeNumberFormat() => "0";
+        internal static string BytesSuffix() => " bytes";
+        internal static string UndecodableCharacterFormat() => "Character {1} at {0} can't be decoded in {2}";
+        internal static string BadEscapeFormat() => "Bad escape at {0} in {1}";
+        internal static string PercentSign() => "%";
+        internal static string PasswordElement() => "Password";
+        internal static string RefreshTokenElement() => "RefreshToken";
+        internal static string PrivateKeyPasswordElement() => "PrivateKeyPassword";
+        internal static string ClientIdElement() => "ClientId";
+        internal static string PublicKeyFingerprintsElement() => "PublicKeyFingerprints";
+        internal static string PrivateKeyFileElement() => "PrivateKeyFile";
+        internal static string ElementTextPatternFormat() => "(?<=<{0}>)[^<]*(?=</{0}>)";
+        internal static string MaskText() => "*****";
 
         // Archive database: parameter and column names
         internal static string FolderIdKey() => "folderId";
