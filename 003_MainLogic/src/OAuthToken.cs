@@ -79,7 +79,7 @@ public class OAuthToken
     {
         // The stored RefreshToken is sent as is and never replaced, because UpdateAccountInfo does
         // not touch it.
-        HttpWebRequest __request = (HttpWebRequest)WebRequest.Create(ResourceStrings.EighthText);
+        HttpWebRequest __request = (HttpWebRequest)WebRequest.Create(ResourceStrings.TokenRefreshUrl);
         __request.Method = Resources.LogStrings.PostMethod();
         __request.ContentType = Resources.LogStrings.RequestContentType();
 
@@ -196,7 +196,7 @@ public class OAuthToken
     {
         // The access token travels as a query parameter. An error status makes GetResponse throw a
         // WebException, so this method either returns true or throws.
-        string requestUri = ResourceStrings.FifthText + Resources.LogStrings.AccessTokenParameter() + this.AccessToken;
+        string requestUri = ResourceStrings.UserInfoUrl + Resources.LogStrings.AccessTokenParameter() + this.AccessToken;
 
         WebRequest request = HttpWebRequest.Create(requestUri);
 
@@ -257,8 +257,8 @@ public class OAuthToken
 
         // SixthText is also posted as the redirect value in RequestToken. The two must stay
         // identical or the code exchange is refused.
-        return (ResourceStrings.QuaternaryText + Resources.LogStrings.ScopeParameter() + __requttedScopes
-                + Resources.LogStrings.RedirectUriParameter() + ResourceStrings.SixthText + Resources.LogStrings.LoginHintParameter() + TextEncoding.EncodeUriComponent(p_userEmail));
+        return (ResourceStrings.AuthorizationUrl + Resources.LogStrings.ScopeParameter() + __requttedScopes
+                + Resources.LogStrings.RedirectUriParameter() + ResourceStrings.RedirectUri + Resources.LogStrings.LoginHintParameter() + TextEncoding.EncodeUriComponent(p_userEmail));
     }
 
     /// <summary>
@@ -267,7 +267,7 @@ public class OAuthToken
     /// </summary>
     public static OAuthToken RequestToken(string p_OauthCode, string p_clientId, string p_clientSecret)
     {
-        HttpWebRequest __request = (HttpWebRequest)HttpWebRequest.Create(ResourceStrings.SeventhText);
+        HttpWebRequest __request = (HttpWebRequest)HttpWebRequest.Create(ResourceStrings.TokenUrl);
         __request.Method = Resources.LogStrings.PostMethod();
         __request.ContentType = Resources.LogStrings.RequestContentType();
 
@@ -275,7 +275,7 @@ public class OAuthToken
         __requestBody.AppendFormat(Resources.LogStrings.ClientIdPattern(), p_clientId);
         __requestBody.AppendFormat(Resources.LogStrings.ClientSecretPattern(), p_clientSecret);
         __requestBody.AppendFormat(Resources.LogStrings.CodePattern(), p_OauthCode);
-        __requestBody.AppendFormat(Resources.LogStrings.RedirectUriPattern(), ResourceStrings.SixthText);
+        __requestBody.AppendFormat(Resources.LogStrings.RedirectUriPattern(), ResourceStrings.RedirectUri);
         __requestBody.AppendFormat(Resources.LogStrings.AuthorizationGrantTypePattern());
 
         using (var streamWriter = __request.GetRequestStream())

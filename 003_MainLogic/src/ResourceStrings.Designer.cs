@@ -1,6 +1,6 @@
 public static class ResourceStrings
 {
-    public static string PrimaryText 
+    public static string MailScope 
     {
         get 
         { 
@@ -8,7 +8,7 @@ public static class ResourceStrings
         }
     }
 
-    public static string SecondaryText 
+    public static string EmailScope 
     {
         get 
         { 
@@ -16,7 +16,7 @@ public static class ResourceStrings
         }
     }
 
-    public static string TertiaryText 
+    public static string ProfileScope 
     {
         get 
         { 
@@ -24,7 +24,7 @@ public static class ResourceStrings
         }
     }
 
-    public static string QuaternaryText
+    public static string AuthorizationUrl
     {
         get 
         { 
@@ -32,7 +32,7 @@ public static class ResourceStrings
         }
     }
 
-    public static string FifthText
+    public static string UserInfoUrl
     {
         get 
         { 
@@ -40,7 +40,7 @@ public static class ResourceStrings
         }
     }
 
-    public static string SixthText 
+    public static string RedirectUri 
     {
         get 
         { 
@@ -48,7 +48,7 @@ public static class ResourceStrings
         }
     }
 
-    public static string SeventhText
+    public static string TokenUrl
     {
         get 
         { 
@@ -56,7 +56,7 @@ public static class ResourceStrings
         }
     }
 
-    public static string EighthText 
+    public static string TokenRefreshUrl 
     {
         get 
         { 
