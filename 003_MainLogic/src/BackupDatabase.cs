@@ -77,7 +77,7 @@ public class BackupDatabase : IMailSink, IDisposable
 		connection = new SQLiteConnection(configuration.ConnectionString);
 		connection.Open();
 		statementGetFolderByName = connection.CreateCommand();
-		statementGetFolderByName.CommandText = Resources.LogStrings.SelectFolderByName();
+		statementGetFolderByName.CommandText = Resources.LogStrings.SelectMailboxByName();
 		statementGetFolderByName.CommandType = CommandType.Text;
 		statementGetFolderByName.Prepare();
 
@@ -88,13 +88,13 @@ public class BackupDatabase : IMailSink, IDisposable
 		statementFolderParameter.Direction = ParameterDirection.Input;
 
 		statementGetOrInsertFolderName = connection.CreateCommand();
-		statementGetOrInsertFolderName.CommandText = Resources.LogStrings.InsertFolder();
+		statementGetOrInsertFolderName.CommandText = Resources.LogStrings.InsertMailbox();
 		statementGetOrInsertFolderName.CommandType = CommandType.Text;
 		statementGetOrInsertFolderName.Parameters.Add(Resources.LogStrings.NameKey(), DbType.String).Direction = ParameterDirection.Input;
 		statementGetOrInsertFolderName.Prepare();
 
 		statementCheckDestWithoutData = connection.CreateCommand();
-		statementCheckDestWithoutData.CommandText = Resources.LogStrings.SelectIdsWithoutData();
+		statementCheckDestWithoutData.CommandText = Resources.LogStrings.SelectFolderMessageIds();
 		statementCheckDestWithoutData.CommandType = CommandType.Text;
 		statementCheckDestWithoutData.Parameters.Add(Resources.LogStrings.DestinationAccountKey(), DbType.Int32).Direction = ParameterDirection.Input;
 		statementCheckDestWithoutData.Parameters.Add(Resources.LogStrings.DestinationFolderKey(), DbType.String).Direction = ParameterDirection.Input;
@@ -109,7 +109,7 @@ public class BackupDatabase : IMailSink, IDisposable
 
 		statementInsertDestinationFolder = connection.CreateCommand();
 		statementInsertDestinationFolder.CommandType = CommandType.Text;
-		statementInsertDestinationFolder.CommandText = Resources.LogStrings.InsertDestinationFolder();
+		statementInsertDestinationFolder.CommandText = Resources.LogStrings.InsertMessage();
 		statementInsertDestinationFolder.Parameters.Add(Resources.LogStrings.FolderIdKey(), DbType.Int32).Direction = ParameterDirection.Input;
 		statementInsertDestinationFolder.Parameters.Add(Resources.LogStrings.MessageIdKey(), DbType.String).Direction = ParameterDirection.Input;
 		statementInsertDestinationFolder.Parameters.Add(Resources.LogStrings.SizeKey(), DbType.Int32).Direction = ParameterDirection.Input;
@@ -125,7 +125,7 @@ public class BackupDatabase : IMailSink, IDisposable
 
 		statementInsertSenderFolder = connection.CreateCommand();
 		statementInsertSenderFolder.CommandType = CommandType.Text;
-		statementInsertSenderFolder.CommandText = Resources.LogStrings.InsertSenderFolder();
+		statementInsertSenderFolder.CommandText = Resources.LogStrings.InsertFolder();
 		statementInsertSenderFolder.Parameters.Add(Resources.LogStrings.DestinationFolderIdKey(), DbType.Int32).Direction = ParameterDirection.Input;
 		statementInsertSenderFolder.Parameters.Add(Resources.LogStrings.DestinationNameKey(), DbType.String).Direction = ParameterDirection.Input;
 		statementInsertSenderFolder.Parameters.Add(Resources.LogStrings.SenderKey(), DbType.Int32).Direction = ParameterDirection.Input;
@@ -133,7 +133,7 @@ public class BackupDatabase : IMailSink, IDisposable
 
 		statementInsertDestinationUid = connection.CreateCommand();
 		statementInsertDestinationUid.CommandType = CommandType.Text;
-		statementInsertDestinationUid.CommandText = Resources.LogStrings.InsertDestinationUid();
+		statementInsertDestinationUid.CommandText = Resources.LogStrings.InsertMessageUid();
 		statementInsertDestinationUid.Parameters.Add(Resources.LogStrings.MailKey(), DbType.Int32).Direction = ParameterDirection.Input;
 		statementInsertDestinationUid.Parameters.Add(Resources.LogStrings.AccountIdKey(), DbType.Int32).Direction = ParameterDirection.Input;
 		statementInsertDestinationUid.Parameters.Add(Resources.LogStrings.UidKey(), DbType.Int64).Direction = ParameterDirection.Input;
@@ -141,20 +141,20 @@ public class BackupDatabase : IMailSink, IDisposable
 
 		// No CommandType is set here, so the command keeps its default, which is text.
 		statementUpdateUid = connection.CreateCommand();
-		statementUpdateUid.CommandText = Resources.LogStrings.UpdateUid();
+		statementUpdateUid.CommandText = Resources.LogStrings.UpdateLastUid();
 		statementUpdateUid.Parameters.Add(Resources.LogStrings.UidValueKey(), DbType.Int64).Direction = ParameterDirection.Input;
 		statementUpdateUid.Parameters.Add(Resources.LogStrings.AccountIdKey(), DbType.Int32).Direction = ParameterDirection.Input;
 		statementUpdateUid.Prepare();
 
 		statementMaxUid = connection.CreateCommand();
 		statementMaxUid.CommandType = CommandType.Text;
-		statementMaxUid.CommandText = Resources.LogStrings.SelectMaxUid();
+		statementMaxUid.CommandText = Resources.LogStrings.SelectLastUid();
 		statementMaxUid.Parameters.Add(Resources.LogStrings.AccountIdKey(), DbType.Int32).Direction = ParameterDirection.Input;
 		statementMaxUid.Prepare();
 
 		statementMaxUidAndFolder = connection.CreateCommand();
 		statementMaxUidAndFolder.CommandType = CommandType.Text;
-		statementMaxUidAndFolder.CommandText = Resources.LogStrings.SelectMaxUidByFolder();
+		statementMaxUidAndFolder.CommandText = Resources.LogStrings.SelectMessageUid();
 		// Here the MailKey and AccountIdKey parameters take the values FindNextUid passes as
 		// destination and folderId. The names must match those in the query text.
 		statementMaxUidAndFolder.Parameters.Add(Resources.LogStrings.MailKey(), DbType.Int32).Direction = ParameterDirection.Input;
@@ -163,7 +163,7 @@ public class BackupDatabase : IMailSink, IDisposable
 
 		statementInsertMail = connection.CreateCommand();
 		statementInsertMail.CommandType = CommandType.Text;
-		statementInsertMail.CommandText = Resources.LogStrings.InsertMail();
+		statementInsertMail.CommandText = Resources.LogStrings.InsertAttachment();
 		statementInsertMail.Parameters.Add(Resources.LogStrings.MailFolderKey(), DbType.Int32).Direction = ParameterDirection.Input;
 		statementInsertMail.Parameters.Add(Resources.LogStrings.MailIdKey(), DbType.Int32).Direction = ParameterDirection.Input;
 		statementInsertMail.Parameters.Add(Resources.LogStrings.FileKey(), DbType.String).Direction = ParameterDirection.Input;
@@ -260,7 +260,7 @@ public class BackupDatabase : IMailSink, IDisposable
 		command.CommandType = CommandType.Text;
 		// The LIKE clause is added only when a filter is given. The ordering clause always comes
 		// last, so the pieces must stay in this order.
-		command.CommandText = Resources.LogStrings.SelectAllFolders() + ((isFFempty) ? String.Empty : Resources.LogStrings.WhereFolderIsLike()) + Resources.LogStrings.OrderFoldersDesc();
+		command.CommandText = Resources.LogStrings.SelectMailboxTotals() + ((isFFempty) ? String.Empty : Resources.LogStrings.WhereMailboxNameLike()) + Resources.LogStrings.GroupByMailboxOrderByLastSync();
 
 		SQLiteParameter param1 = command.Parameters.Add(Resources.LogStrings.FolderNameKey(), DbType.String);
 		param1.Direction = ParameterDirection.Input;
@@ -300,7 +300,7 @@ public class BackupDatabase : IMailSink, IDisposable
 		var folderDest = GetCount(nameFolder);
 		var command = connection.CreateCommand();
 		command.CommandType = CommandType.Text;
-		command.CommandText = Resources.LogStrings.UpdateFolderSynchronized();
+		command.CommandText = Resources.LogStrings.UpdateMessageFile();
 		command.Parameters.Add(Resources.LogStrings.FileKey(), DbType.String).Direction = ParameterDirection.Input;
 		command.Parameters.Add(Resources.LogStrings.MessageIdKey(), DbType.String).Direction = ParameterDirection.Input;
 		command.Parameters.Add(Resources.LogStrings.FolderIdKey(), DbType.Int32).Direction = ParameterDirection.Input;
@@ -311,10 +311,10 @@ public class BackupDatabase : IMailSink, IDisposable
 		// neither case is rolled back here.
 		int result = command.ExecuteNonQuery();
 		if (result > 1)
-			throw new InvalidOperationException(Resources.LogStrings.MoreThanOneFolderUpdated());
+			throw new InvalidOperationException(Resources.LogStrings.MoreThanOneMessageUpdated());
 
 		if (result == 0)
-			throw new InvalidOperationException(Resources.LogStrings.FolderToUpdateNotFound());
+			throw new InvalidOperationException(Resources.LogStrings.MessageToUpdateNotFound());
 	}
 	/**********************************************************************/
 	/// <summary>
@@ -341,7 +341,7 @@ public class BackupDatabase : IMailSink, IDisposable
 	{
 		var command = connection.CreateCommand();
 		command.CommandType = CommandType.Text;
-		command.CommandText = Resources.LogStrings.SelectMaxDestFolder();
+		command.CommandText = Resources.LogStrings.SelectArchiveVersion();
 		int res;
 
 		try
@@ -353,7 +353,7 @@ public class BackupDatabase : IMailSink, IDisposable
 		}
 		catch (Exception e)
 		{
-			AppLog.LogErrorException(Resources.LogStrings.MaxDestFolderError(), e);
+			AppLog.LogErrorException(Resources.LogStrings.ReadArchiveVersionError(), e);
 			throw;
 		}
 		return res;
@@ -366,8 +366,8 @@ public class BackupDatabase : IMailSink, IDisposable
 	{
 		var command = connection.CreateCommand();
 		command.CommandType = CommandType.Text;
-		command.CommandText = Resources.LogStrings.UpdateMaxDestFolder();
-		SQLiteParameter param1 = command.Parameters.Add(Resources.LogStrings.MaxDestFolderKey(), DbType.Int32);
+		command.CommandText = Resources.LogStrings.UpdateArchiveVersion();
+		SQLiteParameter param1 = command.Parameters.Add(Resources.LogStrings.VersionKey(), DbType.Int32);
 		// The current maximum is read before the update runs, and the new value is the maximum
 		// plus one. For example, a stored 41 is written back as 42, and 42 is returned.
 		var val = CountItems();
@@ -378,11 +378,11 @@ public class BackupDatabase : IMailSink, IDisposable
 			var result = command.ExecuteNonQuery();
 			// A row count other than 1 is only logged. The incremented value is still returned.
 			if (result != 1)
-				AppLog.LogError(string.Format(Resources.LogStrings.MaxDestFolderRowsAffected(), result));
+				AppLog.LogError(string.Format(Resources.LogStrings.ArchiveVersionRowsAffected(), result));
 		}
 		catch (Exception e)
 		{
-			AppLog.LogErrorException(Resources.LogStrings.MaxDestFolderUpdateError(), e);
+			AppLog.LogErrorException(Resources.LogStrings.UpdateArchiveVersionError(), e);
 			throw;
 		}
 		
@@ -620,7 +620,7 @@ public class BackupDatabase : IMailSink, IDisposable
 		}
 		catch(Exception e)
 		{
-			var message = string.Format(Resources.LogStrings.InsertDestinationFolderError(),
+			var message = string.Format(Resources.LogStrings.InsertMessageError(),
 					folderId, messageId, size, fileName);
 			var exInfo = new InvalidOperationException(message,e) ;
 			throw exInfo;
@@ -799,7 +799,7 @@ public class BackupDatabase : IMailSink, IDisposable
 
 		var command = connection.CreateCommand();
 		command.CommandType = CommandType.Text;
-		command.CommandText = Resources.LogStrings.InsertRecord();
+		command.CommandText = Resources.LogStrings.UpdateRun();
 		SQLiteParameter param1 = command.Parameters.Add(Resources.LogStrings.CountKey(), DbType.Int32);
 		param1.Direction = ParameterDirection.Input;
 		param1.Value = record.Count;

@@ -5,10 +5,10 @@ using SelroNix.GoogleApps.GMailBackup.MainLogic.Configurations;
 
 public static class ConfigurationHelper
 {
-  static public string AppName => Resources.LogStrings.ApplicationName;
+  static public string AppName => Resources.LogStrings.ArchiveFileName;
   static public int VersionNumber => 993;
   static public bool IsSupported => true;
-  static public string AppDescription => Resources.LogStrings.ApplicationDescription;
+  static public string AppDescription => Resources.LogStrings.GmailImapHost;
 
   public static string GetExecutablePath()
   {
@@ -132,7 +132,7 @@ public static class ConfigurationHelper
     switch (storage)
     {
       case Configuration.ConfigurationScope.LocalFileSettings:
-        return string.Format(Resources.LogStrings.SettingsFilePath, p_dataFolder);
+        return string.Format(Resources.LogStrings.LocalSettingsPathFormat, p_dataFolder);
 
       case Configuration.ConfigurationScope.RemoteFileSettings:
         return BackupDatabase.BuildConnectionString(p_dataFolder);

@@ -17,12 +17,12 @@ namespace Resources
         private static string Setting(string key, string google) => (ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).AppSettings.Settings[key]?.Value ?? google).TrimEnd('/');
 
         // Files, folders and settings
-        internal static string ApplicationName => "Archive.db3";
-        internal static string ApplicationDescription => "imap.gmail.com";
+        internal static string ArchiveFileName => "Archive.db3";
+        internal static string GmailImapHost => "imap.gmail.com";
         internal static string LogFolderName => "logs";
         internal static string LogFileName => "Backup.log";
         internal static string PatternLayout => "%date %level %message%newline";
-        internal static string SettingsFilePath => "{0}";
+        internal static string LocalSettingsPathFormat => "{0}";
         internal static string DestinationDirectoryMissing => "The destination directory does not exist.";
         internal static string LocalSettingsNotSupported => "Local file settings can't hold the archive.";
         internal static string BackupFileInfix => ".backup";
@@ -228,46 +228,46 @@ namespace Resources
         internal static string RetriesKey() => "retries";
         internal static string DateKey() => "date";
         internal static string RowIdKey() => "rowId";
-        internal static string MaxDestFolderKey() => "version";
+        internal static string VersionKey() => "version";
 
         // Archive database: statements
-        internal static string SelectFolderByName() => "SELECT id FROM Mailbox WHERE name = @name";
-        internal static string InsertFolder() => "INSERT INTO Mailbox (name) VALUES (@name)";
-        internal static string SelectIdsWithoutData() => "SELECT u.mail FROM MessageUid u JOIN Folder f ON f.id = u.accountId WHERE f.destinationFolderId = @destinationAccount AND f.destinationName = @destinationFolder";
+        internal static string SelectMailboxByName() => "SELECT id FROM Mailbox WHERE name = @name";
+        internal static string InsertMailbox() => "INSERT INTO Mailbox (name) VALUES (@name)";
+        internal static string SelectFolderMessageIds() => "SELECT u.mail FROM MessageUid u JOIN Folder f ON f.id = u.accountId WHERE f.destinationFolderId = @destinationAccount AND f.destinationName = @destinationFolder";
         internal static string SelectMessageId() => "SELECT id FROM Message WHERE messageId = @messageId AND folderId = @folderId";
-        internal static string InsertDestinationFolder() => "INSERT INTO Message (folderId, messageId, size, file) VALUES (@folderId, @messageId, @size, @file)";
+        internal static string InsertMessage() => "INSERT INTO Message (folderId, messageId, size, file) VALUES (@folderId, @messageId, @size, @file)";
         internal static string SelectDestinationFolder() => "SELECT id FROM Folder WHERE destinationFolderId = @destinationFolderId AND destinationName = @destinationName";
-        internal static string InsertSenderFolder() => "INSERT INTO Folder (destinationFolderId, destinationName, sender) VALUES (@destinationFolderId, @destinationName, @sender)";
-        internal static string InsertDestinationUid() => "INSERT INTO MessageUid (mail, accountId, uid) VALUES (@mail, @accountId, @uid)";
-        internal static string UpdateUid() => "UPDATE Folder SET lastUid = @uidValue WHERE id = @accountId";
-        internal static string SelectMaxUid() => "SELECT lastUid FROM Folder WHERE id = @accountId";
-        internal static string SelectMaxUidByFolder() => "SELECT uid FROM MessageUid WHERE mail = @mail AND accountId = @accountId";
-        internal static string InsertMail() => "INSERT INTO Attachment (mailId, mailFolder, file, size, contentId, storagePath) VALUES (@mailId, @mailFolder, @file, @size, @contentId, @storagePath)";
+        internal static string InsertFolder() => "INSERT INTO Folder (destinationFolderId, destinationName, sender) VALUES (@destinationFolderId, @destinationName, @sender)";
+        internal static string InsertMessageUid() => "INSERT INTO MessageUid (mail, accountId, uid) VALUES (@mail, @accountId, @uid)";
+        internal static string UpdateLastUid() => "UPDATE Folder SET lastUid = @uidValue WHERE id = @accountId";
+        internal static string SelectLastUid() => "SELECT lastUid FROM Folder WHERE id = @accountId";
+        internal static string SelectMessageUid() => "SELECT uid FROM MessageUid WHERE mail = @mail AND accountId = @accountId";
+        internal static string InsertAttachment() => "INSERT INTO Attachment (mailId, mailFolder, file, size, contentId, storagePath) VALUES (@mailId, @mailFolder, @file, @size, @contentId, @storagePath)";
         internal static string SelectLastRowId() => "SELECT last_insert_rowid()";
         internal static string SelectAllMailboxes() => "SELECT id AS folderId, name FROM Mailbox ORDER BY name";
         internal static string SelectMailboxesLike() => "SELECT id AS folderId, name FROM Mailbox WHERE name LIKE @name ORDER BY name";
         internal static string SelectFolderChildren() => "SELECT id AS accountId, destinationName FROM Folder WHERE destinationFolderId = @folderId ORDER BY destinationName";
         internal static string SelectAttachments() => "SELECT file, size, contentId, storagePath FROM Attachment WHERE mailId = @mailId ORDER BY mailFolder";
-        internal static string SelectAllFolders() => "SELECT b.name, b.lastSync, count(m.id) AS synchronized, total(m.size) AS size FROM Mailbox b LEFT JOIN Message m ON m.folderId = b.id";
-        internal static string WhereFolderIsLike() => " WHERE b.name LIKE @folderName";
-        internal static string OrderFoldersDesc() => " GROUP BY b.id ORDER BY b.lastSync DESC";
-        internal static string UpdateFolderSynchronized() => "UPDATE Message SET file = @file WHERE messageId = @messageId AND folderId = @folderId";
-        internal static string MoreThanOneFolderUpdated() => "More than one message was updated.";
-        internal static string FolderToUpdateNotFound() => "The message to update was not found.";
-        internal static string SelectMaxDestFolder() => "SELECT version FROM DbVersion";
-        internal static string MaxDestFolderError() => "Could not read the archive version.";
-        internal static string UpdateMaxDestFolder() => "UPDATE DbVersion SET version = @version";
-        internal static string MaxDestFolderRowsAffected() => "Updating the archive version changed {0} rows.";
-        internal static string MaxDestFolderUpdateError() => "Could not update the archive version.";
+        internal static string SelectMailboxTotals() => "SELECT b.name, b.lastSync, count(m.id) AS synchronized, total(m.size) AS size FROM Mailbox b LEFT JOIN Message m ON m.folderId = b.id";
+        internal static string WhereMailboxNameLike() => " WHERE b.name LIKE @folderName";
+        internal static string GroupByMailboxOrderByLastSync() => " GROUP BY b.id ORDER BY b.lastSync DESC";
+        internal static string UpdateMessageFile() => "UPDATE Message SET file = @file WHERE messageId = @messageId AND folderId = @folderId";
+        internal static string MoreThanOneMessageUpdated() => "More than one message was updated.";
+        internal static string MessageToUpdateNotFound() => "The message to update was not found.";
+        internal static string SelectArchiveVersion() => "SELECT version FROM DbVersion";
+        internal static string ReadArchiveVersionError() => "Could not read the archive version.";
+        internal static string UpdateArchiveVersion() => "UPDATE DbVersion SET version = @version";
+        internal static string ArchiveVersionRowsAffected() => "Updating the archive version changed {0} rows.";
+        internal static string UpdateArchiveVersionError() => "Could not update the archive version.";
         internal static string SelectLastSync() => "SELECT lastSync FROM Mailbox WHERE name = @folderName";
         internal static string UpdateLastSync() => "UPDATE Mailbox SET lastSync = @lastSync WHERE name = @folderName";
         internal static string SelectMailboxItems() => "SELECT u.mail AS mailId, m.date, m.size, m.file FROM MessageUid u JOIN Message m ON m.id = u.mail WHERE m.folderId = @folderId GROUP BY u.mail";
         internal static string SelectFolderItems() => "SELECT m.id AS rowId, m.date, m.size, m.file FROM MessageUid u JOIN Message m ON m.id = u.mail WHERE u.accountId = @accountId";
         internal static string InsertRun() => "INSERT INTO Run (folderId, mode, startDate, stopReason) VALUES (@folderId, @mode, @startDate, @stopReason)";
-        internal static string InsertRecord() => "UPDATE Run SET endDate = @endDate, bytes = @bytes, retries = @retries, stopReason = @stopReason WHERE id = @count";
+        internal static string UpdateRun() => "UPDATE Run SET endDate = @endDate, bytes = @bytes, retries = @retries, stopReason = @stopReason WHERE id = @count";
         internal static string RecordRequired() => "record";
         internal static string SelectAllRecords() => "SELECT r.mode, b.name, r.startDate, r.endDate, r.bytes, r.retries, r.stopReason FROM Run r JOIN Mailbox b ON b.id = r.folderId ORDER BY r.id DESC";
-        internal static string InsertDestinationFolderError() => "Could not store message: folder id {0}, Message-ID {1}, size {2}, file {3}";
+        internal static string InsertMessageError() => "Could not store message: folder id {0}, Message-ID {1}, size {2}, file {3}";
         internal static string CreateDatabaseError() => "Could not create the archive database.";
     }
 }
