@@ -524,7 +524,7 @@ public class BackupDatabase : IMailSink, IDisposable
 				connection.Open();
 				// The schema is run inside the same open connection. Any failure is logged and
 				// rethrown, which can leave an empty or partly built file behind.
-				ExecuteSqlCommandFromFile(connection, Labels.MessageOne);
+				ExecuteSqlCommandFromFile(connection, Labels.CreateSchemaScript);
 			}
 		}
 		catch(Exception e)

@@ -25,7 +25,7 @@ public class CompleteTask : TaskBase
         writer.A(2);
         writer.a(0);
         writer.A(Resources.LogStrings.UpdatingArchive());
-        Reporter.CreateFolder(Labels.MessageFour);
+        Reporter.CreateFolder(Labels.AnalyzeStatement);
         writer.a(1);
         writer.A(Resources.LogStrings.SavingArchiveVersion());
         Reporter.CountAll();

@@ -25,7 +25,7 @@ internal class FinalizeTask : TaskBase
         writer.A(2);
         writer.a(0);
         writer.A(Resources.LogStrings.UpdatingArchive());
-        Reporter.CreateFolder(Labels.MessageThree);
+        Reporter.CreateFolder(Labels.CreateAttachmentIndex);
         writer.a(1);
         writer.A(Resources.LogStrings.SavingArchiveVersion());
         Reporter.CountAll();

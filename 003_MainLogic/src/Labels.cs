@@ -59,7 +59,7 @@ internal class Labels
         }
     }
 
-    internal static string MessageOne {
+    internal static string CreateSchemaScript {
         get {
             // Falls back to the neutral resources when the culture lacks the key. Returns null
             // when no resource set has it.
@@ -67,31 +67,31 @@ internal class Labels
         }
     }
 
-    internal static string MessageTwo {
+    internal static string CreateMessageUidIndex {
         get {
             return ResourceCache.GetString(Resources.LogStrings.MessageTwoKey(), resourceCulture);
         }
     }
 
-    internal static string MessageThree {
+    internal static string CreateAttachmentIndex {
         get {
             return ResourceCache.GetString(Resources.LogStrings.MessageThreeKey(), resourceCulture);
         }
     }
 
-    internal static string MessageFour {
+    internal static string AnalyzeStatement {
         get {
             return ResourceCache.GetString(Resources.LogStrings.MessageFourKey(), resourceCulture);
         }
     }
 
-    internal static string MessageFive {
+    internal static string NotRegistered {
         get {
             return ResourceCache.GetString(Resources.LogStrings.MessageFiveKey(), resourceCulture);
         }
     }
 
-    internal static string MessageSix {
+    internal static string RegisteredToFormat {
         get {
             return ResourceCache.GetString(Resources.LogStrings.MessageSixKey(), resourceCulture);
         }

@@ -42,8 +42,8 @@ public class LicenseManager
     public static string GetLicenseStatus()
     {
         if (!HasValidLicense || string.IsNullOrEmpty(GetLicensedEmail))
-            return Labels.MessageFive;
-        return string.Format(Labels.MessageSix, GetLicensedEmail);
+            return Labels.NotRegistered;
+        return string.Format(Labels.RegisteredToFormat, GetLicensedEmail);
     }
 
     public static string GetLicensedEmail

@@ -25,7 +25,7 @@ internal class ProcessTask : TaskBase
         writer.A(2);
         writer.a(0);
         writer.A(Resources.LogStrings.CheckingArchive());
-        Reporter.CreateFolder(Labels.MessageTwo);
+        Reporter.CreateFolder(Labels.CreateMessageUidIndex);
         writer.a(1);
         writer.A(Resources.LogStrings.SavingArchiveVersion());
         Reporter.CountAll();
