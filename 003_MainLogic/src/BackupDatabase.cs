@@ -794,7 +794,7 @@ public class BackupDatabase : IMailSink, IDisposable
 		if (record == null)
 		{
 			// The resource string is passed as the parameter name of the exception.
-			throw new ArgumentNullException(Resources.LogStrings.RecordRequired());
+			throw new ArgumentNullException(Resources.LogStrings.RecordParameterName());
 		}
 
 		var command = connection.CreateCommand();

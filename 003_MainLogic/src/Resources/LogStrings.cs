@@ -265,7 +265,7 @@ namespace Resources
         internal static string SelectFolderItems() => "SELECT m.id AS rowId, m.date, m.size, m.file FROM MessageUid u JOIN Message m ON m.id = u.mail WHERE u.accountId = @accountId";
         internal static string InsertRun() => "INSERT INTO Run (folderId, mode, startDate, stopReason) VALUES (@folderId, @mode, @startDate, @stopReason)";
         internal static string UpdateRun() => "UPDATE Run SET endDate = @endDate, bytes = @bytes, retries = @retries, stopReason = @stopReason WHERE id = @count";
-        internal static string RecordRequired() => "record";
+        internal static string RecordParameterName() => "record";
         internal static string SelectAllRecords() => "SELECT r.mode, b.name, r.startDate, r.endDate, r.bytes, r.retries, r.stopReason FROM Run r JOIN Mailbox b ON b.id = r.folderId ORDER BY r.id DESC";
         internal static string InsertMessageError() => "Could not store message: folder id {0}, Message-ID {1}, size {2}, file {3}";
         internal static string CreateDatabaseError() => "Could not create the archive database.";
