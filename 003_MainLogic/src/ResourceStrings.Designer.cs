@@ -1,66 +1,66 @@
 public static class ResourceStrings
 {
-    public static string PrimaryText 
+    public static string MailScope 
     {
         get 
         { 
-            return Resources.LogStrings.aV(); 
+            return Resources.LogStrings.MailScope(); 
         }
     }
 
-    public static string SecondaryText 
+    public static string EmailScope 
     {
         get 
         { 
-            return Resources.LogStrings.av();
+            return Resources.LogStrings.EmailScope();
         }
     }
 
-    public static string TertiaryText 
+    public static string ProfileScope 
     {
         get 
         { 
-            return Resources.LogStrings.aW(); 
+            return Resources.LogStrings.ProfileScope(); 
         }
     }
 
-    public static string QuaternaryText
+    public static string AuthorizationUrl
     {
         get 
         { 
-            return Resources.LogStrings.aw(); 
+            return Resources.LogStrings.AuthorizationUrl(); 
         }
     }
 
-    public static string FifthText
+    public static string UserInfoUrl
     {
         get 
         { 
-            return Resources.LogStrings.aX();
+            return Resources.LogStrings.UserInfoUrl();
         }
     }
 
-    public static string SixthText 
+    public static string RedirectUri 
     {
         get 
         { 
-            return Resources.LogStrings.ax(); 
+            return Resources.LogStrings.OutOfBandRedirectUri(); 
         }
     }
 
-    public static string SeventhText
+    public static string TokenUrl
     {
         get 
         { 
-            return Resources.LogStrings.aY(); 
+            return Resources.LogStrings.TokenUrl(); 
         }
     }
 
-    public static string EighthText 
+    public static string TokenRefreshUrl 
     {
         get 
         { 
-            return Resources.LogStrings.aY(); 
+            return Resources.LogStrings.TokenUrl(); 
         }
     }
 }
