@@ -22,13 +22,13 @@ public class CompleteTask : TaskBase
 
     protected override void Run(TaskBase.TaskWriter writer)
     {
-        writer.A(2);
-        writer.a(0);
-        writer.A(Resources.LogStrings.Cj());
+        writer.SetMaximum(2);
+        writer.SetValue(0);
+        writer.SetText(Resources.LogStrings.Cj());
         Reporter.CreateFolder(Labels.MessageFour);
-        writer.a(1);
-        writer.A(Resources.LogStrings.CK());
+        writer.SetValue(1);
+        writer.SetText(Resources.LogStrings.CK());
         Reporter.CountAll();
-        writer.a(2);
+        writer.SetValue(2);
     }
 }

@@ -22,13 +22,13 @@ internal class InitializeTask : TaskBase
 
     protected override void Run(TaskBase.TaskWriter writer)
     {
-        writer.A(2);
-        writer.a(0);
-        writer.A(Resources.LogStrings.Cl());
+        writer.SetMaximum(2);
+        writer.SetValue(0);
+        writer.SetText(Resources.LogStrings.Cl());
         Reporter.CountFolderItems(Resources.LogStrings.CM());
-        writer.a(1);
-        writer.A(Resources.LogStrings.CK());
+        writer.SetValue(1);
+        writer.SetText(Resources.LogStrings.CK());
         Reporter.CountAll();
-        writer.a(2);
+        writer.SetValue(2);
     }
 }

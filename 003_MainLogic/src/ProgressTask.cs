@@ -24,12 +24,12 @@ public class ProgressTask : TaskBase
 
     protected override void Run(TaskBase.TaskWriter writer)
     {
-        writer.a(0);
-        writer.A(30);
+        writer.SetValue(0);
+        writer.SetMaximum(30);
         for (int step = 0; step < 30; step++)
         {
-            writer.a(step);
-            writer.A(step.ToString());
+            writer.SetValue(step);
+            writer.SetText(step.ToString());
             Thread.Sleep(10);
         }
     }

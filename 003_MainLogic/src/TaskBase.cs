@@ -41,7 +41,7 @@ public abstract class TaskBase
     }
 
     /// <summary>
-    /// A step's progress: A(int) sets the number of steps, a(int) the current one, A(string) the
+    /// A step's progress: SetMaximum sets the number of steps, SetValue the current one, SetText the
     /// text; Changed fires after each.
     /// </summary>
     public class TaskWriter
@@ -52,19 +52,19 @@ public abstract class TaskBase
 
         public event EventHandler Changed;
 
-        public void A(int maximum)
+        public void SetMaximum(int maximum)
         {
             Maximum = maximum;
             OnChanged();
         }
 
-        public void a(int value)
+        public void SetValue(int value)
         {
             Value = value;
             OnChanged();
         }
 
-        public void A(string text)
+        public void SetText(string text)
         {
             Text = text;
             OnChanged();
