@@ -7,7 +7,7 @@ public static class AppConfig
 {
   private static Configuration s_current;
 
-  public static Configuration B()
+  public static Configuration Current()
   {
     return s_current ?? (s_current = ConfigurationProvider.GetConfigurationStore().Load());
   }

@@ -81,7 +81,7 @@ internal static class AppLog
     {
         // When protocol logging is off, a null logger is used so the client never has to check for
         // a missing logger.
-        IProtocolLogger result = AppConfig.B() .LoggingParams.LogProtocol ? new ProtocolTraceLogger() as IProtocolLogger : new NullProtocolLogger();
+        IProtocolLogger result = AppConfig.Current() .LoggingParams.LogProtocol ? new ProtocolTraceLogger() as IProtocolLogger : new NullProtocolLogger();
 
         return result;
     }

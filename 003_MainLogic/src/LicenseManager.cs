@@ -19,8 +19,8 @@ public class LicenseManager
                     return false;
 
                 if (license != null
-                    && !string.IsNullOrEmpty(AppConfig.B().GetCurrentEmail())
-                    && !license.Email.Equals(AppConfig.B().GetCurrentEmail(), StringComparison.InvariantCultureIgnoreCase))
+                    && !string.IsNullOrEmpty(AppConfig.Current().GetCurrentEmail())
+                    && !license.Email.Equals(AppConfig.Current().GetCurrentEmail(), StringComparison.InvariantCultureIgnoreCase))
                 {
                     license.ClearEmail();
                     license.Save(Configuration.DefaultLicenseFileName);
@@ -70,7 +70,7 @@ public class LicenseManager
     {
         int resultCode;
         string resultMessage;
-        FreewareLicense license = FreewareLicense.RequestLicense(AppConfig.B().GetCurrentEmail(), Configuration.LicenseProductName,
+        FreewareLicense license = FreewareLicense.RequestLicense(AppConfig.Current().GetCurrentEmail(), Configuration.LicenseProductName,
             new Version(Configuration.ApplicationVersion), out resultCode, out resultMessage);
         license.Save(Configuration.DefaultLicenseFileName);
     }
@@ -91,7 +91,7 @@ public class LicenseManager
             string zipPath = Path.Combine(reportDirectory, Resources.LogStrings.CT());
             Dictionary<string, string> files = new Dictionary<string, string>();
 
-            string logFile = ((FileAppender)((Log4NetConfiguration)AppConfig.B().LoggingParams).LogAppenderConfig).FileName;
+            string logFile = ((FileAppender)((Log4NetConfiguration)AppConfig.Current().LoggingParams).LogAppenderConfig).FileName;
             if (File.Exists(logFile))
                 files.Add(Path.GetFileName(logFile), logFile);
 

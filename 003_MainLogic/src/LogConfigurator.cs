@@ -15,7 +15,7 @@ public static class LogConfigurator
     {
         get
         {
-            return (Log4NetConfiguration)AppConfig.B().LoggingParams;
+            return (Log4NetConfiguration)AppConfig.Current().LoggingParams;
         }
     }
 

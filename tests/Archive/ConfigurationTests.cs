@@ -11,13 +11,13 @@ public class ConfigurationTests
         Configuration created = ConfigurationHelper.CreateInitialConfiguration(null);
         if (created != null)
             created.Save();
-        string database = Path.Combine(AppConfig.B().DataEngineConfiguration.DataFolder, ConfigurationHelper.AppName);
+        string database = Path.Combine(AppConfig.Current().DataEngineConfiguration.DataFolder, ConfigurationHelper.AppName);
 
         Assert.True(Directory.Exists(Configuration.LogFilesDirectory));
         Assert.True(File.Exists(Configuration.DefaultConfigurationFileName));
         Assert.True(File.Exists(database));
         Assert.Null(ConfigurationHelper.CreateInitialConfiguration(null));
-        using (IMailArchive archive = ConfigurationHelper.CreateDataStore(AppConfig.B().DataEngineConfiguration))
+        using (IMailArchive archive = ConfigurationHelper.CreateDataStore(AppConfig.Current().DataEngineConfiguration))
             Assert.True(archive.CountPending() >= 0);
     }
 

@@ -10,6 +10,6 @@ static class TestArchive
         Configuration created = ConfigurationHelper.CreateInitialConfiguration(null);
         if (created != null)
             created.Save();
-        return AppConfig.B();
+        return AppConfig.Current();
     }
 }

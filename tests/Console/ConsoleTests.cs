@@ -62,7 +62,7 @@ public class ConsoleTests : IClassFixture<StandIns>
         TestArchive.Configuration().LoggingParams.LoggingLevel = LoggingLevel.Debug;
         Program.Start();
         Assert.True(File.Exists(Configuration.DefaultConfigurationFileName));
-        Assert.True(File.Exists(Path.Combine(AppConfig.B().DataEngineConfiguration.DataFolder, ConfigurationHelper.AppName)));
+        Assert.True(File.Exists(Path.Combine(AppConfig.Current().DataEngineConfiguration.DataFolder, ConfigurationHelper.AppName)));
         Assert.Contains("Program started", File.ReadAllText(LogConfigurator.GetLogFileName()));
     }
 
@@ -194,7 +194,7 @@ public class ConsoleTests : IClassFixture<StandIns>
 
         using (var client = Dovecot.Client(user))
         {
-            var folder = client.GetFolder(AppConfig.B().RestorationTargetFolder);
+            var folder = client.GetFolder(AppConfig.Current().RestorationTargetFolder);
             folder.Open(MailKit.FolderAccess.ReadOnly);
             Assert.Equal(1, folder.Count);
             Assert.Equal("r.txt", folder.GetMessage(0).Attachments.Single().ContentDisposition.FileName);

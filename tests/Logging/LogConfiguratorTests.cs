@@ -18,7 +18,7 @@ public class LogConfiguratorTests : IDisposable
 
     public void Dispose()
     {
-        LogConfigurator.Configure((Log4NetConfiguration)AppConfig.B().LoggingParams);
+        LogConfigurator.Configure((Log4NetConfiguration)AppConfig.Current().LoggingParams);
     }
 
     [Fact]

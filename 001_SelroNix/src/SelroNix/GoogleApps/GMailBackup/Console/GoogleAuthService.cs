@@ -46,7 +46,7 @@ namespace SelroNix.GoogleApps.GMailBackup.Console
 
         private static Configuration Configuration
         {
-            get { return AppConfig.B(); }
+            get { return AppConfig.Current(); }
         }
 
         public IMailArchive Archive

@@ -57,7 +57,7 @@ namespace SelroNix.GoogleApps.GMailBackup.Console
         {
             if (Service.IsStarted())
                 return;
-            var errors = AppConfig.B().CheckForErrors();
+            var errors = AppConfig.Current().CheckForErrors();
             if (errors.Count == 0 && string.IsNullOrEmpty(Service.UserEmail))
                 errors.Add(Properties.Resources.strGmailAccountIsNotSpecified);
             if (errors.Count > 0)
@@ -82,7 +82,7 @@ namespace SelroNix.GoogleApps.GMailBackup.Console
         /// </summary>
         private void ShowOptions()
         {
-            Configuration config = AppConfig.B();
+            Configuration config = AppConfig.Current();
             var account = new AccountOptions { Dock = DockStyle.Fill };
             var logging = new LoggingOptions { Dock = DockStyle.Fill };
             account.Email = config.UserAccount.EMail;
@@ -170,7 +170,7 @@ namespace SelroNix.GoogleApps.GMailBackup.Console
         private void MainForm_FormClosing(object sender, FormClosingEventArgs e)
         {
             Service.StopBackup();
-            Configuration config = AppConfig.B();
+            Configuration config = AppConfig.Current();
             if (config.UsedAccount == Configuration.UsedAccountType.InstalledApplications
                 && config.InstalledApplicationConfiguration.SignOutOnExit && !Service.IsSignInRequired())
                 Service.SignOut();

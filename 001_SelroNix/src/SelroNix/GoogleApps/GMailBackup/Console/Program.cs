@@ -36,7 +36,7 @@ namespace SelroNix.GoogleApps.GMailBackup.Console
             Configuration created = ConfigurationHelper.CreateInitialConfiguration(null);
             if (created != null || !System.IO.File.Exists(Configuration.DefaultConfigurationFileName))
                 (created ?? new Configuration()).Save();
-            Configuration configuration = AppConfig.B();
+            Configuration configuration = AppConfig.Current();
             LogConfigurator.Configure((Log4NetConfiguration)configuration.LoggingParams);
             Logger.Info("Program started");
             RunUpgradeTasks();

@@ -21,7 +21,7 @@ namespace SelroNix.GoogleApps.GMailBackup.Console
 
         public static Configuration GetConfiguration()
         {
-            return AppConfig.B();
+            return AppConfig.Current();
         }
     }
 }
