@@ -26,7 +26,7 @@ public class ListRow
 	/// <summary>
 	/// The stored file's length (MessageAttachments keeps it in Index).
 	/// </summary>
-	public long MsgLength { get { return Message.Index; } }
+	public long MsgLength { get { return Message.Size; } }
 	public bool HasAttachments { get { return Message.HasAttachments; } }
 	public string MessageFullPath { get { return Message.FilePath; } }
 }

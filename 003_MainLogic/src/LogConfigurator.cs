@@ -50,9 +50,9 @@ public static class LogConfigurator
         if (p_configuration == null)
             throw new ArgumentNullException( Resources.LogStrings.Bi() );
 
-        var tx = p_configuration.LogAppenderConfig;
+        var appenderConfig = p_configuration.LogAppenderConfig;
 
-        IAppender appender = _CreateAppender( tx );
+        IAppender appender = _CreateAppender( appenderConfig );
         AppenderSkeleton appenderSkeleton = appender as AppenderSkeleton;
 
         if ( appenderSkeleton != null )
@@ -65,10 +65,10 @@ public static class LogConfigurator
                 (int)p_configuration.LoggingLevel,
                 levelName );
 
-            if ( tx is FileAppender )
+            if ( appenderConfig is FileAppender )
             {
                 // Replaces the layout set in _CreateAppender with a new one from the same pattern.
-                appenderSkeleton.Layout = new PatternLayout( ( tx as FileAppender ).PatternLayout );
+                appenderSkeleton.Layout = new PatternLayout( ( appenderConfig as FileAppender ).PatternLayout );
             }
             appenderSkeleton.ActivateOptions();
         }

@@ -36,8 +36,8 @@ public class MessageAttachments
 
             // Strips the marker plus the one character that AttachmentStore.SaveEntry writes after
             // it; the rest is the content id.
-            int StartIndex = ContentId.Length - Resources.LogStrings.Bh().Length - 1;
-            string result = ContentId.Substring( Resources.LogStrings.Bh().Length + 1, StartIndex );
+            int length = ContentId.Length - Resources.LogStrings.Bh().Length - 1;
+            string result = ContentId.Substring( Resources.LogStrings.Bh().Length + 1, length );
 
             return result;
         }
@@ -128,13 +128,13 @@ public class MessageAttachments
 
     public MessageAttachments( 
         MimeMessage p_archiveEnvelope, 
-        int p_uid, 
+        int p_size, 
         string p_extractPath, 
         IList<AttachmentPart> p_attachments )
     {
         m_extractPath = p_extractPath;
         Message = p_archiveEnvelope;
-        Index = p_uid;
+        Size = p_size;
         // The flag is fixed here from the count, so later changes to the list do not update it.
         HasAttachments = p_attachments.Count != 0;
 
@@ -217,29 +217,29 @@ public class MessageAttachments
         }
     }
 
-    private int m_uid;
-    public int Index 
+    private int m_size;
+    public int Size 
     {
         get 
         { 
-            return m_uid; 
+            return m_size; 
         }
         private set 
         { 
-            m_uid = value; 
+            m_size = value; 
         }
     }
 
-    private bool m_isValid;
+    private bool m_hasAttachments;
     public bool HasAttachments 
     {
         get 
         { 
-            return m_isValid; 
+            return m_hasAttachments; 
         }
         private set 
         {
-            m_isValid = value;
+            m_hasAttachments = value;
         }
     }
 
@@ -265,14 +265,14 @@ public class MessageAttachments
     public void SaveAttachments( string p_extractPath, ConflictResolver p_actionOnUniqueness )
     {
         // A supplied resolver is used only for this call and is not stored.
-        ConflictResolver tx = p_actionOnUniqueness == null
+        ConflictResolver resolver = p_actionOnUniqueness == null
             ? m_actionOnUniqueness = m_actionOnUniqueness == null
                 ? new ConflictResolver( _DefaultActionOnUniqueness )
                 : m_actionOnUniqueness
             : p_actionOnUniqueness;
 
         bool cancellationRequested = false;
-        ConflictAction ty = ConflictAction.Cancel;
+        ConflictAction lastAction = ConflictAction.Cancel;
 
         foreach ( AttachmentPart attachment in Attachments )
         {
@@ -288,17 +288,16 @@ public class MessageAttachments
                 existings.Add( Path.GetFileName( file ) );
             }
 
-            // True when the name already exists, despite the variable name.
-            bool attachmentIsUnique = existings.Contains( filename );
+            bool nameExists = existings.Contains( filename );
 
-            if ( attachmentIsUnique )
+            if ( nameExists )
             {
                 // Once the resolver reports cancellation, its last answer is reused for every
                 // later clash without asking again.
                 if ( !cancellationRequested )
-                    ty = tx( attachment.FileName, out cancellationRequested );
+                    lastAction = resolver( attachment.FileName, out cancellationRequested );
 
-                ConflictAction action = ty;
+                ConflictAction action = lastAction;
 
                 switch ( action )
                 {
@@ -327,8 +326,8 @@ public class MessageAttachments
 
                                 string newName = nameNoExt + conflictReconcile + ext;
                                 
-                                attachmentIsUnique = existings.Contains( newName );
-                                if ( attachmentIsUnique == false )
+                                nameExists = existings.Contains( newName );
+                                if ( nameExists == false )
                                 {
                                     filename = newName;
                                     break;
@@ -418,7 +417,7 @@ public class MessageAttachments
     /// The default throws instead of choosing, so any name clash fails the save unless a resolver
     /// is given.
     /// </summary>
-    private static ConflictAction _DefaultActionOnUniqueness( string p_meName, out bool p_allAction )
+    private static ConflictAction _DefaultActionOnUniqueness( string p_attachmentName, out bool p_isCancelled )
     {
         throw new System.IO.IOException( Resources.LogStrings.BH() );
     }
