@@ -69,7 +69,7 @@ public class ImapSession
         m_imapClient = new ImapClient( logger );
     }
 
-    public void Connect2( ImapEndPoint p_imapEndPoint )
+    public void Connect( ImapEndPoint p_imapEndPoint )
     {
         // Connecting is skipped while already connected, so calling this twice is harmless.
         if ( m_imapClient.IsConnected == false )
@@ -89,14 +89,14 @@ public class ImapSession
             Password = p_pass
         };
 
-        return Authenticate2( credentials );
+        return Authenticate( credentials );
     }
 
     /// <summary>
     /// Returns the client's engine state as text rather than a success flag; authentication
     /// failures surface as exceptions from the client.
     /// </summary>
-    public string Authenticate2( NetworkCredential p_credentials )
+    public string Authenticate( NetworkCredential p_credentials )
     {
         // XOAUTH2 (an access token as the password) is tried first, as Gmail wants it for tokens;
         // when refused, the server's other mechanisms are tried with the same credentials.
@@ -111,7 +111,7 @@ public class ImapSession
     /// Appends every message in order with no flags; the cancellation token is not checked and the
     /// built map list is discarded.
     /// </summary>
-    private void _CreateMailFolder( ImapFolder f, IEnumerable<MimeMessage> messages, CancellationToken cancellationToken )
+    private void _AppendMessages( ImapFolder f, IEnumerable<MimeMessage> messages, CancellationToken cancellationToken )
     {
         List<MessageFolderMap> entitiesOfThisFolder = new List<MessageFolderMap>();
 
@@ -126,7 +126,7 @@ public class ImapSession
         }
     }
 
-    public void Disconnect2( bool p_quit = true )
+    public void Disconnect( bool p_quit = true )
     {
         AppLog.LogDebug( Resources.LogStrings.ay() );
         // The default sends quit (LOGOUT) before closing the connection.
@@ -145,18 +145,18 @@ public class ImapSession
         // The folder is opened read-write before appending.
         ImapFolder folder = (ImapFolder)m_imapClient.GetFolder( p_folder );
         OpenFolder( folder, FolderAccess.ReadWrite );
-        _CreateMailFolder( folder, p_messages, p_cancellationToken );
+        _AppendMessages( folder, p_messages, p_cancellationToken );
     }
 
     /// <summary>
     /// Permanently removes every message whose header matches the given value; nothing is expunged
     /// when the search finds none.
     /// </summary>
-    public static void ExpungeByHeader( ImapFolder p_folder, CancellationToken p_cancellationToken, string deleteFlag )
+    public static void ExpungeByHeader( ImapFolder p_folder, CancellationToken p_cancellationToken, string p_messageId )
     {
         AppLog.LogInfo( Resources.LogStrings.BA() );
 
-        var query = SearchQuery.HeaderContains( Resources.LogStrings.Ba(), deleteFlag );
+        var query = SearchQuery.HeaderContains( Resources.LogStrings.Ba(), p_messageId );
         var incompletes = p_folder.Search( query, p_cancellationToken );
 
         if ( incompletes.Count > 0 )

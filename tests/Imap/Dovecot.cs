@@ -109,7 +109,7 @@ static class Dovecot
     public static ImapSession Session(string user)
     {
         var session = new ImapSession();
-        session.Connect2(Configuration().ImapEndPoint);
+        session.Connect(Configuration().ImapEndPoint);
         session.LoginWithPassword(user, Password);
         return session;
     }

@@ -38,7 +38,7 @@ public class ImapTests : IClassFixture<StandIns>
             sync.MessagesLoaded += (o, e) => events.Add(e.FolderName + ": " + e.Count);
             sync.Progress += (name, size) => { events.Add(name + " " + size); cancel?.Cancel(); };
             try { sync.SyncAllFolders(cancel == null ? CancellationToken.None : cancel.Token); }
-            finally { session.Disconnect2(); }
+            finally { session.Disconnect(); }
         }
         return events;
     }
@@ -55,11 +55,11 @@ public class ImapTests : IClassFixture<StandIns>
         string user = Dovecot.Mailbox("login@example.com");
         ImapSession session = Dovecot.Session(user);
         Assert.True(session.IsConnected);
-        session.Disconnect2();
+        session.Disconnect();
         Assert.False(session.IsConnected);
 
         var wrong = new ImapSession();
-        wrong.Connect2(Dovecot.Configuration().ImapEndPoint);
+        wrong.Connect(Dovecot.Configuration().ImapEndPoint);
         Assert.Equal("Authentication failed.", Assert.Throws<AuthenticationException>(() => wrong.LoginWithPassword(user, "wrong")).Message);
     }
 
@@ -71,12 +71,12 @@ public class ImapTests : IClassFixture<StandIns>
         OAuthToken token = OAuthToken.RequestToken(Regex.Match(page, "code=([^<]+)<").Groups[1].Value, "YOUR_CLIENT_ID.apps.googleusercontent.com", "YOUR_CLIENT_SECRET");
 
         var session = new ImapSession();
-        session.Connect2(Dovecot.Configuration().ImapEndPoint);
-        Assert.Equal("True", session.Authenticate2(new NetworkCredential(user, token.AccessToken)));
-        session.Disconnect2();
+        session.Connect(Dovecot.Configuration().ImapEndPoint);
+        Assert.Equal("True", session.Authenticate(new NetworkCredential(user, token.AccessToken)));
+        session.Disconnect();
         var refused = new ImapSession();
-        refused.Connect2(Dovecot.Configuration().ImapEndPoint);
-        Assert.Throws<AuthenticationException>(() => refused.Authenticate2(new NetworkCredential(user, "not-a-token")));
+        refused.Connect(Dovecot.Configuration().ImapEndPoint);
+        Assert.Throws<AuthenticationException>(() => refused.Authenticate(new NetworkCredential(user, "not-a-token")));
     }
 
     [Fact]
@@ -128,7 +128,7 @@ public class ImapTests : IClassFixture<StandIns>
             appender.Appended += (o, e) => totals.Add(Tuple.Create(e.GetCount(), e.GetBytes()));
             appender.AppendMessages(config.RestorationTargetFolder, messages, CancellationToken.None);
             appender.AppendMessages(config.RestorationTargetFolder, messages, CancellationToken.None);
-            session.Disconnect2();
+            session.Disconnect();
         }
         Assert.Equal(new[] { 1, 2, 3, 4 }, totals.Select(t => t.Item1));
         Assert.Equal(2 * totals[1].Item2, totals[3].Item2);
@@ -152,7 +152,7 @@ public class ImapTests : IClassFixture<StandIns>
         string user = Dovecot.Mailbox("trace@example.com");
         LogConfigurator.Configure((Log4NetConfiguration)config.LoggingParams);
         config.LoggingParams.LogProtocol = true;
-        try { Dovecot.Session(user).Disconnect2(); }
+        try { Dovecot.Session(user).Disconnect(); }
         finally { config.LoggingParams.LogProtocol = false; }
         string log = File.ReadAllText(LogConfigurator.GetLogFileName());
         Assert.Matches(@"DEBUG C: \w\d+ LOGOUT", log);

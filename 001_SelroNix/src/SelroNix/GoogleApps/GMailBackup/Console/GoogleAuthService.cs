@@ -176,7 +176,7 @@ namespace SelroNix.GoogleApps.GMailBackup.Console
                     run.Bytes = bytes;
                     archive.StoreMessage(run);
                     if (session != null && session.IsConnected)
-                        session.Disconnect2();
+                        session.Disconnect();
                 }
             }
             finally
@@ -192,9 +192,9 @@ namespace SelroNix.GoogleApps.GMailBackup.Console
         {
             Configuration config = Configuration;
             var session = new ImapSession();
-            session.Connect2(config.ImapEndPoint);
+            session.Connect(config.ImapEndPoint);
             if (config.UsedAccount == Configuration.UsedAccountType.InstalledApplications)
-                session.Authenticate2(new System.Net.NetworkCredential(UserEmail, Authorize().AccessToken));
+                session.Authenticate(new System.Net.NetworkCredential(UserEmail, Authorize().AccessToken));
             else
                 session.LoginWithPassword(config.UserAccount.EMail, config.UserAccount.Password);
             return session;

@@ -56,7 +56,7 @@ namespace SelroNix.GoogleApps.GMailBackup.Console.Dialogs
             finally
             {
                 if (session.IsConnected)
-                    session.Disconnect2();
+                    session.Disconnect();
             }
         }
 
