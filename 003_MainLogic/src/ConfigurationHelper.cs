@@ -5,10 +5,10 @@ using SelroNix.GoogleApps.GMailBackup.MainLogic.Configurations;
 
 public static class ConfigurationHelper
 {
-  static public string AppName => Resources.LogStrings.ApplicationName;
-  static public int VersionNumber => 993;
-  static public bool IsSupported => true;
-  static public string AppDescription => Resources.LogStrings.ApplicationDescription;
+  static public string DatabaseFileName => Resources.LogStrings.ApplicationName;
+  static public int DefaultImapPort => 993;
+  static public bool DefaultImapUseSsl => true;
+  static public string DefaultImapHost => Resources.LogStrings.ApplicationDescription;
 
   public static string GetExecutablePath()
   {
@@ -22,7 +22,7 @@ public static class ConfigurationHelper
   }
 
   /// <summary>
-  /// Creates the folder tree, then returns a new configuration only when no settings file existed
+  /// Creates the folder tree, then returns a new configuration only when no archive database existed
   /// yet; returns null otherwise. The loader argument is not used here.
   /// </summary>
   static public Configuration CreateInitialConfiguration(ConfigurationStore p_loader)
@@ -50,14 +50,14 @@ public static class ConfigurationHelper
 
 
     var dataEngineConfiguration = c.DataEngineConfiguration;
-    string settingsFilePath = CombineConfigPath(dataEngineConfiguration.DataFolder,
+    string databasePath = CombineDatabasePath(dataEngineConfiguration.DataFolder,
                                                 Configuration.ConfigurationScope.LocalFileSettings);
 
-    // An existing settings file means the repository is already set up, so nothing is written and
+    // An existing archive database means the repository is already set up, so nothing is written and
     // null is returned.
-    if (!File.Exists(settingsFilePath))
+    if (!File.Exists(databasePath))
     {
-      BackupDatabase.CreateDatabase(dataEngineConfiguration, settingsFilePath);
+      BackupDatabase.CreateDatabase(dataEngineConfiguration, databasePath);
 
       // This flag is XmlIgnore, so it lives only in memory and is not saved with the settings.
       dataEngineConfiguration.RepositoryIsNewlyCreated = true;
@@ -93,20 +93,20 @@ public static class ConfigurationHelper
     if (!Directory.Exists(p_DestinationDirectory))
       throw new ArgumentException(Resources.LogStrings.DestinationDirectoryMissing);
 
-    string destinationfile = CombineConfigPath(p_DestinationDirectory, Configuration.ConfigurationScope.LocalFileSettings);
+    string destinationfile = CombineDatabasePath(p_DestinationDirectory, Configuration.ConfigurationScope.LocalFileSettings);
 
-    // An existing settings file is never overwritten.
+    // An existing archive database is never overwritten.
     if (!File.Exists(destinationfile))
     {
       string executableFolder       = Path.GetDirectoryName(GetExecutablePath());
-      string configurationFileName  = Path.Combine(executableFolder, AppName);
+      string configurationFileName  = Path.Combine(executableFolder, DatabaseFileName);
       File.Copy(configurationFileName, destinationfile);
     }
   }
 
   public static string ResolveConfigurationPath( string p_dataFolder, Configuration.ConfigurationScope p_storage = Configuration.ConfigurationScope.LocalFileSettings)
   {
-    string filePath = CombineConfigPath(p_dataFolder, p_storage);
+    string filePath = CombineDatabasePath(p_dataFolder, p_storage);
     string res      = GetSettingsFileReference_unsafe(filePath, p_storage);
 
     return res;
@@ -115,11 +115,11 @@ public static class ConfigurationHelper
   /// <summary>
   /// The scope argument is ignored; every scope gives the same file name under the data folder.
   /// </summary>
-  internal static string CombineConfigPath( string p_dataFolder, Configuration.ConfigurationScope storage = Configuration.ConfigurationScope.LocalFileSettings)
+  internal static string CombineDatabasePath( string p_dataFolder, Configuration.ConfigurationScope storage = Configuration.ConfigurationScope.LocalFileSettings)
   {
-    string settingsFilePath = Path.Combine(p_dataFolder, AppName);
+    string databasePath = Path.Combine(p_dataFolder, DatabaseFileName);
 
-    return settingsFilePath;
+    return databasePath;
   }
 
   /// <summary>
@@ -143,7 +143,7 @@ public static class ConfigurationHelper
     }
   }
 
-  static internal string GetDataEnginePath( string p_dataFolder)
+  static internal string GetConnectionString( string p_dataFolder)
   {
     return GetSettingsFileReference_unsafe(p_dataFolder, Configuration.ConfigurationScope.RemoteFileSettings);
   }

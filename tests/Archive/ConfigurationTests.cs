@@ -11,7 +11,7 @@ public class ConfigurationTests
         Configuration created = ConfigurationHelper.CreateInitialConfiguration(null);
         if (created != null)
             created.Save();
-        string database = Path.Combine(AppConfig.Current().DataEngineConfiguration.DataFolder, ConfigurationHelper.AppName);
+        string database = Path.Combine(AppConfig.Current().DataEngineConfiguration.DataFolder, ConfigurationHelper.DatabaseFileName);
 
         Assert.True(Directory.Exists(Configuration.LogFilesDirectory));
         Assert.True(File.Exists(Configuration.DefaultConfigurationFileName));

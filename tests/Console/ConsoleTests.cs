@@ -62,7 +62,7 @@ public class ConsoleTests : IClassFixture<StandIns>
         TestArchive.Configuration().LoggingParams.LoggingLevel = LoggingLevel.Debug;
         Program.Start();
         Assert.True(File.Exists(Configuration.DefaultConfigurationFileName));
-        Assert.True(File.Exists(Path.Combine(AppConfig.Current().DataEngineConfiguration.DataFolder, ConfigurationHelper.AppName)));
+        Assert.True(File.Exists(Path.Combine(AppConfig.Current().DataEngineConfiguration.DataFolder, ConfigurationHelper.DatabaseFileName)));
         Assert.Contains("Program started", File.ReadAllText(LogConfigurator.GetLogFileName()));
     }
 

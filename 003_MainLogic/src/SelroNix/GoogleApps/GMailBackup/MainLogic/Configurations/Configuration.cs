@@ -210,19 +210,19 @@ namespace SelroNix.GoogleApps.GMailBackup.MainLogic.Configurations
             Proxy = new ProxySettings();
 
             ImapEndPoint imapEndPoint = new ImapEndPoint();
-            imapEndPoint.Host = ConfigurationHelper.AppDescription;
-            imapEndPoint.Port = ConfigurationHelper.VersionNumber;
-            imapEndPoint.UseSSL = ConfigurationHelper.IsSupported;
+            imapEndPoint.Host = ConfigurationHelper.DefaultImapHost;
+            imapEndPoint.Port = ConfigurationHelper.DefaultImapPort;
+            imapEndPoint.UseSSL = ConfigurationHelper.DefaultImapUseSsl;
             ImapEndPoint = imapEndPoint;
 
             String dataDir = Path.Combine(ApplicationHomeDir, @"Data");
             // The value built from dataDir with the Default scope goes only into the connection
             // string.
-            String type = ConfigurationHelper.CombineConfigPath(dataDir, ConfigurationScope.LocalFileSettings);
+            String databasePath = ConfigurationHelper.CombineDatabasePath(dataDir, ConfigurationScope.LocalFileSettings);
 
             DataEngineConfiguration dataEngineConfiguration = new DataEngineConfiguration();
             dataEngineConfiguration.DataFolder = dataDir;
-            dataEngineConfiguration.ConnectionString =ConfigurationHelper.GetDataEnginePath(type);
+            dataEngineConfiguration.ConnectionString =ConfigurationHelper.GetConnectionString(databasePath);
             DataEngineConfiguration = dataEngineConfiguration;
 
             UserAccount = new SingleUserAccount();
