@@ -19,9 +19,9 @@ public static class Events
         }
     }
 
-    public class ErrorArgs : EventArgs
+    public class MessagesLoadedArgs : EventArgs
     {
-        public ErrorArgs(int count, string folderName)
+        public MessagesLoadedArgs(int count, string folderName)
         {
             Count = count;
             FolderName = folderName;

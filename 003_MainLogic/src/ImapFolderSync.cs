@@ -24,7 +24,7 @@ public class ImapFolderSync
 
 	private ImapFolder currentFolder;
 	private int folderId;
-	public event EventHandler<Events.ErrorArgs> MessagesLoaded;
+	public event EventHandler<Events.MessagesLoadedArgs> MessagesLoaded;
 	public event EventHandler FolderOpened;
 
 	public ImapFolderSync(string accountName, IMailArchive archive, ImapSession session)
@@ -274,7 +274,7 @@ public class ImapFolderSync
 		}
 		text = string.Format(Resources.LogStrings.NewUidsFormat(), list.Count());
 		AppLog.LogInfo(text);
-		OnMessagesLoaded(new Events.ErrorArgs(list.Count, currentFolder.FullName));
+		OnMessagesLoaded(new Events.MessagesLoadedArgs(list.Count, currentFolder.FullName));
 		return list;
 	}
 
@@ -327,9 +327,9 @@ public class ImapFolderSync
 		}
 	}
 
-	public void OnMessagesLoaded(Events.ErrorArgs args)
+	public void OnMessagesLoaded(Events.MessagesLoadedArgs args)
 	{
-		EventHandler<Events.ErrorArgs> eventHandler = this.MessagesLoaded;
+		EventHandler<Events.MessagesLoadedArgs> eventHandler = this.MessagesLoaded;
 		if (eventHandler != null)
 		{
 			eventHandler(this, args);

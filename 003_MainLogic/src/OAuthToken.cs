@@ -17,7 +17,7 @@ public class OAuthToken
         public string Email { get; private set; }
         public string Name { get; private set; }
         public string Picture { get; private set; }
-        public int Level { get; private set; }
+        public int ExpiresIn { get; private set; }
         public string HostedDomain { get; private set; }
         public bool VerifiedEmail { get; private set; }
         public string ProfileUrl { get; private set; }
@@ -34,7 +34,7 @@ public class OAuthToken
             __result.Email = __profile[Resources.LogStrings.EmailKey()].Value<string>();
             __result.Name = __profile[Resources.LogStrings.NameKey()].Value<string>();
             __result.Picture = __profile[Resources.LogStrings.PictureKey()].Value<string>();
-            __result.Level = __profile.Value<int?>(Resources.LogStrings.ExpiresInKey()) ?? 0;
+            __result.ExpiresIn = __profile.Value<int?>(Resources.LogStrings.ExpiresInKey()) ?? 0;
 
             // With no hosted-domain entry, HostedDomain stays null and VerifiedEmail stays false.
             JToken __hostedDomain = __profile[Resources.LogStrings.HostedDomainKey()];
