@@ -17,8 +17,8 @@ public class ArchiveEngine : IMailArchive, System.IDisposable {
     /// The count returned by the store is also used as the folder id when the folder path is
     /// registered.
     /// </summary>
-    public int GetMessageCount(string folderName) {
-        int folderId = store.GetCount(folderName);
+    public int GetMailboxId(string folderName) {
+        int folderId = store.GetOrInsertMailbox(folderName);
         //then add it to folder id
         attachments.RegisterFolder(folderName, folderId);
         return folderId;
@@ -33,28 +33,28 @@ public class ArchiveEngine : IMailArchive, System.IDisposable {
     }
 
     public void UpdateProgress(int folderId, string name, ulong uid, int messageId) {
-        int count = GetFolderCount(folderId, name);
-        store.UpdateSize(count, messageId, uid);
-        System.Nullable<ulong> lastUid = store.GetUidOf(count);
+        int count = GetFolderId(folderId, name);
+        store.InsertMessageUid(count, messageId, uid);
+        System.Nullable<ulong> lastUid = store.GetLastUid(count);
         // The stored last UID only moves forward; an older UID never lowers it.
         if (!lastUid.HasValue || lastUid.Value < uid) {
             SaveFolderSize(count, uid);
         }
     }
     public System.Nullable<ulong> GetLastUid(int folderId) {
-        return store.GetUidOf(folderId);
+        return store.GetLastUid(folderId);
     }
 
-    public System.Nullable<ulong> GetNextUid(int folderId, int messageId) {
-        return store.FindNextUid(folderId, messageId);
+    public System.Nullable<ulong> GetMessageUid(int messageId, int folderId) {
+        return store.GetMessageUid(messageId, folderId);
     }
 
     public void MoveMessage(string source, string target, string name) {
         store.Rename(source, target, name);
     }
 
-    public int CountAll() {
-        return store.CountTotal();
+    public int IncrementVersion() {
+        return store.IncrementVersion();
     }
 
     public System.Collections.Generic.IList<SyncMarker> ListLabels(string key) {
@@ -78,24 +78,24 @@ public class ArchiveEngine : IMailArchive, System.IDisposable {
     public System.Collections.Generic.IEnumerable<MailboxNode> ListFolders() {
         return store.ListFolderItems(string.Empty);
     }
-    public int CountFolderItems(string name) {
-        return store.CountLabel(name);
+    public int ExecuteStatement(string statement) {
+        return store.ExecuteStatement(statement);
     }
 
     public System.Nullable<System.DateTime> GetLastSyncTime(string name) {
         return store.GetTimestamp(name);
     }
 
-    public void DeleteFolder(string name) {
-        store.Delete(name);
+    public void MarkSynchronized(string name) {
+        store.MarkSynchronized(name);
     }
 
-    public int GetFolderCount(int folderId, string name) {
-        return store.CountMatching(folderId, name);
+    public int GetFolderId(int folderId, string name) {
+        return store.GetOrInsertFolder(folderId, name);
     }
 
-    public void UpdateMessageSize(int messageId, int folderId, ulong uid) {
-        store.UpdateSize(folderId, messageId, uid);
+    public void AddMessageUid(int messageId, int folderId, ulong uid) {
+        store.InsertMessageUid(folderId, messageId, uid);
     }
 
     public long GetTotalBytes() {
@@ -108,15 +108,15 @@ public class ArchiveEngine : IMailArchive, System.IDisposable {
     /// </summary>
     public System.Collections.Generic.IEnumerable<MessageAttachments> FetchMessageInfos(FolderNode folder, out int total) {
         //Get downloaded messages info
-        System.Collections.Generic.IList<StoredItem> items = store.ListQueries(folder);
+        System.Collections.Generic.IList<StoredItem> items = store.ListStoredItems(folder);
         //Do the total messages
         total = items.Count;
         //create the messages
         return EnumerateArchives(items);
     }
 
-    public int CountPending() {
-        return store.CountItems();
+    public int GetVersion() {
+        return store.GetVersion();
     }
 
     /// <summary>
@@ -190,42 +190,42 @@ public class ArchiveEngine : IMailArchive, System.IDisposable {
         }return fileName;
     }
 
-    public void CreateFolder(string name) {
-        store.RemoveItem(name);
+    public void RunScript(string script) {
+        store.RunScript(script);
     }
 
-    public ProcessingRecord GetMessage(string subject) {
-        int count;
+    public ProcessingRecord StartFullRun(string mailboxName) {
+        int runId;
         // Exactly one match is required; none or several throws.
-        int found = store.TryGetCount(subject, out count);if (found != 1) {
+        int found = store.StartFullRun(mailboxName, out runId);if (found != 1) {
             throw new System.InvalidOperationException();
         }
-        return new ProcessingRecord { Subject = subject, Reason = SelroNix.GoogleApps.GMailBackup.MainLogic.DataEngine.DataItems.StopReason.Unknown, Count = new System.Nullable<int>(count) };
+        return new ProcessingRecord { MailboxName = mailboxName, Reason = SelroNix.GoogleApps.GMailBackup.MainLogic.DataEngine.DataItems.StopReason.Unknown, RunId = runId };
     }
 
-    public ProcessingRecord LookupMessage(string subject) {
-        int count;
-        int found = store.TryGetSize(subject, out count);if (found != 1) {
+    public ProcessingRecord StartIncrementalRun(string mailboxName) {
+        int runId;
+        int found = store.StartIncrementalRun(mailboxName, out runId);if (found != 1) {
             throw new System.InvalidOperationException();
         }
-        return new ProcessingRecord { Subject = subject, Reason = SelroNix.GoogleApps.GMailBackup.MainLogic.DataEngine.DataItems.StopReason.Unknown, Count = new System.Nullable<int>(count) };
+        return new ProcessingRecord { MailboxName = mailboxName, Reason = SelroNix.GoogleApps.GMailBackup.MainLogic.DataEngine.DataItems.StopReason.Unknown, RunId = runId };
     }
 
-    public void StoreMessage(ProcessingRecord record) {
+    public void EndRun(ProcessingRecord record) {
         // The insert must affect exactly one row.
-        int inserted = store.Insert(record);if (inserted != 1) {
+        int inserted = store.EndRun(record);if (inserted != 1) {
             throw new System.InvalidOperationException(Resources.LogStrings.k());
         }
     }
-    public System.Collections.Generic.IEnumerable<ProcessingRecord> ListMessages() {
-        System.Collections.Generic.IEnumerable<ProcessingRecord> records = store.ListAllMessages();return records;
+    public System.Collections.Generic.IEnumerable<ProcessingRecord> ListRuns() {
+        return store.ListRuns();
     }
 
-    public System.Collections.Generic.IEnumerable<ProcessingRecord> ListMessagesIn(string subject) {
-        return System.Linq.Enumerable.Where(store.ListAllMessages(), record => record.Subject == subject);
+    public System.Collections.Generic.IEnumerable<ProcessingRecord> ListRunsOf(string mailboxName) {
+        return System.Linq.Enumerable.Where(store.ListRuns(), record => record.MailboxName == mailboxName);
     }
 
-    public void ResolveMessageKey(MessageAttachments.AttachmentPart part, out string headersPath, out string contentPath) {
+    public void GetAttachmentPaths(MessageAttachments.AttachmentPart part, out string headersPath, out string contentPath) {
         attachments.GetArchivePaths(part, out headersPath, out contentPath);
     }
     public void Dispose() {
@@ -236,9 +236,9 @@ public class ArchiveEngine : IMailArchive, System.IDisposable {
     protected int SaveMessageFile(int folderId, string subFolderName, byte[] data, int size, int count, string messageKey, ulong uid, out string fileName) {
         //Store the file in a new directory or in an existing directory
         attachments.SaveAttachment(folderId, subFolderName, data, count, uid, out fileName);
-        // The file is written before the database row, so a failure in Relabel leaves an orphan
+        // The file is written before the database row, so a failure in InsertMessage leaves an orphan
         // file.
-        int messageId = store.Relabel(folderId, size, messageKey, fileName);
+        int messageId = store.InsertMessage(folderId, size, messageKey, fileName);
         //Update the messageSize
         //and The EmailSize count
         UpdateProgress(folderId, subFolderName, uid, messageId);
@@ -253,7 +253,7 @@ public class ArchiveEngine : IMailArchive, System.IDisposable {
     /// </summary>
     public System.Collections.Generic.IEnumerable<MessageAttachments> EnumerateArchives(System.Collections.Generic.IList<StoredItem> items) {
         foreach (StoredItem item in items) {
-            System.Collections.Generic.IList<MessageAttachments.AttachmentPart> parts = store.ListKeys(item);
+            System.Collections.Generic.IList<MessageAttachments.AttachmentPart> parts = store.ListAttachments(item);
             yield return AttachmentStore.LoadMessage(item, parts);
         }
     }
@@ -268,7 +268,7 @@ public class ArchiveEngine : IMailArchive, System.IDisposable {
             int size;
             string path;
             AttachmentStore.SaveEntry(entry, folder, index, out size, out path);
-            store.InsertMessage(messageId, index, entry.ContentDisposition.FileName, size, path, entry.ContentType.MediaType);
+            store.InsertAttachment(messageId, index, entry.ContentDisposition.FileName, size, path, entry.ContentType.MediaType);
         }
     }
 }

@@ -7,11 +7,11 @@ public class StoredItem {
     public string FilePath { get; set; }
 }
 public class ProcessingRecord {
-    public System.Nullable<int> Count { get; set; }
+    public System.Nullable<int> RunId { get; set; }
     public BackupMode Kind { get; set; }
-    public string Subject { get; set; }
-    public System.DateTime Received { get; set; }
-    public System.Nullable<System.DateTime> Completed { get; set; }
+    public string MailboxName { get; set; }
+    public System.DateTime Started { get; set; }
+    public System.Nullable<System.DateTime> Ended { get; set; }
     public System.Nullable<long> Bytes { get; set; }
     public System.Nullable<int> Retries { get; set; }
     public SelroNix.GoogleApps.GMailBackup.MainLogic.DataEngine.DataItems.StopReason Reason { get; set; }

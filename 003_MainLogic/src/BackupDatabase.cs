@@ -82,7 +82,7 @@ public class BackupDatabase : IMailSink, IDisposable
 		statementGetFolderByName.Prepare();
 
 		// The parameter names given here must match the placeholders in the resource query text.
-		// Lookups further down find these parameters by name, except GetCount, which uses position
+		// Lookups further down find these parameters by name, except GetOrInsertMailbox, which uses position
 		// 0.
 		var statementFolderParameter = statementGetFolderByName.Parameters.Add(Resources.LogStrings.NameKey(), DbType.String);
 		statementFolderParameter.Direction = ParameterDirection.Input;
@@ -155,7 +155,7 @@ public class BackupDatabase : IMailSink, IDisposable
 		statementMaxUidAndFolder = connection.CreateCommand();
 		statementMaxUidAndFolder.CommandType = CommandType.Text;
 		statementMaxUidAndFolder.CommandText = Resources.LogStrings.SelectMaxUidByFolder();
-		// Here the MailKey and AccountIdKey parameters take the values FindNextUid passes as
+		// Here the MailKey and AccountIdKey parameters take the values GetMessageUid passes as
 		// destination and folderId. The names must match those in the query text.
 		statementMaxUidAndFolder.Parameters.Add(Resources.LogStrings.MailKey(), DbType.Int32).Direction = ParameterDirection.Input;
 		statementMaxUidAndFolder.Parameters.Add(Resources.LogStrings.AccountIdKey(), DbType.Int32).Direction = ParameterDirection.Input;
@@ -226,7 +226,7 @@ public class BackupDatabase : IMailSink, IDisposable
 	/// </summary>
 	/// <param name="destination"></param>
 	/// <returns></returns>
-	public ulong? GetUidOf(int destination)
+	public ulong? GetLastUid(int destination)
 	{
 		statementMaxUid.Parameters[Resources.LogStrings.AccountIdKey()].Value = destination;
 		var val = statementMaxUid.ExecuteScalar();
@@ -240,7 +240,7 @@ public class BackupDatabase : IMailSink, IDisposable
 	/// <param name="destination"></param>
 	/// <param name="folderId"></param>
 	/// <returns></returns>
-	public ulong? FindNextUid(int destination, int folderId)
+	public ulong? GetMessageUid(int destination, int folderId)
 	{
 		statementMaxUidAndFolder.Parameters[Resources.LogStrings.MailKey()].Value = destination;
 		statementMaxUidAndFolder.Parameters[Resources.LogStrings.AccountIdKey()].Value = folderId;
@@ -295,9 +295,9 @@ public class BackupDatabase : IMailSink, IDisposable
 	/// <param name="destFolder"></param>
 	public void Rename(string nameFolder, string nameFolderDest, string destFolder)
 	{
-		// GetCount inserts the folder, and creates its data directory, when the name is not yet
+		// GetOrInsertMailbox inserts the mailbox, and creates its data directory, when the name is not yet
 		// stored. So renaming an unknown name first adds it.
-		var folderDest = GetCount(nameFolder);
+		var folderDest = GetOrInsertMailbox(nameFolder);
 		var command = connection.CreateCommand();
 		command.CommandType = CommandType.Text;
 		command.CommandText = Resources.LogStrings.UpdateFolderSynchronized();
@@ -323,7 +323,7 @@ public class BackupDatabase : IMailSink, IDisposable
 	/// <param name="destFolder"></param>
 	/// <param name="folder"></param>
 	/// <returns></returns>
-	public int CountMatching(int destFolder, string folder)
+	public int GetOrInsertFolder(int destFolder, string folder)
 	{
 		statementGetOrInsertDestinationFolder.Parameters[Resources.LogStrings.DestinationFolderIdKey()].Value = destFolder;
 		statementGetOrInsertDestinationFolder.Parameters[Resources.LogStrings.DestinationNameKey()].Value = folder;
@@ -337,7 +337,7 @@ public class BackupDatabase : IMailSink, IDisposable
 	/// Obtiene el max Dfolder
 	/// </summary>
 	/// <returns></returns>
-	public int CountItems()
+	public int GetVersion()
 	{
 		var command = connection.CreateCommand();
 		command.CommandType = CommandType.Text;
@@ -362,7 +362,7 @@ public class BackupDatabase : IMailSink, IDisposable
 	/// Incrementa el max Dfolder y devuelve el nuevo valor
 	/// </summary>
 	/// <returns></returns>
-	public int CountTotal()
+	public int IncrementVersion()
 	{
 		var command = connection.CreateCommand();
 		command.CommandType = CommandType.Text;
@@ -370,7 +370,7 @@ public class BackupDatabase : IMailSink, IDisposable
 		SQLiteParameter param1 = command.Parameters.Add(Resources.LogStrings.MaxDestFolderKey(), DbType.Int32);
 		// The current maximum is read before the update runs, and the new value is the maximum
 		// plus one. For example, a stored 41 is written back as 42, and 42 is returned.
-		var val = CountItems();
+		var val = GetVersion();
 		var actualVal = val + 1;
 		param1.Value = actualVal;
 		try
@@ -393,7 +393,7 @@ public class BackupDatabase : IMailSink, IDisposable
 	/// </summary>
 	/// <param name="statement"></param>
 	/// <returns></returns>
-	public int CountLabel(string statement)
+	public int ExecuteStatement(string statement)
 	{
 		var runner = new SqliteStatementRunner(connection);
 		return runner.ExecuteStatement(statement);
@@ -421,7 +421,7 @@ public class BackupDatabase : IMailSink, IDisposable
 	/// Marca una carpeta con la fecha actual
 	/// </summary>
 	/// <param name="folderName"></param>
-	public void Delete(string folderName)
+	public void MarkSynchronized(string folderName)
 	{
 		var command = connection.CreateCommand();
 		command.CommandType = CommandType.Text;
@@ -440,7 +440,7 @@ public class BackupDatabase : IMailSink, IDisposable
 	/// </summary>
 	/// <param name="node"></param>
 	/// <returns></returns>
-	public IList<StoredItem> ListQueries(FolderNode node)
+	public IList<StoredItem> ListStoredItems(FolderNode node)
 	{
 		var items = new List<StoredItem>();
 		// Mailbox nodes and plain folder nodes read from different queries. In both cases
@@ -493,7 +493,7 @@ public class BackupDatabase : IMailSink, IDisposable
 	/// Ejecuta un script sql sobre la conexión
 	/// </summary>
 	/// <param name="script"></param>
-	public void RemoveItem(string script)
+	public void RunScript(string script)
 	{
 		ExecuteSqlCommandFromFile(connection, script);
 	}  /**********************************************************************/
@@ -567,7 +567,7 @@ public class BackupDatabase : IMailSink, IDisposable
 		var command = new SqliteStatementRunner(connection);
 		command.RunScript(script);
 	}  /**********************************************************************/
-	public int GetCount(string name)
+	public int GetOrInsertMailbox(string name)
 	{
 		// Index 0 is the only parameter, the folder name.
 		statementGetFolderByName.Parameters[0].Value = name;
@@ -605,7 +605,7 @@ public class BackupDatabase : IMailSink, IDisposable
 		var val = getInsertedFolder();
 		return val;
 	}  /**********************************************************************/
-	public int Relabel(int folderId, int size, string messageId, string fileName)
+	public int InsertMessage(int folderId, int size, string messageId, string fileName)
 	{
 		statementInsertDestinationFolder.Parameters[Resources.LogStrings.FolderIdKey()].Value = folderId;
 		statementInsertDestinationFolder.Parameters[Resources.LogStrings.MessageIdKey()].Value = messageId;
@@ -689,7 +689,7 @@ public class BackupDatabase : IMailSink, IDisposable
 		statementUpdateUid.Parameters[Resources.LogStrings.AccountIdKey()].Value = account;
 		statementUpdateUid.ExecuteNonQuery();
 	}  /**********************************************************************/
-	public void UpdateSize(int account, int mail, ulong uid)
+	public void InsertMessageUid(int account, int mail, ulong uid)
 	{
 		statementInsertDestinationUid.Parameters[Resources.LogStrings.MailKey()].Value = mail;
 		statementInsertDestinationUid.Parameters[Resources.LogStrings.AccountIdKey()].Value = account;
@@ -714,7 +714,7 @@ public class BackupDatabase : IMailSink, IDisposable
 	/// <summary>
 	/// Inserta un mensaje
 	/// </summary>
-	public void InsertMessage(int mailId, int mailFolder, string fileName, int size, string contentId, string storagePath)
+	public void InsertAttachment(int mailId, int mailFolder, string fileName, int size, string contentId, string storagePath)
 	{
 		statementInsertMail.Parameters[Resources.LogStrings.MailFolderKey()].Value = mailFolder;
 		statementInsertMail.Parameters[Resources.LogStrings.MailIdKey()].Value = mailId;
@@ -729,7 +729,7 @@ public class BackupDatabase : IMailSink, IDisposable
 	/// </summary>
 	/// <param name="item"></param>
 	/// <returns></returns>
-	public IList<MessageAttachments.AttachmentPart> ListKeys(StoredItem item)
+	public IList<MessageAttachments.AttachmentPart> ListAttachments(StoredItem item)
 	{
 		var parts = new List<MessageAttachments.AttachmentPart>();
 		var command = connection.CreateCommand();
@@ -753,16 +753,16 @@ public class BackupDatabase : IMailSink, IDisposable
 		reader.Close();
 		return parts;
 	}  /**********************************************************************/
-	public int TryGetCount(string folderName, out int rowId)
+	public int StartFullRun(string folderName, out int rowId)
 	{
-		// This starts a run record in Full mode. TryGetSize does the same in Incremental mode.
+		// This starts a run record in Full mode. StartIncrementalRun does the same in Incremental mode.
 		return InsertRun(folderName, out rowId, BackupMode.Full);
 	}  /**********************************************************************/
 	private int InsertRun(string folderName, out int rowId, BackupMode mode)
 	{
-		// GetCount inserts the folder if it is missing, so a run always has a folder row to point
+		// GetOrInsertMailbox inserts the mailbox if it is missing, so a run always has a folder row to point
 		// to.
-		var folderId = GetCount(folderName);
+		var folderId = GetOrInsertMailbox(folderName);
 		var command = connection.CreateCommand();
 		command.CommandType = CommandType.Text;
 		command.CommandText = Resources.LogStrings.InsertRun();
@@ -777,7 +777,7 @@ public class BackupDatabase : IMailSink, IDisposable
 		param3.Value = DateTime.Now;
 		SQLiteParameter param4 = command.Parameters.Add(Resources.LogStrings.StopReasonKey(), DbType.Int32);
 		param4.Direction = ParameterDirection.Input;
-		// A new run starts with stop reason 0. Insert sets the real reason when the run ends.
+		// A new run starts with stop reason 0. EndRun sets the real reason when the run ends.
 		param4.Value = 0;
 		int result = command.ExecuteNonQuery();
 		// rowId receives the id of the run row just inserted. The return value is the affected row
@@ -785,11 +785,11 @@ public class BackupDatabase : IMailSink, IDisposable
 		rowId = getInsertedFolder();
 		return result;
 	}  /**********************************************************************/
-	public int TryGetSize(string folderName, out int rowId)
+	public int StartIncrementalRun(string folderName, out int rowId)
 	{
 		return InsertRun(folderName, out rowId, BackupMode.Incremental);
 	}  /**********************************************************************/
-	public int Insert(ProcessingRecord record)
+	public int EndRun(ProcessingRecord record)
 	{
 		if (record == null)
 		{
@@ -802,7 +802,7 @@ public class BackupDatabase : IMailSink, IDisposable
 		command.CommandText = Resources.LogStrings.InsertRecord();
 		SQLiteParameter param1 = command.Parameters.Add(Resources.LogStrings.CountKey(), DbType.Int32);
 		param1.Direction = ParameterDirection.Input;
-		param1.Value = record.Count;
+		param1.Value = record.RunId;
 		SQLiteParameter param2 = command.Parameters.Add(Resources.LogStrings.EndDateKey(), DbType.DateTime);
 		param2.Direction = ParameterDirection.Input;
 		// The end date is taken at insert time in local time, not from the record.
@@ -820,7 +820,7 @@ public class BackupDatabase : IMailSink, IDisposable
 		int result = command.ExecuteNonQuery();
 		return result;
 	}  /**********************************************************************/
-	public IEnumerable<ProcessingRecord> ListAllMessages()
+	public IEnumerable<ProcessingRecord> ListRuns()
 	{
 		var command = connection.CreateCommand();
 		command.CommandType = CommandType.Text;
@@ -839,9 +839,9 @@ public class BackupDatabase : IMailSink, IDisposable
 				var record = new ProcessingRecord
 				{
 					Kind = (BackupMode) (int) (long) reader[Resources.LogStrings.ModeKey()],
-					Subject = (string) reader[Resources.LogStrings.NameKey()],
-					Received = (DateTime) startDate,
-					Completed = (DateTime?) (endDate is DBNull ? startDate : endDate),
+					MailboxName = (string) reader[Resources.LogStrings.NameKey()],
+					Started = (DateTime) startDate,
+					Ended = (DateTime?) (endDate is DBNull ? startDate : endDate),
 					Bytes = (long?) (bytes is DBNull ? null : bytes),
 					Retries = (retries is DBNull) ? null : (int?) (int) (long) retries,
 					Reason = (StopReason) (int) (long) reader[Resources.LogStrings.StopReasonKey()]

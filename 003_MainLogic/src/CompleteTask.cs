@@ -25,10 +25,10 @@ public class CompleteTask : TaskBase
         writer.SetMaximum(2);
         writer.SetValue(0);
         writer.SetText(Resources.LogStrings.Cj());
-        Reporter.CreateFolder(Labels.MessageFour);
+        Reporter.RunScript(Labels.MessageFour);
         writer.SetValue(1);
         writer.SetText(Resources.LogStrings.CK());
-        Reporter.CountAll();
+        Reporter.IncrementVersion();
         writer.SetValue(2);
     }
 }

@@ -25,10 +25,10 @@ internal class FinalizeTask : TaskBase
         writer.SetMaximum(2);
         writer.SetValue(0);
         writer.SetText(Resources.LogStrings.Cj());
-        Reporter.CreateFolder(Labels.MessageThree);
+        Reporter.RunScript(Labels.MessageThree);
         writer.SetValue(1);
         writer.SetText(Resources.LogStrings.CK());
-        Reporter.CountAll();
+        Reporter.IncrementVersion();
         writer.SetValue(2);
     }
 }

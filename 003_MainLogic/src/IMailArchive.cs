@@ -7,26 +7,26 @@ using System.Collections.Generic;
 /// </summary>
 public interface IMailArchive : IDisposable
 {
-    int GetMessageCount(string folderName);
+    int GetMailboxId(string mailboxName);
     bool TryFindMessage(int folderId, string name, out int messageId);
     ulong? GetLastUid(int folderId);
-    ulong? GetNextUid(int folderId, int messageId);
-    int CountAll();
+    ulong? GetMessageUid(int messageId, int folderId);
+    int IncrementVersion();
     MailboxNode GetFolder(string name);
     IEnumerable<MailboxNode> ListFolders();
-    int CountFolderItems(string name);
+    int ExecuteStatement(string statement);
     DateTime? GetLastSyncTime(string name);
-    void DeleteFolder(string name);
-    int GetFolderCount(int folderId, string name);
-    void UpdateMessageSize(int messageId, int folderId, ulong uid);
+    void MarkSynchronized(string mailboxName);
+    int GetFolderId(int mailboxId, string name);
+    void AddMessageUid(int messageId, int folderId, ulong uid);
     IEnumerable<MessageAttachments> FetchMessageInfos(FolderNode folder, out int total);
-    int CountPending();
+    int GetVersion();
     string ExportMessage(string folderName, int folderId, MimeKit.MimeMessage message, ulong uid, out int size);
-    void CreateFolder(string name);
-    ProcessingRecord GetMessage(string subject);
-    ProcessingRecord LookupMessage(string subject);
-    void StoreMessage(ProcessingRecord record);
-    IEnumerable<ProcessingRecord> ListMessages();
-    IEnumerable<ProcessingRecord> ListMessagesIn(string subject);
-    void ResolveMessageKey(MessageAttachments.AttachmentPart part, out string headersPath, out string contentPath);
+    void RunScript(string script);
+    ProcessingRecord StartFullRun(string mailboxName);
+    ProcessingRecord StartIncrementalRun(string mailboxName);
+    void EndRun(ProcessingRecord record);
+    IEnumerable<ProcessingRecord> ListRuns();
+    IEnumerable<ProcessingRecord> ListRunsOf(string mailboxName);
+    void GetAttachmentPaths(MessageAttachments.AttachmentPart part, out string headersPath, out string contentPath);
 }

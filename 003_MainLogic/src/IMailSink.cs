@@ -6,29 +6,29 @@ using System.Collections.Generic;
 /// </summary>
 public interface IMailSink : IDisposable
 {
-    int GetCount(string name);
+    int GetOrInsertMailbox(string name);
     IList<long> ListIds(int destination, string destFolder);
     bool TryLocate(int destination, string id, out int idDestination);
-    ulong? GetUidOf(int destination);
-    ulong? FindNextUid(int destination, int folderId);
+    ulong? GetLastUid(int destination);
+    ulong? GetMessageUid(int messageId, int folderId);
     IList<SyncMarker> ListLabelItems(string folderFilter);
     void Rename(string nameFolder, string nameFolderDest, string destFolder);
-    int CountMatching(int destFolder, string folder);
-    int CountItems();
-    int CountTotal();
-    int CountLabel(string statement);
+    int GetOrInsertFolder(int destFolder, string folder);
+    int GetVersion();
+    int IncrementVersion();
+    int ExecuteStatement(string statement);
     DateTime? GetTimestamp(string folderName);
-    void Delete(string folderName);
-    IList<StoredItem> ListQueries(FolderNode node);
-    void RemoveItem(string script);
-    int Relabel(int folderId, int size, string messageId, string fileName);
+    void MarkSynchronized(string folderName);
+    IList<StoredItem> ListStoredItems(FolderNode node);
+    void RunScript(string script);
+    int InsertMessage(int folderId, int size, string messageId, string fileName);
     IList<MailboxNode> ListFolderItems(string folderFilter);
     void SetUid(int account, ulong uid);
-    void UpdateSize(int account, int mail, ulong uid);
-    void InsertMessage(int mailId, int mailFolder, string fileName, int size, string contentId, string storagePath);
-    IList<MessageAttachments.AttachmentPart> ListKeys(StoredItem item);
-    int TryGetCount(string folderName, out int rowId);
-    int TryGetSize(string folderName, out int rowId);
-    int Insert(ProcessingRecord record);
-    IEnumerable<ProcessingRecord> ListAllMessages();
+    void InsertMessageUid(int account, int mail, ulong uid);
+    void InsertAttachment(int mailId, int mailFolder, string fileName, int size, string contentId, string storagePath);
+    IList<MessageAttachments.AttachmentPart> ListAttachments(StoredItem item);
+    int StartFullRun(string folderName, out int rowId);
+    int StartIncrementalRun(string folderName, out int rowId);
+    int EndRun(ProcessingRecord record);
+    IEnumerable<ProcessingRecord> ListRuns();
 }

@@ -35,7 +35,7 @@ public class ImapFolderSync
 		records = new List<Events.MessageRecord>();
 		// The archive's count for the account name serves as the account key for every later
 		// archive call.
-		accountId = this.archive.GetMessageCount(accountName);
+		accountId = this.archive.GetMailboxId(accountName);
 		currentFolder = null;
 		folderId = -1;
 	}
@@ -231,7 +231,7 @@ public class ImapFolderSync
 	public UniqueId? SelectFolder(ImapFolder folder)
 	{
 		currentFolder = folder;
-		folderId = archive.GetFolderCount(accountId, currentFolder.FullName);
+		folderId = archive.GetFolderId(accountId, currentFolder.FullName);
 		ulong? lastUid = archive.GetLastUid(folderId);
 		// The cast keeps only the low 32 bits of the stored UID. IMAP UIDs are 32-bit, so a value
 		// stored from a UID fits.
@@ -255,10 +255,10 @@ public class ImapFolderSync
 			{
 				// For messages already archived, the server UID is recorded only when the archive
 				// has none for this folder.
-				ulong? nextUid = archive.GetNextUid(item.Item2, folderId);
+				ulong? nextUid = archive.GetMessageUid(item.Item2, folderId);
 				if (!nextUid.HasValue)
 				{
-					archive.UpdateMessageSize(item.Item2, folderId, item.Item1.UniqueId.Id);
+					archive.AddMessageUid(item.Item2, folderId, item.Item1.UniqueId.Id);
 				}
 			}
 			catch (Exception ex)

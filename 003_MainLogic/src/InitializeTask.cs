@@ -25,10 +25,10 @@ internal class InitializeTask : TaskBase
         writer.SetMaximum(2);
         writer.SetValue(0);
         writer.SetText(Resources.LogStrings.Cl());
-        Reporter.CountFolderItems(Resources.LogStrings.CM());
+        Reporter.ExecuteStatement(Resources.LogStrings.CM());
         writer.SetValue(1);
         writer.SetText(Resources.LogStrings.CK());
-        Reporter.CountAll();
+        Reporter.IncrementVersion();
         writer.SetValue(2);
     }
 }

@@ -129,7 +129,7 @@ public class MessageAppender
             {
                 string headerPath;
                 string dataPath;
-                archive.ResolveMessageKey(attachment, out headerPath, out dataPath);
+                archive.GetAttachmentPaths(attachment, out headerPath, out dataPath);
                 MimePart part = CreateAttachmentPart(headerPath, dataPath);
                 AddPart(mimeMessage, part);
             }

@@ -25,10 +25,10 @@ internal class ProcessTask : TaskBase
         writer.SetMaximum(2);
         writer.SetValue(0);
         writer.SetText(Resources.LogStrings.Cl());
-        Reporter.CreateFolder(Labels.MessageTwo);
+        Reporter.RunScript(Labels.MessageTwo);
         writer.SetValue(1);
         writer.SetText(Resources.LogStrings.CK());
-        Reporter.CountAll();
+        Reporter.IncrementVersion();
         writer.SetValue(2);
     }
 }

@@ -32,7 +32,7 @@ public class ArchiveTests
     {
         using (IMailArchive archive = Archive())
         {
-            int account = archive.GetMessageCount("export@example.com");
+            int account = archive.GetMailboxId("export@example.com");
             int size;
             string file = archive.ExportMessage("INBOX", account, Message("m1@example.com"), 7, out size);
 
@@ -44,7 +44,7 @@ public class ArchiveTests
             int messageId;
             Assert.True(archive.TryFindMessage(account, "m1@example.com", out messageId));
             Assert.False(archive.TryFindMessage(account, "other@example.com", out messageId));
-            int folder = archive.GetFolderCount(account, "INBOX");
+            int folder = archive.GetFolderId(account, "INBOX");
             Assert.Equal(7UL, archive.GetLastUid(folder));
 
             archive.ExportMessage("INBOX", account, Message("m0@example.com"), 3, out size);
@@ -57,7 +57,7 @@ public class ArchiveTests
     {
         using (IMailArchive archive = Archive())
         {
-            int account = archive.GetMessageCount("browse@example.com");
+            int account = archive.GetMailboxId("browse@example.com");
             int size;
             archive.ExportMessage("Work", account, Message("b1@example.com"), 1, out size);
 
@@ -87,7 +87,7 @@ public class ArchiveTests
         File.WriteAllText(Path.Combine(target, "report.txt"), "older");
         using (IMailArchive archive = Archive())
         {
-            int account = archive.GetMessageCount("save@example.com");
+            int account = archive.GetMailboxId("save@example.com");
             int size;
             archive.ExportMessage("INBOX", account, Message("s1@example.com"), 1, out size);
             int total;
@@ -116,25 +116,25 @@ public class ArchiveTests
     {
         using (IMailArchive archive = Archive())
         {
-            ProcessingRecord full = archive.GetMessage("runs@example.com");
-            ProcessingRecord incremental = archive.LookupMessage("runs@example.com");
+            ProcessingRecord full = archive.StartFullRun("runs@example.com");
+            ProcessingRecord incremental = archive.StartIncrementalRun("runs@example.com");
             full.Bytes = 1234;
             full.Retries = 2;
             full.Reason = StopReason.Completed;
-            archive.StoreMessage(full);
+            archive.EndRun(full);
             Assert.Null(archive.GetLastSyncTime("runs@example.com"));
-            archive.DeleteFolder("runs@example.com");
+            archive.MarkSynchronized("runs@example.com");
 
-            ProcessingRecord[] history = archive.ListMessagesIn("runs@example.com").ToArray();
+            ProcessingRecord[] history = archive.ListRunsOf("runs@example.com").ToArray();
             Assert.Equal(new[] { BackupMode.Incremental, BackupMode.Full }, history.Select(r => r.Kind).ToArray());
             Assert.Equal(StopReason.Unknown, history[0].Reason);
-            Assert.Equal(history[0].Received, history[0].Completed);
+            Assert.Equal(history[0].Started, history[0].Ended);
             Assert.Equal(1234L, history[1].Bytes);
             Assert.Equal(2, history[1].Retries);
             Assert.Equal(StopReason.Completed, history[1].Reason);
-            Assert.True(history[1].Completed >= history[1].Received);
+            Assert.True(history[1].Ended >= history[1].Started);
             Assert.True(DateTime.Now - archive.GetLastSyncTime("runs@example.com").Value < TimeSpan.FromMinutes(1));
-            Assert.Throws<InvalidOperationException>(() => archive.StoreMessage(new ProcessingRecord { Count = -1 }));
+            Assert.Throws<InvalidOperationException>(() => archive.EndRun(new ProcessingRecord { RunId = -1 }));
         }
     }
 
@@ -143,7 +143,7 @@ public class ArchiveTests
     {
         string script = string.Join(Environment.NewLine, "CREATE TEMP TABLE Probe", "(a INT);", "INSERT INTO Probe", "VALUES (1);");
         using (IMailArchive archive = Archive())
-            archive.CreateFolder(script);
+            archive.RunScript(script);
         using (var connection = new SQLiteConnection("Data Source=:memory:"))
         {
             connection.Open();
@@ -157,7 +157,7 @@ public class ArchiveTests
     {
         using (IMailArchive archive = Archive())
         {
-            int version = archive.CountPending();
+            int version = archive.GetVersion();
             var writer = new TaskBase.TaskWriter();
             int changes = 0;
             writer.Changed += (s, e) => changes++;
@@ -167,7 +167,7 @@ public class ArchiveTests
                 task.Execute(writer);
 
             Assert.Equal(new[] { 1, 3, 4, 5, int.MaxValue }, tasks.Select(t => t.Order).ToArray());
-            Assert.Equal(version + 4, archive.CountPending());
+            Assert.Equal(version + 4, archive.GetVersion());
             Assert.Equal(30, writer.Maximum);
             Assert.Equal("29", writer.Text);
             Assert.True(changes > 60);

@@ -18,7 +18,7 @@ public class ConfigurationTests
         Assert.True(File.Exists(database));
         Assert.Null(ConfigurationHelper.CreateInitialConfiguration(null));
         using (IMailArchive archive = ConfigurationHelper.CreateDataStore(AppConfig.Current().DataEngineConfiguration))
-            Assert.True(archive.CountPending() >= 0);
+            Assert.True(archive.GetVersion() >= 0);
     }
 
     [Fact]

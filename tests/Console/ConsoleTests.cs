@@ -128,7 +128,7 @@ public class ConsoleTests : IClassFixture<StandIns>
         Service.RunBackup(n => stored = n, CancellationToken.None);
         Assert.Equal(1, stored);
 
-        List<ProcessingRecord> runs = Service.Archive.ListMessagesIn(user).ToList();
+        List<ProcessingRecord> runs = Service.Archive.ListRunsOf(user).ToList();
         Assert.Equal(new[] { BackupMode.Incremental, BackupMode.Full }, runs.Select(r => r.Kind).ToArray());
         Assert.All(runs, r => Assert.Equal(StopReason.Completed, r.Reason));
         Assert.True(runs[1].Bytes > 0);
@@ -144,7 +144,7 @@ public class ConsoleTests : IClassFixture<StandIns>
         Dovecot.Configuration().UserAccount.Password = Dovecot.Password;
         Service.RunBackup(n => { }, new CancellationToken(true));
 
-        Assert.Equal(new[] { StopReason.Cancelled, StopReason.Failed }, Service.Archive.ListMessagesIn(user).Select(r => r.Reason).ToArray());
+        Assert.Equal(new[] { StopReason.Cancelled, StopReason.Failed }, Service.Archive.ListRunsOf(user).Select(r => r.Reason).ToArray());
         Assert.Null(Service.GetLastRun());
     }
 
@@ -207,7 +207,7 @@ public class ConsoleTests : IClassFixture<StandIns>
         string user = Account("console-history@example.com", "INBOX", Dovecot.Message("h1@example.com"));
         Service.RunBackup(n => { }, CancellationToken.None);
         var history = new UsageHistory();
-        history.DisplayHistory(Service.Archive.ListMessagesIn(user).Select(r => new UsageRecord(r)));
+        history.DisplayHistory(Service.Archive.ListRunsOf(user).Select(r => new UsageRecord(r)));
         ListViewItem run = ((ListView)history.Controls[0]).Items.Cast<ListViewItem>().Single();
         Assert.Equal("Full", run.SubItems[0].Text);
         Assert.Equal("Completed", run.SubItems[4].Text);

@@ -149,7 +149,7 @@ namespace SelroNix.GoogleApps.GMailBackup.Console
             IMailArchive archive = ConfigurationHelper.CreateDataStore(Configuration.DataEngineConfiguration);
             try
             {
-                ProcessingRecord run = archive.GetLastSyncTime(account).HasValue ? archive.LookupMessage(account) : archive.GetMessage(account);
+                ProcessingRecord run = archive.GetLastSyncTime(account).HasValue ? archive.StartIncrementalRun(account) : archive.StartFullRun(account);
                 long bytes = 0;
                 int count = 0;
                 ImapSession session = null;
@@ -159,7 +159,7 @@ namespace SelroNix.GoogleApps.GMailBackup.Console
                     var sync = new ImapFolderSync(account, archive, session);
                     sync.Progress += (name, size) => { bytes += size; progress(++count); };
                     sync.SyncAllFolders(token);
-                    archive.DeleteFolder(account);
+                    archive.MarkSynchronized(account);
                     run.Reason = StopReason.Completed;
                 }
                 catch (OperationCanceledException)
@@ -174,7 +174,7 @@ namespace SelroNix.GoogleApps.GMailBackup.Console
                 finally
                 {
                     run.Bytes = bytes;
-                    archive.StoreMessage(run);
+                    archive.EndRun(run);
                     if (session != null && session.IsConnected)
                         session.Disconnect();
                 }

@@ -137,7 +137,7 @@ namespace SelroNix.GoogleApps.GMailBackup.Console
         {
             using (var form = new UsageHistoryTestForm { Text = "Backup history" })
             {
-                form.DisplayHistory(Service.Archive.ListMessages().Select(r => new UsageRecord(r)).ToList());
+                form.DisplayHistory(Service.Archive.ListRuns().Select(r => new UsageRecord(r)).ToList());
                 form.ShowDialog(this);
             }
         }

@@ -13,8 +13,8 @@ namespace SelroNix.GoogleApps.GMailBackup.Console.Controls
         public UsageRecord(ProcessingRecord record)
         {
             Mode = record.Kind;
-            Started = record.Received;
-            Ended = record.Completed;
+            Started = record.Started;
+            Ended = record.Ended;
             Bytes = record.Bytes;
             Reason = record.Reason;
         }
