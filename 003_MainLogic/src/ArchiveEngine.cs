@@ -98,8 +98,8 @@ public class ArchiveEngine : IMailArchive, System.IDisposable {
         store.InsertMessageUid(folderId, messageId, uid);
     }
 
-    public long GetTotalBytes() {
-        // Reports free disk space on the data drive, not bytes stored; -1 on failure.
+    public long GetFreeSpace() {
+        // Free disk space on the data drive; -1 on failure.
         return attachments.GetFreeSpace();
     }
 

@@ -575,10 +575,10 @@ public class BackupDatabase : IMailSink, IDisposable
 		var result = statementGetFolderByName.ExecuteScalar();
 		// If the name is found, its Int64 id is narrowed to int. If not, the folder is inserted
 		// and its new row id is returned.
-		var res = result != null ? (int) (long) result : getInsertedFolder(name);
+		var res = result != null ? (int) (long) result : InsertMailbox(name);
 		return res;
 	}  /**********************************************************************/
-	private int getInsertedFolder()
+	private int GetLastInsertRowId()
 	{
 		// If the row id query returns no row, -1 is returned.
 		var rowid = -1;
@@ -589,7 +589,7 @@ public class BackupDatabase : IMailSink, IDisposable
 		}
 	    return rowid;
 	}  /**********************************************************************/
-	private int getInsertedFolder(string name)
+	private int InsertMailbox(string name)
 	{
 		// The data directory under DataFolder is created before the row is inserted. A failed
 		// insert therefore still leaves the directory on disk.
@@ -602,7 +602,7 @@ public class BackupDatabase : IMailSink, IDisposable
 		statementGetOrInsertFolderName.ExecuteNonQuery();
 		// This must run immediately after the insert, so that the last row id is the folder just
 		// added.
-		var val = getInsertedFolder();
+		var val = GetLastInsertRowId();
 		return val;
 	}  /**********************************************************************/
 	public int InsertMessage(int folderId, int size, string messageId, string fileName)
@@ -626,7 +626,7 @@ public class BackupDatabase : IMailSink, IDisposable
 			throw exInfo;
 		}
 		// The returned id is the row just inserted into the destination folder table.
-		val = getInsertedFolder();
+		val = GetLastInsertRowId();
 		return val;
 	}  /**********************************************************************/
 	/// <summary>
@@ -709,7 +709,7 @@ public class BackupDatabase : IMailSink, IDisposable
 		statementInsertSenderFolder.ExecuteNonQuery();
 		// This returns the row id of the sender folder insert just run, so no other insert may
 		// come between the two.
-		return getInsertedFolder();
+		return GetLastInsertRowId();
 	}  /**********************************************************************/
 	/// <summary>
 	/// Inserta un mensaje
@@ -782,7 +782,7 @@ public class BackupDatabase : IMailSink, IDisposable
 		int result = command.ExecuteNonQuery();
 		// rowId receives the id of the run row just inserted. The return value is the affected row
 		// count, normally 1.
-		rowId = getInsertedFolder();
+		rowId = GetLastInsertRowId();
 		return result;
 	}  /**********************************************************************/
 	public int StartIncrementalRun(string folderName, out int rowId)

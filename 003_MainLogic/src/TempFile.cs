@@ -5,12 +5,12 @@ public sealed class TempFile : FileSourceBase
 {
 	public TempFile()
 	{
-		handle = Win32IO.CreateTemproraryFile(out path);
+		handle = Win32IO.CreateTemporaryFile(out path);
 	}
 
-	public TempFile(string directory)
+	public TempFile(string extension)
 	{
-		handle = Win32IO.CreateTemproraryFile(directory, out path);
+		handle = Win32IO.CreateTemporaryFile(extension, out path);
 	}
 
 	protected override void Release(bool disposing)

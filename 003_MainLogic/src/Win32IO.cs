@@ -9,12 +9,12 @@ namespace Mail
   /// </summary>
   public static class Win32IO
   {
-    public static SafeFileHandle CreateTemproraryFile(out string path)
+    public static SafeFileHandle CreateTemporaryFile(out string path)
     {
-      return CreateTemproraryFile(string.Empty, out path);
+      return CreateTemporaryFile(string.Empty, out path);
     }
 
-    public static SafeFileHandle CreateTemproraryFile(string extension, out string path)
+    public static SafeFileHandle CreateTemporaryFile(string extension, out string path)
     {
       path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + extension);
       var stream = new FileStream(path, FileMode.CreateNew, FileAccess.ReadWrite, FileShare.ReadWrite | FileShare.Delete, 4096, FileOptions.DeleteOnClose);
