@@ -277,8 +277,8 @@ public class BackupDatabase : IMailSink, IDisposable
 			var elementAux = new SyncMarker
 			                 	{
 			                 		Key = (string) reader[Resources.LogStrings.NameKey()],
-			                 		Version = (synchronized is DBNull) ? 0 : (int) (long) synchronized,
-			                 		Offset = Convert.ToInt64((double) ((size is DBNull) ? ((object) 0.0) : size)),
+			                 		MessageCount = (synchronized is DBNull) ? 0 : (int) (long) synchronized,
+			                 		TotalSize = Convert.ToInt64((double) ((size is DBNull) ? ((object) 0.0) : size)),
 			                 		LastSync = (lastSync is DBNull) ? null : (DateTime?) lastSync
 			                 	};
 			markers.Add(elementAux);
@@ -778,7 +778,7 @@ public class BackupDatabase : IMailSink, IDisposable
 		SQLiteParameter param4 = command.Parameters.Add(Resources.LogStrings.StopReasonKey(), DbType.Int32);
 		param4.Direction = ParameterDirection.Input;
 		// A new run starts with stop reason 0. EndRun sets the real reason when the run ends.
-		param4.Value = 0;
+		param4.Value = StopReason.Unknown;
 		int result = command.ExecuteNonQuery();
 		// rowId receives the id of the run row just inserted. The return value is the affected row
 		// count, normally 1.

@@ -128,8 +128,7 @@ public static class ConfigurationHelper
   /// </summary>
   static private string GetSettingsFileReference_unsafe( string p_dataFolder, Configuration.ConfigurationScope p_storage)
   {
-    Configuration.ConfigurationScope storage = p_storage;
-    switch (storage)
+    switch (p_storage)
     {
       case Configuration.ConfigurationScope.LocalFileSettings:
         return string.Format(Resources.LogStrings.SettingsFilePath, p_dataFolder);
@@ -159,8 +158,7 @@ public static class ConfigurationHelper
   /// </summary>
   internal static IMailSink CreateDataEngine(DataEngineConfiguration p_dataEngineConfiguration, Configuration.ConfigurationScope p_storage = Configuration.ConfigurationScope.RemoteFileSettings)
   {
-    Configuration.ConfigurationScope storage = p_storage;
-    switch (storage)
+    switch (p_storage)
     {
       case Configuration.ConfigurationScope.LocalFileSettings:
         throw new NotSupportedException(Resources.LogStrings.LocalSettingsNotSupported);

@@ -65,7 +65,6 @@ public class FileSourceBase : IDisposable
     public virtual Stream OpenStream()
     {
         this.EnsureNotDisposed();
-        FileStream fileStream = new FileStream(this.GetHandle(), FileAccess.Read);
-        return fileStream;
+        return new FileStream(this.GetHandle(), FileAccess.Read);
     }
 }

@@ -21,7 +21,6 @@ public class PathFileSource : FileSourceBase
 	public override Stream OpenStream()
 	{
 		EnsureNotDisposed();
-		FileStream fileStream = new FileStream(path, FileMode.Open, FileAccess.Read);
-		return fileStream;
+		return new FileStream(path, FileMode.Open, FileAccess.Read);
 	}
 }

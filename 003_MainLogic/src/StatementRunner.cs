@@ -20,8 +20,7 @@ public abstract class StatementRunner {
     /// The script contain all the commands to perform.
     /// </param>
     public void RunScript(string script) {
-        string text = script;
-        string[] lines = text.Split(new[] {
+        string[] lines = script.Split(new[] {
             System.Environment.NewLine
         }, System.StringSplitOptions.RemoveEmptyEntries);
         System.Text.StringBuilder buffer = new System.Text.StringBuilder();

@@ -1,6 +1,6 @@
 public class SyncMarker {
     public string Key { get; set; }
-    public int Version { get; set; }
-    public long Offset { get; set; }
+    public int MessageCount { get; set; }
+    public long TotalSize { get; set; }
     public System.Nullable<System.DateTime> LastSync { get; set; }
 }
