@@ -50,7 +50,7 @@ public class ArchiveEngine : IMailArchive, System.IDisposable {
     }
 
     public void MoveMessage(string source, string target, string name) {
-        store.Rename(source, target, name);
+        store.UpdateMessageFile(source, target, name);
     }
 
     public int IncrementVersion() {

@@ -293,7 +293,7 @@ public class BackupDatabase : IMailSink, IDisposable
 	/// <param name="nameFolder"></param>
 	/// <param name="nameFolderDest"></param>
 	/// <param name="destFolder"></param>
-	public void Rename(string nameFolder, string nameFolderDest, string destFolder)
+	public void UpdateMessageFile(string nameFolder, string nameFolderDest, string destFolder)
 	{
 		// GetOrInsertMailbox inserts the mailbox, and creates its data directory, when the name is not yet
 		// stored. So renaming an unknown name first adds it.

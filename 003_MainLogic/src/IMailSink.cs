@@ -12,7 +12,7 @@ public interface IMailSink : IDisposable
     ulong? GetLastUid(int destination);
     ulong? GetMessageUid(int messageId, int folderId);
     IList<SyncMarker> ListLabelItems(string folderFilter);
-    void Rename(string nameFolder, string nameFolderDest, string destFolder);
+    void UpdateMessageFile(string nameFolder, string nameFolderDest, string destFolder);
     int GetOrInsertFolder(int destFolder, string folder);
     int GetVersion();
     int IncrementVersion();
