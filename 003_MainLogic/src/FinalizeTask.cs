@@ -22,13 +22,13 @@ internal class FinalizeTask : TaskBase
 
     protected override void Run(TaskBase.TaskWriter writer)
     {
-        writer.A(2);
-        writer.a(0);
-        writer.A(Resources.LogStrings.UpdatingArchive());
-        Reporter.CreateFolder(Labels.CreateAttachmentIndex);
-        writer.a(1);
-        writer.A(Resources.LogStrings.SavingArchiveVersion());
-        Reporter.CountAll();
-        writer.a(2);
+        writer.SetMaximum(2);
+        writer.SetValue(0);
+        writer.SetText(Resources.LogStrings.UpdatingArchive());
+        Reporter.RunScript(Labels.CreateAttachmentIndex);
+        writer.SetValue(1);
+        writer.SetText(Resources.LogStrings.SavingArchiveVersion());
+        Reporter.IncrementVersion();
+        writer.SetValue(2);
     }
 }

@@ -24,7 +24,7 @@ public class ImapFolderSync
 
 	private ImapFolder currentFolder;
 	private int folderId;
-	public event EventHandler<Events.ErrorArgs> MessagesLoaded;
+	public event EventHandler<Events.MessagesLoadedArgs> MessagesLoaded;
 	public event EventHandler FolderOpened;
 
 	public ImapFolderSync(string accountName, IMailArchive archive, ImapSession session)
@@ -35,7 +35,7 @@ public class ImapFolderSync
 		records = new List<Events.MessageRecord>();
 		// The archive's count for the account name serves as the account key for every later
 		// archive call.
-		accountId = this.archive.GetMessageCount(accountName);
+		accountId = this.archive.GetMailboxId(accountName);
 		currentFolder = null;
 		folderId = -1;
 	}
@@ -231,7 +231,7 @@ public class ImapFolderSync
 	public UniqueId? SelectFolder(ImapFolder folder)
 	{
 		currentFolder = folder;
-		folderId = archive.GetFolderCount(accountId, currentFolder.FullName);
+		folderId = archive.GetFolderId(accountId, currentFolder.FullName);
 		ulong? lastUid = archive.GetLastUid(folderId);
 		// The cast keeps only the low 32 bits of the stored UID. IMAP UIDs are 32-bit, so a value
 		// stored from a UID fits.
@@ -255,10 +255,10 @@ public class ImapFolderSync
 			{
 				// For messages already archived, the server UID is recorded only when the archive
 				// has none for this folder.
-				ulong? nextUid = archive.GetNextUid(item.Item2, folderId);
+				ulong? nextUid = archive.GetMessageUid(item.Item2, folderId);
 				if (!nextUid.HasValue)
 				{
-					archive.UpdateMessageSize(item.Item2, folderId, item.Item1.UniqueId.Id);
+					archive.AddMessageUid(item.Item2, folderId, item.Item1.UniqueId.Id);
 				}
 			}
 			catch (Exception ex)
@@ -274,7 +274,7 @@ public class ImapFolderSync
 		}
 		text = string.Format(Resources.LogStrings.NewUidsFormat(), list.Count());
 		AppLog.LogInfo(text);
-		OnMessagesLoaded(new Events.ErrorArgs(list.Count, currentFolder.FullName));
+		OnMessagesLoaded(new Events.MessagesLoadedArgs(list.Count, currentFolder.FullName));
 		return list;
 	}
 
@@ -327,9 +327,9 @@ public class ImapFolderSync
 		}
 	}
 
-	public void OnMessagesLoaded(Events.ErrorArgs args)
+	public void OnMessagesLoaded(Events.MessagesLoadedArgs args)
 	{
-		EventHandler<Events.ErrorArgs> eventHandler = this.MessagesLoaded;
+		EventHandler<Events.MessagesLoadedArgs> eventHandler = this.MessagesLoaded;
 		if (eventHandler != null)
 		{
 			eventHandler(this, args);

@@ -22,13 +22,13 @@ internal class InitializeTask : TaskBase
 
     protected override void Run(TaskBase.TaskWriter writer)
     {
-        writer.A(2);
-        writer.a(0);
-        writer.A(Resources.LogStrings.CheckingArchive());
-        Reporter.CountFolderItems(Resources.LogStrings.CreateMessageIdIndex());
-        writer.a(1);
-        writer.A(Resources.LogStrings.SavingArchiveVersion());
-        Reporter.CountAll();
-        writer.a(2);
+        writer.SetMaximum(2);
+        writer.SetValue(0);
+        writer.SetText(Resources.LogStrings.CheckingArchive());
+        Reporter.ExecuteStatement(Resources.LogStrings.CreateMessageIdIndex());
+        writer.SetValue(1);
+        writer.SetText(Resources.LogStrings.SavingArchiveVersion());
+        Reporter.IncrementVersion();
+        writer.SetValue(2);
     }
 }

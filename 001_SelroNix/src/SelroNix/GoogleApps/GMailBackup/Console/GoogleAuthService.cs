@@ -46,7 +46,7 @@ namespace SelroNix.GoogleApps.GMailBackup.Console
 
         private static Configuration Configuration
         {
-            get { return AppConfig.B(); }
+            get { return AppConfig.Current(); }
         }
 
         public IMailArchive Archive
@@ -149,7 +149,7 @@ namespace SelroNix.GoogleApps.GMailBackup.Console
             IMailArchive archive = ConfigurationHelper.CreateDataStore(Configuration.DataEngineConfiguration);
             try
             {
-                ProcessingRecord run = archive.GetLastSyncTime(account).HasValue ? archive.LookupMessage(account) : archive.GetMessage(account);
+                ProcessingRecord run = archive.GetLastSyncTime(account).HasValue ? archive.StartIncrementalRun(account) : archive.StartFullRun(account);
                 long bytes = 0;
                 int count = 0;
                 ImapSession session = null;
@@ -159,7 +159,7 @@ namespace SelroNix.GoogleApps.GMailBackup.Console
                     var sync = new ImapFolderSync(account, archive, session);
                     sync.Progress += (name, size) => { bytes += size; progress(++count); };
                     sync.SyncAllFolders(token);
-                    archive.DeleteFolder(account);
+                    archive.MarkSynchronized(account);
                     run.Reason = StopReason.Completed;
                 }
                 catch (OperationCanceledException)
@@ -174,9 +174,9 @@ namespace SelroNix.GoogleApps.GMailBackup.Console
                 finally
                 {
                     run.Bytes = bytes;
-                    archive.StoreMessage(run);
+                    archive.EndRun(run);
                     if (session != null && session.IsConnected)
-                        session.Disconnect2();
+                        session.Disconnect();
                 }
             }
             finally
@@ -192,9 +192,9 @@ namespace SelroNix.GoogleApps.GMailBackup.Console
         {
             Configuration config = Configuration;
             var session = new ImapSession();
-            session.Connect2(config.ImapEndPoint);
+            session.Connect(config.ImapEndPoint);
             if (config.UsedAccount == Configuration.UsedAccountType.InstalledApplications)
-                session.Authenticate2(new System.Net.NetworkCredential(UserEmail, Authorize().AccessToken));
+                session.Authenticate(new System.Net.NetworkCredential(UserEmail, Authorize().AccessToken));
             else
                 session.LoginWithPassword(config.UserAccount.EMail, config.UserAccount.Password);
             return session;
