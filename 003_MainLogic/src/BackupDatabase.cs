@@ -22,18 +22,18 @@ public class BackupDatabase : IMailSink, IDisposable
 	private readonly DataEngineConfiguration configuration;
 	private readonly SQLiteConnection connection;
 	private readonly SQLiteCommand statementGetFolderByName;
-	private readonly SQLiteCommand statementGetOrInsertFolderName;
-	private readonly SQLiteCommand statementCheckDestWithoutData;
+	private readonly SQLiteCommand statementInsertMailbox;
+	private readonly SQLiteCommand statementFolderMessageIds;
 	private readonly SQLiteCommand statementContainsId;
-	private readonly SQLiteCommand statementInsertDestinationFolder;
-	private readonly SQLiteCommand statementGetOrInsertDestinationFolder;
-	private readonly SQLiteCommand statementInsertSenderFolder;
+	private readonly SQLiteCommand statementInsertMessage;
+	private readonly SQLiteCommand statementGetFolder;
+	private readonly SQLiteCommand statementInsertFolder;
 	private readonly SQLiteCommand statementInsertDestinationUid;
 	private readonly SQLiteCommand statementRowId;
 	private readonly SQLiteCommand statementUpdateUid;
 	private readonly SQLiteCommand statementMaxUid;
-	private readonly SQLiteCommand statementMaxUidAndFolder;
-	private readonly SQLiteCommand statementInsertMail;
+	private readonly SQLiteCommand statementMessageUid;
+	private readonly SQLiteCommand statementInsertAttachment;
 
 	#endregion
 
@@ -87,18 +87,18 @@ public class BackupDatabase : IMailSink, IDisposable
 		var statementFolderParameter = statementGetFolderByName.Parameters.Add(Resources.LogStrings.NameKey(), DbType.String);
 		statementFolderParameter.Direction = ParameterDirection.Input;
 
-		statementGetOrInsertFolderName = connection.CreateCommand();
-		statementGetOrInsertFolderName.CommandText = Resources.LogStrings.InsertMailbox();
-		statementGetOrInsertFolderName.CommandType = CommandType.Text;
-		statementGetOrInsertFolderName.Parameters.Add(Resources.LogStrings.NameKey(), DbType.String).Direction = ParameterDirection.Input;
-		statementGetOrInsertFolderName.Prepare();
+		statementInsertMailbox = connection.CreateCommand();
+		statementInsertMailbox.CommandText = Resources.LogStrings.InsertMailbox();
+		statementInsertMailbox.CommandType = CommandType.Text;
+		statementInsertMailbox.Parameters.Add(Resources.LogStrings.NameKey(), DbType.String).Direction = ParameterDirection.Input;
+		statementInsertMailbox.Prepare();
 
-		statementCheckDestWithoutData = connection.CreateCommand();
-		statementCheckDestWithoutData.CommandText = Resources.LogStrings.SelectFolderMessageIds();
-		statementCheckDestWithoutData.CommandType = CommandType.Text;
-		statementCheckDestWithoutData.Parameters.Add(Resources.LogStrings.DestinationAccountKey(), DbType.Int32).Direction = ParameterDirection.Input;
-		statementCheckDestWithoutData.Parameters.Add(Resources.LogStrings.DestinationFolderKey(), DbType.String).Direction = ParameterDirection.Input;
-		statementCheckDestWithoutData.Prepare();
+		statementFolderMessageIds = connection.CreateCommand();
+		statementFolderMessageIds.CommandText = Resources.LogStrings.SelectFolderMessageIds();
+		statementFolderMessageIds.CommandType = CommandType.Text;
+		statementFolderMessageIds.Parameters.Add(Resources.LogStrings.DestinationAccountKey(), DbType.Int32).Direction = ParameterDirection.Input;
+		statementFolderMessageIds.Parameters.Add(Resources.LogStrings.DestinationFolderKey(), DbType.String).Direction = ParameterDirection.Input;
+		statementFolderMessageIds.Prepare();
 
 		statementContainsId = connection.CreateCommand();
 		statementContainsId.CommandText = Resources.LogStrings.SelectMessageId();
@@ -107,29 +107,29 @@ public class BackupDatabase : IMailSink, IDisposable
 		statementContainsId.Parameters.Add(Resources.LogStrings.FolderIdKey(), DbType.Int32).Direction = ParameterDirection.Input;
 		statementContainsId.Prepare();
 
-		statementInsertDestinationFolder = connection.CreateCommand();
-		statementInsertDestinationFolder.CommandType = CommandType.Text;
-		statementInsertDestinationFolder.CommandText = Resources.LogStrings.InsertMessage();
-		statementInsertDestinationFolder.Parameters.Add(Resources.LogStrings.FolderIdKey(), DbType.Int32).Direction = ParameterDirection.Input;
-		statementInsertDestinationFolder.Parameters.Add(Resources.LogStrings.MessageIdKey(), DbType.String).Direction = ParameterDirection.Input;
-		statementInsertDestinationFolder.Parameters.Add(Resources.LogStrings.SizeKey(), DbType.Int32).Direction = ParameterDirection.Input;
-		statementInsertDestinationFolder.Parameters.Add(Resources.LogStrings.FileKey(), DbType.String).Direction = ParameterDirection.Input;
-		statementInsertDestinationFolder.Prepare();
+		statementInsertMessage = connection.CreateCommand();
+		statementInsertMessage.CommandType = CommandType.Text;
+		statementInsertMessage.CommandText = Resources.LogStrings.InsertMessage();
+		statementInsertMessage.Parameters.Add(Resources.LogStrings.FolderIdKey(), DbType.Int32).Direction = ParameterDirection.Input;
+		statementInsertMessage.Parameters.Add(Resources.LogStrings.MessageIdKey(), DbType.String).Direction = ParameterDirection.Input;
+		statementInsertMessage.Parameters.Add(Resources.LogStrings.SizeKey(), DbType.Int32).Direction = ParameterDirection.Input;
+		statementInsertMessage.Parameters.Add(Resources.LogStrings.FileKey(), DbType.String).Direction = ParameterDirection.Input;
+		statementInsertMessage.Prepare();
 
-		statementGetOrInsertDestinationFolder = connection.CreateCommand();
-		statementGetOrInsertDestinationFolder.CommandType = CommandType.Text;
-		statementGetOrInsertDestinationFolder.CommandText = Resources.LogStrings.SelectDestinationFolder();
-		statementGetOrInsertDestinationFolder.Parameters.Add(Resources.LogStrings.DestinationFolderIdKey(), DbType.Int32).Direction = ParameterDirection.Input;
-		statementGetOrInsertDestinationFolder.Parameters.Add(Resources.LogStrings.DestinationNameKey(), DbType.String).Direction = ParameterDirection.Input;
-		statementGetOrInsertDestinationFolder.Prepare();
+		statementGetFolder = connection.CreateCommand();
+		statementGetFolder.CommandType = CommandType.Text;
+		statementGetFolder.CommandText = Resources.LogStrings.SelectDestinationFolder();
+		statementGetFolder.Parameters.Add(Resources.LogStrings.DestinationFolderIdKey(), DbType.Int32).Direction = ParameterDirection.Input;
+		statementGetFolder.Parameters.Add(Resources.LogStrings.DestinationNameKey(), DbType.String).Direction = ParameterDirection.Input;
+		statementGetFolder.Prepare();
 
-		statementInsertSenderFolder = connection.CreateCommand();
-		statementInsertSenderFolder.CommandType = CommandType.Text;
-		statementInsertSenderFolder.CommandText = Resources.LogStrings.InsertFolder();
-		statementInsertSenderFolder.Parameters.Add(Resources.LogStrings.DestinationFolderIdKey(), DbType.Int32).Direction = ParameterDirection.Input;
-		statementInsertSenderFolder.Parameters.Add(Resources.LogStrings.DestinationNameKey(), DbType.String).Direction = ParameterDirection.Input;
-		statementInsertSenderFolder.Parameters.Add(Resources.LogStrings.SenderKey(), DbType.Int32).Direction = ParameterDirection.Input;
-		statementInsertSenderFolder.Prepare();
+		statementInsertFolder = connection.CreateCommand();
+		statementInsertFolder.CommandType = CommandType.Text;
+		statementInsertFolder.CommandText = Resources.LogStrings.InsertFolder();
+		statementInsertFolder.Parameters.Add(Resources.LogStrings.DestinationFolderIdKey(), DbType.Int32).Direction = ParameterDirection.Input;
+		statementInsertFolder.Parameters.Add(Resources.LogStrings.DestinationNameKey(), DbType.String).Direction = ParameterDirection.Input;
+		statementInsertFolder.Parameters.Add(Resources.LogStrings.SenderKey(), DbType.Int32).Direction = ParameterDirection.Input;
+		statementInsertFolder.Prepare();
 
 		statementInsertDestinationUid = connection.CreateCommand();
 		statementInsertDestinationUid.CommandType = CommandType.Text;
@@ -152,25 +152,25 @@ public class BackupDatabase : IMailSink, IDisposable
 		statementMaxUid.Parameters.Add(Resources.LogStrings.AccountIdKey(), DbType.Int32).Direction = ParameterDirection.Input;
 		statementMaxUid.Prepare();
 
-		statementMaxUidAndFolder = connection.CreateCommand();
-		statementMaxUidAndFolder.CommandType = CommandType.Text;
-		statementMaxUidAndFolder.CommandText = Resources.LogStrings.SelectMessageUid();
+		statementMessageUid = connection.CreateCommand();
+		statementMessageUid.CommandType = CommandType.Text;
+		statementMessageUid.CommandText = Resources.LogStrings.SelectMessageUid();
 		// Here the MailKey and AccountIdKey parameters take the values GetMessageUid passes as
 		// destination and folderId. The names must match those in the query text.
-		statementMaxUidAndFolder.Parameters.Add(Resources.LogStrings.MailKey(), DbType.Int32).Direction = ParameterDirection.Input;
-		statementMaxUidAndFolder.Parameters.Add(Resources.LogStrings.AccountIdKey(), DbType.Int32).Direction = ParameterDirection.Input;
-		statementMaxUidAndFolder.Prepare();
+		statementMessageUid.Parameters.Add(Resources.LogStrings.MailKey(), DbType.Int32).Direction = ParameterDirection.Input;
+		statementMessageUid.Parameters.Add(Resources.LogStrings.AccountIdKey(), DbType.Int32).Direction = ParameterDirection.Input;
+		statementMessageUid.Prepare();
 
-		statementInsertMail = connection.CreateCommand();
-		statementInsertMail.CommandType = CommandType.Text;
-		statementInsertMail.CommandText = Resources.LogStrings.InsertAttachment();
-		statementInsertMail.Parameters.Add(Resources.LogStrings.MailFolderKey(), DbType.Int32).Direction = ParameterDirection.Input;
-		statementInsertMail.Parameters.Add(Resources.LogStrings.MailIdKey(), DbType.Int32).Direction = ParameterDirection.Input;
-		statementInsertMail.Parameters.Add(Resources.LogStrings.FileKey(), DbType.String).Direction = ParameterDirection.Input;
-		statementInsertMail.Parameters.Add(Resources.LogStrings.SizeKey(), DbType.Int32).Direction = ParameterDirection.Input;
-		statementInsertMail.Parameters.Add(Resources.LogStrings.ContentIdKey(), DbType.String).Direction = ParameterDirection.Input;
-		statementInsertMail.Parameters.Add(Resources.LogStrings.StoragePathKey(), DbType.String).Direction = ParameterDirection.Input;
-		statementInsertMail.Prepare();
+		statementInsertAttachment = connection.CreateCommand();
+		statementInsertAttachment.CommandType = CommandType.Text;
+		statementInsertAttachment.CommandText = Resources.LogStrings.InsertAttachment();
+		statementInsertAttachment.Parameters.Add(Resources.LogStrings.MailFolderKey(), DbType.Int32).Direction = ParameterDirection.Input;
+		statementInsertAttachment.Parameters.Add(Resources.LogStrings.MailIdKey(), DbType.Int32).Direction = ParameterDirection.Input;
+		statementInsertAttachment.Parameters.Add(Resources.LogStrings.FileKey(), DbType.String).Direction = ParameterDirection.Input;
+		statementInsertAttachment.Parameters.Add(Resources.LogStrings.SizeKey(), DbType.Int32).Direction = ParameterDirection.Input;
+		statementInsertAttachment.Parameters.Add(Resources.LogStrings.ContentIdKey(), DbType.String).Direction = ParameterDirection.Input;
+		statementInsertAttachment.Parameters.Add(Resources.LogStrings.StoragePathKey(), DbType.String).Direction = ParameterDirection.Input;
+		statementInsertAttachment.Prepare();
 
 		// This command reads the last inserted row id on this same connection. Every insert that
 		// wants its id must run this straight after, with no other insert in between.
@@ -190,11 +190,11 @@ public class BackupDatabase : IMailSink, IDisposable
 	{
 		// Account and folder are bound before the reader opens. The using block closes the reader
 		// even if reading a row throws.
-		statementCheckDestWithoutData.Parameters[Resources.LogStrings.DestinationAccountKey()].Value = destination;
-		statementCheckDestWithoutData.Parameters[Resources.LogStrings.DestinationFolderKey()].Value = destFolder;
+		statementFolderMessageIds.Parameters[Resources.LogStrings.DestinationAccountKey()].Value = destination;
+		statementFolderMessageIds.Parameters[Resources.LogStrings.DestinationFolderKey()].Value = destFolder;
 
 		var result = new List<long>();
-		using(SQLiteDataReader reader = statementCheckDestWithoutData.ExecuteReader())
+		using(SQLiteDataReader reader = statementFolderMessageIds.ExecuteReader())
 		while (reader.Read())
 			result.Add((long)reader[0]);
 		return result;
@@ -242,9 +242,9 @@ public class BackupDatabase : IMailSink, IDisposable
 	/// <returns></returns>
 	public ulong? GetMessageUid(int destination, int folderId)
 	{
-		statementMaxUidAndFolder.Parameters[Resources.LogStrings.MailKey()].Value = destination;
-		statementMaxUidAndFolder.Parameters[Resources.LogStrings.AccountIdKey()].Value = folderId;
-		var val = statementMaxUidAndFolder.ExecuteScalar();
+		statementMessageUid.Parameters[Resources.LogStrings.MailKey()].Value = destination;
+		statementMessageUid.Parameters[Resources.LogStrings.AccountIdKey()].Value = folderId;
+		var val = statementMessageUid.ExecuteScalar();
 		return (val == null) ? null : new ulong?((ulong)(long)val);
 	}  /**********************************************************************/
 	/// <summary>
@@ -325,9 +325,9 @@ public class BackupDatabase : IMailSink, IDisposable
 	/// <returns></returns>
 	public int GetOrInsertFolder(int destFolder, string folder)
 	{
-		statementGetOrInsertDestinationFolder.Parameters[Resources.LogStrings.DestinationFolderIdKey()].Value = destFolder;
-		statementGetOrInsertDestinationFolder.Parameters[Resources.LogStrings.DestinationNameKey()].Value = folder;
-		object res = statementGetOrInsertDestinationFolder.ExecuteScalar();
+		statementGetFolder.Parameters[Resources.LogStrings.DestinationFolderIdKey()].Value = destFolder;
+		statementGetFolder.Parameters[Resources.LogStrings.DestinationNameKey()].Value = folder;
+		object res = statementGetFolder.ExecuteScalar();
 		// This is a get-or-insert. A row found returns its id; otherwise a new destination folder
 		// row is inserted and the id of that new row is returned.
 		int result = res != null ? (int) (long) res : InsertAndReturnIndex(destFolder, folder);
@@ -502,7 +502,7 @@ public class BackupDatabase : IMailSink, IDisposable
 	/// </summary>
 	public void Dispose()
 	{
-		foreach (SQLiteCommand statement in new[] { statementGetFolderByName, statementGetOrInsertFolderName, statementCheckDestWithoutData, statementContainsId, statementInsertDestinationFolder, statementGetOrInsertDestinationFolder, statementInsertSenderFolder, statementInsertDestinationUid, statementRowId, statementUpdateUid, statementMaxUid, statementMaxUidAndFolder, statementInsertMail })
+		foreach (SQLiteCommand statement in new[] { statementGetFolderByName, statementInsertMailbox, statementFolderMessageIds, statementContainsId, statementInsertMessage, statementGetFolder, statementInsertFolder, statementInsertDestinationUid, statementRowId, statementUpdateUid, statementMaxUid, statementMessageUid, statementInsertAttachment })
 			statement.Dispose();
 		connection.Dispose();
 	}  /**********************************************************************/
@@ -597,9 +597,9 @@ public class BackupDatabase : IMailSink, IDisposable
 		if (!Directory.Exists(folder))
 			Directory.CreateDirectory(folder);
 		
-		statementGetOrInsertFolderName.Parameters[0].Value = name;
+		statementInsertMailbox.Parameters[0].Value = name;
 
-		statementGetOrInsertFolderName.ExecuteNonQuery();
+		statementInsertMailbox.ExecuteNonQuery();
 		// This must run immediately after the insert, so that the last row id is the folder just
 		// added.
 		var val = GetLastInsertRowId();
@@ -607,16 +607,16 @@ public class BackupDatabase : IMailSink, IDisposable
 	}  /**********************************************************************/
 	public int InsertMessage(int folderId, int size, string messageId, string fileName)
 	{
-		statementInsertDestinationFolder.Parameters[Resources.LogStrings.FolderIdKey()].Value = folderId;
-		statementInsertDestinationFolder.Parameters[Resources.LogStrings.MessageIdKey()].Value = messageId;
-		statementInsertDestinationFolder.Parameters[Resources.LogStrings.SizeKey()].Value = size;
-		statementInsertDestinationFolder.Parameters[Resources.LogStrings.FileKey()].Value = fileName;
+		statementInsertMessage.Parameters[Resources.LogStrings.FolderIdKey()].Value = folderId;
+		statementInsertMessage.Parameters[Resources.LogStrings.MessageIdKey()].Value = messageId;
+		statementInsertMessage.Parameters[Resources.LogStrings.SizeKey()].Value = size;
+		statementInsertMessage.Parameters[Resources.LogStrings.FileKey()].Value = fileName;
 		int val;
 		try
 		{
 			// A failed insert is wrapped with all four values in the message, and the cause is
 			// kept as the inner exception.
-			statementInsertDestinationFolder.ExecuteNonQuery();
+			statementInsertMessage.ExecuteNonQuery();
 		}
 		catch(Exception e)
 		{
@@ -704,9 +704,9 @@ public class BackupDatabase : IMailSink, IDisposable
 	/// <returns></returns>
 	private int InsertAndReturnIndex(int destFolder, string folder)
 	{
-		statementInsertSenderFolder.Parameters[Resources.LogStrings.DestinationFolderIdKey()].Value = destFolder;
-		statementInsertSenderFolder.Parameters[Resources.LogStrings.DestinationNameKey()].Value = folder;
-		statementInsertSenderFolder.ExecuteNonQuery();
+		statementInsertFolder.Parameters[Resources.LogStrings.DestinationFolderIdKey()].Value = destFolder;
+		statementInsertFolder.Parameters[Resources.LogStrings.DestinationNameKey()].Value = folder;
+		statementInsertFolder.ExecuteNonQuery();
 		// This returns the row id of the sender folder insert just run, so no other insert may
 		// come between the two.
 		return GetLastInsertRowId();
@@ -716,13 +716,13 @@ public class BackupDatabase : IMailSink, IDisposable
 	/// </summary>
 	public void InsertAttachment(int mailId, int mailFolder, string fileName, int size, string contentId, string storagePath)
 	{
-		statementInsertMail.Parameters[Resources.LogStrings.MailFolderKey()].Value = mailFolder;
-		statementInsertMail.Parameters[Resources.LogStrings.MailIdKey()].Value = mailId;
-		statementInsertMail.Parameters[Resources.LogStrings.FileKey()].Value = fileName;
-		statementInsertMail.Parameters[Resources.LogStrings.SizeKey()].Value = size;
-		statementInsertMail.Parameters[Resources.LogStrings.ContentIdKey()].Value = contentId;
-		statementInsertMail.Parameters[Resources.LogStrings.StoragePathKey()].Value = storagePath;
-		statementInsertMail.ExecuteNonQuery();
+		statementInsertAttachment.Parameters[Resources.LogStrings.MailFolderKey()].Value = mailFolder;
+		statementInsertAttachment.Parameters[Resources.LogStrings.MailIdKey()].Value = mailId;
+		statementInsertAttachment.Parameters[Resources.LogStrings.FileKey()].Value = fileName;
+		statementInsertAttachment.Parameters[Resources.LogStrings.SizeKey()].Value = size;
+		statementInsertAttachment.Parameters[Resources.LogStrings.ContentIdKey()].Value = contentId;
+		statementInsertAttachment.Parameters[Resources.LogStrings.StoragePathKey()].Value = storagePath;
+		statementInsertAttachment.ExecuteNonQuery();
 	}  /**********************************************************************/
 	/// <summary>
 	/// Obtiene los adjuntos de un elemento almacenado
